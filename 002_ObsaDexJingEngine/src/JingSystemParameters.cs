@@ -1,0 +1,28 @@
+using System.Windows;
+
+namespace ObsaDex.Jing.Engine
+{
+	/// <summary>
+	/// Implements IJingSystemParameters for use by external callers.
+	/// </summary>
+	internal class JingSystemParameters : IJingSystemParameters
+	{
+		#region Constructor
+
+		public JingSystemParameters()
+		{
+		}
+
+		#endregion
+
+		public double VirtualScreenLeft()
+		{
+			return 0;
+		}
+
+		public double VirtualScreenTop()
+		{
+			return 0;
+		}
+	}
+}

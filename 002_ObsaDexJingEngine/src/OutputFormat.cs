@@ -1,0 +1,9 @@
+/*
+ * Selects the video output format, MP4 or SWF, as set through IPreferencesImpl.VideoFormat.
+ */
+namespace ObsaDex.Jing.Engine {
+	public enum OutputFormat {
+		MP4,
+		SWF
+	}
+}

@@ -1,0 +1,151 @@
+/*
+ * History item for Flash captures, derived from HistoryItemBase and supplying its protected
+ * overrides for loading, required-file checks, offsets, preview, copies and clipboard output.
+ * Three constructors cover loading from XML, a new capture with thumbnail and file, and a copy for
+ * another target; the last two pass straight to the base. As shown, the overrides return null, an
+ * empty string or Size.Empty, or do nothing. Size.Empty has negative-infinity width and height, so
+ * a caller sizing an editor from PreviewDimensions must check IsEmpty first.
+ */
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media.Imaging;
+using System.Xml.XPath;
+using ObsaDex.Jing.Engine;
+
+namespace ObsaDex.Jing.Engine
+{
+	/// <summary>
+	/// History item container for Flash media type
+	/// </summary>
+	public class SWFHistoryItem : HistoryItemBase
+	{
+		#region Constructors
+
+		/// <summary>
+		/// Default constructor used when loading from xml using Invoker pattern.
+		/// </summary>
+		public SWFHistoryItem()
+		{
+		}
+
+		/// <summary>
+		/// Used when creating a new history item.
+		/// </summary>
+		public SWFHistoryItem( BitmapSource thumnail, string file ) : base( thumnail, file )
+		{
+		}
+
+		/// <summary>
+		/// Used when creating a new item for HistoryItem.NewItemWithDifferentTransferTypeAndDocument follow the conversion.
+		/// </summary>
+		public SWFHistoryItem( IShareTarget target, string targetButtonName, IContentDocument doc, string title ) : base( target, targetButtonName, doc, title )
+		{
+		}
+
+		#endregion
+
+		/// <summary>
+		/// Offset all relevant model data by a certain amount. Used when generating share collections with
+		/// multimplie media types.
+		/// </summary>
+		/// <param name="doc">IContentDocument needed to get the RequiredData file path.</param>
+		protected override void AdjustOffsets( IContentDocument doc )
+		{
+		}
+
+		/// <summary>
+		/// Aplies the offset for a conversion operation
+		/// </summary>
+		/// <param name="doc">The document that applies to this history item</param>
+		protected override void AdjustOffsetsInConversion( IContentDocument doc )
+		{
+		}
+
+		/// <summary>
+		/// Gets the file name extension used on History (.xml)  file that's associated with a media file .
+		/// Every HistoryItem type uses this file to persist its values on disk.
+		/// Convention: it should be a valid file extension for all desired media types of this container 
+		/// example: new string[] { ".swf,*" } for Flash would also support .mp4 & .wmv.
+		/// To get all valid extensions for this container use HistoryItem.GetRequiredDataExtensions().
+		/// </summary>
+		public static string MetadataFileExtension
+		{
+			// Returns an empty string, the same value as DerivedClassMetadataFileExtension, so
+			// static and instance lookups agree.
+			get { return string.Empty; }
+		}
+
+		/// <summary>
+		/// Virtual method that returns its derived class value of static extension property.
+		/// </summary>
+		protected override string DerivedClassMetadataFileExtension
+		{
+			get { return string.Empty; }
+		}
+
+		/// <summary>
+		/// Used when loading, to load the media dependent stuff from view model
+		/// </summary>
+		/// <param name="tempNav"></param>
+		/// <returns></returns>
+		protected override IContentDocument LoadDocument( XPathNavigator tempNav )
+		{
+			// Returns null for any navigator, so loading through this item yields no document.
+			return null;
+		}
+
+		/// <summary>
+		/// used when saving, ensures all required contentNav files exists.
+		/// </summary>
+		protected override void CheckRequiredFiles()
+		{
+		}
+
+		/// <summary>
+		/// The body is empty, so nothing is shown whether or not isNewCapture is set.
+		/// </summary>
+		public override void Preview(IPreviewWindowImpl previewWindowImpl, bool isNewCapture)
+		{
+		}
+
+		/// <summary>
+		/// This is used when a new item is created in content map ie... after upload.
+		/// This will return a lightweight item with medioa type specific stuff.
+		/// </summary>
+		/// <returns>HistoryItem with media type specific members</returns>
+		protected override HistoryItemBase CreateNewOfMe( IShareTarget target, string targetButtonName, IContentDocument document, string title )
+		{
+			// Returns null rather than a new SWFHistoryItem, so callers making a copy for another
+			// target must check for null.
+			return null;
+		}
+
+		#region IHistoryItem members
+
+		/// <summary>
+		/// Puts the object returned after an upload on the clipboard.
+		/// </summary>
+		public override void PutReturnedObjectOnClipboard(IClipboardPutter cb)
+		{
+		}
+
+		#endregion
+
+		#region Properties
+
+		/// <summary>
+		/// Property to detemine the size in pixels of the editor for a history item recording.
+		/// </summary>
+		public override Size PreviewDimensions { get { return Size.Empty; } }
+
+		/// <summary>
+		/// Empty for every item, so usage data gets no content type from this class.
+		/// </summary>
+		public override string GetUsageDataContentType()
+		{
+			return string.Empty;
+		}
+
+		#endregion
+	}
+}

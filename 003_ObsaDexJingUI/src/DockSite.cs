@@ -1,0 +1,13 @@
+/*
+ * Names the four screen edges a launcher can dock to.
+ */
+namespace ObsaDex.Jing.UI
+{
+    public enum DockSite
+    {
+        Top,
+        Bottom,
+        Left,
+        Right
+    };
+}

@@ -1,0 +1,70 @@
+/*
+ * Holds the video recorder's mute flag and toolbar opacity and stores them as attributes of a
+ * VideoRecorderSettings element. Settings calls ReadXml and WriteXml as part of the main settings
+ * file.
+ */
+namespace ObsaDex.Jing.UI {
+	using System.Xml;
+	using System.Xml.XPath;
+
+
+	// member variables and accessors for what is stored in settings.xml for the VideoRecorderSettings node
+	public class VideoRecorderSettings {
+		#region Members
+		bool _mute = false;
+		private double _recordingToolbarOpacity = 0.6;
+		#endregion
+
+		#region Properties
+
+		public double RecordingToolbarOpacity {
+			get { return this._recordingToolbarOpacity; }
+			set { this._recordingToolbarOpacity = value; }
+		}
+
+		public bool Mute
+		{
+			get { return this._mute; }
+			set { this._mute = value; }
+		}
+
+		#endregion
+
+		#region Methods
+
+		/// <summary>
+		/// Changes nothing when the element is absent. Otherwise an unreadable Mute becomes false,
+		/// because TryParse sets its output to false, and an unreadable opacity becomes 0.6.
+		/// </summary>
+		public virtual void ReadXml(XPathNavigator rootNavigator) {
+			XPathNavigator settingsNode = rootNavigator.SelectSingleNode ("//VideoRecorderSettings");
+			if (settingsNode != null) {
+
+				bool temp;
+				bool.TryParse(settingsNode.GetAttribute("Mute", string.Empty), out temp);
+				this._mute = temp;
+
+				double temp2;
+				if (!double.TryParse(settingsNode.GetAttribute("RecordingToolbarOpacity", string.Empty), out temp2))
+					temp2 = 0.6;
+
+				this._recordingToolbarOpacity = temp2;
+			}
+		}
+
+		/// <summary>
+		/// Both values are written with the current culture, which matches the culture used by
+		/// TryParse when they are read back.
+		/// </summary>
+		public void WriteXml(XmlWriter writer)
+		{
+			writer.WriteStartElement("VideoRecorderSettings");
+			writer.WriteAttributeString("Mute", this._mute.ToString());
+			writer.WriteAttributeString("RecordingToolbarOpacity", this._recordingToolbarOpacity.ToString());
+			writer.WriteEndElement();
+			
+		}
+
+		#endregion
+	}
+}
