@@ -5,6 +5,10 @@ namespace ObsaDex.Jing.Engine
 {
 	public class FreeVideoCapturer : VideoCapturerBase
 	{
+		public FreeVideoCapturer(VideoRecorderSettings settings) : base(settings)
+		{
+		}
+
 		public override event EventHandler<HistoryItemEventArgs> CaptureCompleted = delegate { };
 
 		public override void Initialize(System.Drawing.Rectangle captureArea, IntPtr hwnd)

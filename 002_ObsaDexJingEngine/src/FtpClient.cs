@@ -16,7 +16,7 @@ namespace ObsaDex.Jing.Engine
 		 {
 		 }
 
-		 public event Rebex.Net.FtpTransferProgressEventHandler FileTransferStatus;
+		 public event System.EventHandler<TransferProgressEventArgs> FileTransferStatus;
 		#endregion FileTransferStatus implementation
 
 		#region Connected implementation

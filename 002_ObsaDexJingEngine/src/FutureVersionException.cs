@@ -10,15 +10,15 @@ namespace ObsaDex.Jing.Engine
 		{
 		}
 
-		public FutureVersionException(string message)
+		public FutureVersionException(string message) : base(message)
 		{
 		}
 
-		public FutureVersionException(string message, Exception inner)
+		public FutureVersionException(string message, Exception inner) : base(message, inner)
 		{
 		}
 
-		protected FutureVersionException(SerializationInfo info, StreamingContext context)
+		protected FutureVersionException(SerializationInfo info, StreamingContext context) : base(info, context)
 		{
 		}
 	}

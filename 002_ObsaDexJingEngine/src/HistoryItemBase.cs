@@ -69,6 +69,13 @@ namespace ObsaDex.Jing.Engine
 		{
 		}
 
+		/// <summary>
+		/// A new video capture: the recorded file and the thumbnail of its first frame.
+		/// </summary>
+		protected HistoryItemBase(BitmapSource thumbnail, string file)
+		{
+		}
+
 		static HistoryItemBase()
 		{
 			_fileApi = new FileApi();

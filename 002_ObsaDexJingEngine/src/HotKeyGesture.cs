@@ -10,8 +10,13 @@ namespace ObsaDex.Jing.Engine {
 		/// <summary>
 		/// Runs once before the type is first used and sets _currentVersion to 1.
 		/// </summary>
+		private static uint _currentVersion;
+
 		static HotKeyGesture() {
 			_currentVersion = 1u;
+		}
+
+		public HotKeyGesture(Key key, ModifierKeys modifiers) : base(key, modifiers) {
 		}
 
 		public void SaveSettings(XmlWriter writer) {

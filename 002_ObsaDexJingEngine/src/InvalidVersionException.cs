@@ -10,15 +10,15 @@ namespace ObsaDex.Jing.Engine
 		{
 		}
 
-		public InvalidVersionException(string message)
+		public InvalidVersionException(string message) : base(message)
 		{
 		}
 
-		public InvalidVersionException(string message, Exception inner)
+		public InvalidVersionException(string message, Exception inner) : base(message, inner)
 		{
 		}
 
-		protected InvalidVersionException(SerializationInfo info, StreamingContext context)
+		protected InvalidVersionException(SerializationInfo info, StreamingContext context) : base(info, context)
 		{
 		}
 	}

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 
 namespace ObsaDex.Jing.Engine
 {
@@ -22,11 +23,18 @@ namespace ObsaDex.Jing.Engine
 
 		static JingDefines()
 		{
-			_settingsDirectory = string.Empty;
-			_dataStoreDirectory = string.Empty;
-			_tempDirectory = string.Empty;
-			_purchasePageUri = new Uri("");
-			_accountStatusCheckUri = new Uri("");
+			_settingsDirectory = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "ObsaDex", ProductName);
+			_dataStoreDirectory = Path.Combine(_settingsDirectory, "DataStore");
+			_tempDirectory = Path.Combine(_settingsDirectory, "Temp");
+		}
+
+		/// <summary>
+		/// Creates the folder when it is missing, so a path read from here can be written to.
+		/// </summary>
+		private static string Existing(string directory)
+		{
+			Directory.CreateDirectory(directory);
+			return directory;
 		}
 
 		#endregion Ctor
@@ -37,7 +45,7 @@ namespace ObsaDex.Jing.Engine
 		{
 		  get 
 			{
-				return "";
+				return "Jing";
 			}
 		}
 
@@ -45,7 +53,7 @@ namespace ObsaDex.Jing.Engine
 		{
 		  get
 			{
-				return "";
+				return Existing(_settingsDirectory);
 			}
 		}
 
@@ -53,7 +61,7 @@ namespace ObsaDex.Jing.Engine
 		{
 		  get 
 			{
-				return "";
+				return Existing(_dataStoreDirectory);
 			}
 		}
 
@@ -61,7 +69,7 @@ namespace ObsaDex.Jing.Engine
 		{
 		  get 
 			{
-				return "";
+				return Existing(_tempDirectory);
 			}
 		}
 
@@ -70,19 +78,33 @@ namespace ObsaDex.Jing.Engine
 		/// click buy or are redirected from the activation
 		/// server.
 		/// </summary>
+		/// <summary>
+		/// Set at start from the program's settings.
+		/// </summary>
 		public static Uri PurchasePageUri
 		{
 		  get 
 			{
-				return null;
+				return _purchasePageUri;
+			}
+			set
+			{
+				_purchasePageUri = value;
 			}
 		}
 
+		/// <summary>
+		/// The purchase-record store; set at start from the program's settings.
+		/// </summary>
 		public static Uri AccountStatusCheckUri
 		{
 		  get 
 			{
-				return null;
+				return _accountStatusCheckUri;
+			}
+			set
+			{
+				_accountStatusCheckUri = value;
 			}
 		}
 

@@ -21,7 +21,6 @@ internal class DefaultValues
 {
 	static DefaultValues()
 	{
-		RuntimeProtection.Initialize();
 		return;
 	}
 	
@@ -179,7 +178,6 @@ namespace ObsaDex.Jing.Engine
 		
 		static AccountStatusChangedArgs()
 		{
-			RuntimeProtection.Initialize();
 			return;
 		}
 	}
@@ -197,7 +195,6 @@ namespace ObsaDex.Jing.Engine
 		
 		static AccountStatusChecker()
 		{
-			RuntimeProtection.Initialize();
 			FullPathToExpirationCache = string.Format(RuntimeProtection.DecodeBase64Unicode("ewAwAH0AXAB7ADEAfQA="), JingDefines.SettingsDirectory, RuntimeProtection.DecodeBase64Unicode("LgBBAGMAYwB0AFMAdABhAHQAdQBzAA=="));
 			_accountStatus = ObsaDex.Jing.Engine.AccountStatus.Free;
 			return;
@@ -322,7 +319,6 @@ namespace ObsaDex.Jing.Engine
 		
 		static ArrowSettings()
 		{
-			RuntimeProtection.Initialize();
 			return;
 		}
 	}
@@ -352,7 +348,6 @@ namespace ObsaDex.Jing.Engine
 		
 		static AsyncTaskId()
 		{
-			RuntimeProtection.Initialize();
 			return;
 		}
 
@@ -374,21 +369,20 @@ namespace ObsaDex.Jing.Engine
 		{
 		}
 
-		public AuthenticationException(string message)
+		public AuthenticationException(string message) : base(message)
 		{
 		}
 
-		public AuthenticationException(string message, System.Exception inner)
+		public AuthenticationException(string message, System.Exception inner) : base(message, inner)
 		{
 		}
 
-		protected AuthenticationException(SerializationInfo info, StreamingContext context)
+		protected AuthenticationException(SerializationInfo info, StreamingContext context) : base(info, context)
 		{
 		}
 		
 		static AuthenticationException()
 		{
-			RuntimeProtection.Initialize();
 			return;
 		}
 	}
@@ -407,7 +401,6 @@ namespace ObsaDex.Jing.Engine
 		
 		static BackgroundThreadException()
 		{
-			RuntimeProtection.Initialize();
 			return;
 		}
 	}
@@ -415,13 +408,12 @@ namespace ObsaDex.Jing.Engine
 	public class BadCipherException : Exception
 	{
 		
-		public BadCipherException(string message, Exception innerException)
+		public BadCipherException(string message, Exception innerException) : base(message, innerException)
 		{
 		}
 		
 		static BadCipherException()
 		{
-			RuntimeProtection.Initialize();
 			return;
 		}
 	}
@@ -433,17 +425,16 @@ namespace ObsaDex.Jing.Engine
 		{
 		}
 
-		public BadXmlExpirationInfoException(string message)
+		public BadXmlExpirationInfoException(string message) : base(message)
 		{
 		}
 
-		public BadXmlExpirationInfoException(string message, System.Exception innerException)
+		public BadXmlExpirationInfoException(string message, System.Exception innerException) : base(message, innerException)
 		{
 		}
 		
 		static BadXmlExpirationInfoException()
 		{
-			RuntimeProtection.Initialize();
 			return;
 		}
 	}
@@ -495,7 +486,6 @@ namespace ObsaDex.Jing.Engine
 		
 		static ButtonBarSetupImpl()
 		{
-			RuntimeProtection.Initialize();
 			return;
 		}
 	}
@@ -516,7 +506,6 @@ namespace ObsaDex.Jing.Engine
 		
 		static ClipboardPutter()
 		{
-			RuntimeProtection.Initialize();
 			return;
 		}
 	}
@@ -529,7 +518,6 @@ namespace ObsaDex.Jing.Engine
 		
 		static CommunicationManager()
 		{
-			RuntimeProtection.Initialize();
 			CommunicationManager._currentVersion = 1u;
 			return;
 		}
@@ -635,7 +623,6 @@ namespace ObsaDex.Jing.Engine
 		
 		static ContentDocumentBase()
 		{
-			RuntimeProtection.Initialize();
 			ContentDocumentBase._fileApi = new FileApi();
 			return;
 		}
@@ -822,7 +809,6 @@ namespace ObsaDex.Jing.Engine
 		
 		static CopyCredentials()
 		{
-			RuntimeProtection.Initialize();
 			CopyCredentials._currentVersion = 1u;
 			return;
 		}
@@ -965,7 +951,6 @@ namespace ObsaDex.Jing.Engine
 		
 		static CopyTarget()
 		{
-			RuntimeProtection.Initialize();
 			return;
 		}
 		
@@ -982,21 +967,20 @@ namespace ObsaDex.Jing.Engine
 		{
 		}
 
-		public CorruptHistoryItemException(string message)
+		public CorruptHistoryItemException(string message) : base(message)
 		{
 		}
 
-		public CorruptHistoryItemException(string message, System.Exception inner)
+		public CorruptHistoryItemException(string message, System.Exception inner) : base(message, inner)
 		{
 		}
 
-		protected CorruptHistoryItemException(SerializationInfo info, StreamingContext context)
+		protected CorruptHistoryItemException(SerializationInfo info, StreamingContext context) : base(info, context)
 		{
 		}
 		
 		static CorruptHistoryItemException()
 		{
-			RuntimeProtection.Initialize();
 			return;
 		}
 	}
@@ -1033,7 +1017,6 @@ namespace ObsaDex.Jing.Engine
 		
 		static CredentialsRequiredEventArgs()
 		{
-			RuntimeProtection.Initialize();
 			return;
 		}
 	}
@@ -1052,7 +1035,6 @@ namespace ObsaDex.Jing.Engine
 		
 		static Cryptographer()
 		{
-			RuntimeProtection.Initialize();
 			return;
 		}
 	}
@@ -1062,7 +1044,6 @@ namespace ObsaDex.Jing.Engine
 		
 		static CustomTemplateStringUtl()
 		{
-			RuntimeProtection.Initialize();
 			CustomTemplateStringUtl.shareTokensArray = new string[]{RuntimeProtection.DecodeBase64Unicode("ewA="), RuntimeProtection.DecodeBase64Unicode("fQA="), RuntimeProtection.DecodeBase64Unicode(""), RuntimeProtection.DecodeBase64Unicode(""), RuntimeProtection.DecodeBase64Unicode("")};
 			CustomTemplateStringUtl.replaceTokensArray = new string[]{RuntimeProtection.DecodeBase64Unicode("ewB7AA=="), RuntimeProtection.DecodeBase64Unicode("fQB9AA=="), RuntimeProtection.DecodeBase64Unicode("ewAwAH0A"), RuntimeProtection.DecodeBase64Unicode("ewAxAH0A"), RuntimeProtection.DecodeBase64Unicode("ewAyAH0A")};
 			return;
@@ -1128,7 +1109,6 @@ namespace ObsaDex.Jing.Engine
 		
 		static DeleteCompletedEventArgs()
 		{
-			RuntimeProtection.Initialize();
 			return;
 		}
 	}
@@ -1155,7 +1135,6 @@ namespace ObsaDex.Jing.Engine
 		
 		static DeleteItemEventArgs()
 		{
-			RuntimeProtection.Initialize();
 			return;
 		}
 	}
@@ -1190,7 +1169,6 @@ namespace ObsaDex.Jing.Engine
 		
 		static DSWebCamWrapper()
 		{
-			RuntimeProtection.Initialize();
 			return;
 		}
 	}
@@ -1213,7 +1191,6 @@ namespace ObsaDex.Jing.Engine
 		
 		static EmptyTargetButtonImpl()
 		{
-			RuntimeProtection.Initialize();
 			return;
 		}
 	}
@@ -1240,7 +1217,6 @@ namespace ObsaDex.Jing.Engine
 		
 		static ErrorEventArgs()
 		{
-			RuntimeProtection.Initialize();
 			return;
 		}
 	}
@@ -1302,7 +1278,6 @@ namespace ObsaDex.Jing.Engine
 		
 		static Etbd_Impl()
 		{
-			RuntimeProtection.Initialize();
 			return;
 		}
 	}
@@ -1345,7 +1320,6 @@ namespace ObsaDex.Jing.Engine
 		
 		static ExpirationInfo()
 		{
-			RuntimeProtection.Initialize();
 			return;
 		}
 	}
@@ -1373,7 +1347,6 @@ namespace ObsaDex.Jing.Engine
 		
 		static ExpiredRecordQuery()
 		{
-			RuntimeProtection.Initialize();
 			return;
 		}
 	}
@@ -1452,7 +1425,6 @@ namespace ObsaDex.Jing.Engine
 		
 		static FileApi()
 		{
-			RuntimeProtection.Initialize();
 			return;
 		}
 	}
@@ -1462,7 +1434,6 @@ namespace ObsaDex.Jing.Engine
 		
 		static FilenameValidation()
 		{
-			RuntimeProtection.Initialize();
 			StringBuilder charList = new StringBuilder(Path.GetInvalidFileNameChars().Length + 1);
 			foreach (char c in Path.GetInvalidFileNameChars())
 			{
@@ -1575,7 +1546,6 @@ namespace ObsaDex.Jing.Engine
 		
 		static FlickrApi()
 		{
-			RuntimeProtection.Initialize();
 			return;
 		}
 
@@ -1586,14 +1556,14 @@ namespace ObsaDex.Jing.Engine
 
 	public partial class FlickrCredentials : ShareCredentialsBase
 	{
-		
+		internal delegate void AuthTokenChangedDelegate(string newToken);
+
 		public FlickrCredentials()
 		{
 		}
 		
 		static FlickrCredentials()
 		{
-			RuntimeProtection.Initialize();
 			FlickrCredentials._currentVersion = 1u;
 			return;
 		}

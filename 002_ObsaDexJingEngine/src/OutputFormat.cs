@@ -3,7 +3,7 @@
  */
 namespace ObsaDex.Jing.Engine {
 	public enum OutputFormat {
-		MP4,
-		SWF
+		Mp4,
+		Swf
 	}
 }

@@ -4,14 +4,14 @@
 namespace ObsaDex.Jing.Engine {
 	public enum SelectionModifyDirection {
 		None,
-		PanArea,
-		ResizeNW,
-		ResizeN,
-		ResizeNE,
-		ResizeE,
-		ResizeSE,
-		ResizeS,
-		ResizeSW,
-		ResizeW
+		Move,
+		NW,
+		N,
+		NE,
+		E,
+		SE,
+		S,
+		SW,
+		W
 	}
 }

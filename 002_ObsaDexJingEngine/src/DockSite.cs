@@ -1,7 +1,7 @@
 /*
  * Names the four screen edges a launcher can dock to.
  */
-namespace ObsaDex.Jing.UI
+namespace ObsaDex.Jing.Engine
 {
     public enum DockSite
     {

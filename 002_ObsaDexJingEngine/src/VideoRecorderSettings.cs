@@ -1,9 +1,9 @@
 /*
- * Holds the video recorder's mute flag and toolbar opacity and stores them as attributes of a
- * VideoRecorderSettings element. Settings calls ReadXml and WriteXml as part of the main settings
- * file.
+ * Holds the video recorder's mute flag, toolbar opacity, output format and video hotkey switch and
+ * stores them as attributes of a VideoRecorderSettings element. ProgramImpl calls ReadXml and
+ * WriteXml as part of the main settings file.
  */
-namespace ObsaDex.Jing.UI {
+namespace ObsaDex.Jing.Engine {
 	using System.Xml;
 	using System.Xml.XPath;
 
@@ -13,6 +13,8 @@ namespace ObsaDex.Jing.UI {
 		#region Members
 		bool _mute = false;
 		private double _recordingToolbarOpacity = 0.6;
+		private OutputFormat _outputFormat = OutputFormat.Swf;
+		private bool _useVideoHotKeys = true;
 		#endregion
 
 		#region Properties
@@ -26,6 +28,18 @@ namespace ObsaDex.Jing.UI {
 		{
 			get { return this._mute; }
 			set { this._mute = value; }
+		}
+
+		public OutputFormat OutputFormat
+		{
+			get { return this._outputFormat; }
+			set { this._outputFormat = value; }
+		}
+
+		public bool UseVideoHotKeys
+		{
+			get { return this._useVideoHotKeys; }
+			set { this._useVideoHotKeys = value; }
 		}
 
 		#endregion
@@ -49,6 +63,13 @@ namespace ObsaDex.Jing.UI {
 					temp2 = 0.6;
 
 				this._recordingToolbarOpacity = temp2;
+
+				OutputFormat format;
+				if (System.Enum.TryParse(settingsNode.GetAttribute("OutputFormat", string.Empty), out format))
+					this._outputFormat = format;
+
+				if (bool.TryParse(settingsNode.GetAttribute("UseVideoHotKeys", string.Empty), out temp))
+					this._useVideoHotKeys = temp;
 			}
 		}
 
@@ -61,6 +82,8 @@ namespace ObsaDex.Jing.UI {
 			writer.WriteStartElement("VideoRecorderSettings");
 			writer.WriteAttributeString("Mute", this._mute.ToString());
 			writer.WriteAttributeString("RecordingToolbarOpacity", this._recordingToolbarOpacity.ToString());
+			writer.WriteAttributeString("OutputFormat", this._outputFormat.ToString());
+			writer.WriteAttributeString("UseVideoHotKeys", this._useVideoHotKeys.ToString());
 			writer.WriteEndElement();
 			
 		}

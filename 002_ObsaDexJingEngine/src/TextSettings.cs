@@ -1,0 +1,49 @@
+/*
+ * Text tool settings: font colour, outline colour, font family and size, kept in the settings XML.
+ */
+using System.Windows.Media;
+using System.Xml;
+using System.Xml.XPath;
+
+namespace ObsaDex.Jing.Engine
+{
+	public class TextSettings
+	{
+		private Color _fontColor = Colors.Black;
+		private Color _outlineColor = Colors.White;
+		private FontFamily _fontFamily = new FontFamily("Arial");
+		private double _fontSize = 16;
+
+		public Color FontColor
+		{
+			get { return _fontColor; }
+			set { _fontColor = value; }
+		}
+
+		public Color OutlineColor
+		{
+			get { return _outlineColor; }
+			set { _outlineColor = value; }
+		}
+
+		public FontFamily FontFamily
+		{
+			get { return _fontFamily; }
+			set { _fontFamily = value; }
+		}
+
+		public double FontSize
+		{
+			get { return _fontSize; }
+			set { _fontSize = value; }
+		}
+
+		public void SaveSettings(XmlWriter writer)
+		{
+		}
+
+		public void LoadSettings(XPathNavigator navigator)
+		{
+		}
+	}
+}

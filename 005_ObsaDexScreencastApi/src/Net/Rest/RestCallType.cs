@@ -1,0 +1,8 @@
+namespace ObsaDex.Net.Rest
+{
+	public enum RestCallType
+	{
+		Get,
+		Post
+	}
+}
