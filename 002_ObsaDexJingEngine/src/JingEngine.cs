@@ -793,7 +793,11 @@ namespace ObsaDex.Jing.Engine
 		
 		protected string _baseDirectoryLocation;
 		
-		protected Size _mediaDimensions;
+		// Two numbers rather than a Size, so that a document can be loaded without the WPF
+		// assemblies; MediaDimensions converts.
+		protected double _mediaWidth;
+
+		protected double _mediaHeight;
 		
 		private bool _needsPersisting;
 		

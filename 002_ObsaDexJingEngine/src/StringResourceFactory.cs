@@ -1,13 +1,13 @@
 /*
  * Static lookup for resource strings that delegates to a swappable IStringResourceFactory. The
- * static constructor installs StringResourceFactoryImpl_Dummy, and the write-only StringFactory
- * setter takes a replacement but has an empty body. Every lookup returns an empty string.
+ * static constructor installs StringResourceFactoryImpl_Dummy, whose lookups return an empty
+ * string, until the program sets its own factory.
  */
 namespace ObsaDex.Jing.Engine
 {
 	public static class StringResourceFactory
 	{
-		public static IStringResourceFactory StringFactory { set {} }
+		public static IStringResourceFactory StringFactory { set { _stringFactory = value; } }
 		private static IStringResourceFactory _stringFactory;
 
         static StringResourceFactory()
@@ -17,7 +17,7 @@ namespace ObsaDex.Jing.Engine
 
 		public static string GetResourceString( string keyValue )
 		{
-            return string.Empty;
+            return _stringFactory.GetResourceString( keyValue );
 		}
 	}
 

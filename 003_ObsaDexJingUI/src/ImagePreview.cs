@@ -34,6 +34,7 @@ namespace ObsaDex.Jing.UI {
 		public ImagePreview(IPreviewWindowImpl previewWindowImpl, ImageHistoryItem imageHistoryItem)
 			: base(previewWindowImpl, imageHistoryItem) {
 			InitializeComponent();
+			SizeChanged += OnSizeChanged;
 			// ToolSettings must be assigned before UpdateColorButton, which reads the arrow colour
 			// from it.
 			ToolSettings.PaintToolSettings = _previewWindowImpl.PaintToolSettings;

@@ -14,7 +14,7 @@ namespace ObsaDex.Jing.UI {
     /// <summary>
     /// FlickrCredentialsUI
     /// </summary>
-    public class FlickrCredentialsUI : System.Windows.Controls.UserControl, ObsaDex.Jing.Engine.ISettingsPanel, System.Windows.Markup.IComponentConnector {
+    public partial class FlickrCredentialsUI : System.Windows.Controls.UserControl, ObsaDex.Jing.Engine.ISettingsPanel, System.Windows.Markup.IComponentConnector {
         
         /// <summary>
         /// Shared by loading, authentication and target creation. The instance is changed in place
@@ -22,36 +22,6 @@ namespace ObsaDex.Jing.UI {
         /// InitCredentialFields receives the user's edits.
         /// </summary>
         private ObsaDex.Jing.Engine.FlickrCredentials _credentials = null;
-        
-        internal System.Windows.Controls.Grid _layoutArea;
-        
-        internal System.Windows.Controls.Border _authenticationStackPanel;
-        
-        internal System.Windows.Controls.TextBlock _connectedAsText;
-        
-        internal System.Windows.Controls.Button _authenticateButton;
-        
-        internal System.Windows.Controls.Grid _optionsPanel;
-        
-        internal System.Windows.Controls.TextBox _flickrSetTextBox;
-        
-        internal System.Windows.Controls.StackPanel _permissionsPanel;
-        
-        internal System.Windows.Controls.RadioButton _isPrivateRadioButton;
-        
-        internal System.Windows.Controls.CheckBox _isFriendCheckBox;
-        
-        internal System.Windows.Controls.CheckBox _isFamilyCheckBox;
-        
-        internal System.Windows.Controls.RadioButton _isPublicRadioButton;
-        
-        internal System.Windows.Controls.ComboBox _clipboardContentsCombobox;
-        
-        internal System.Windows.Controls.ComboBoxItem URLSelection;
-        
-        internal System.Windows.Controls.ComboBoxItem EmbedCodeSelection;
-        
-        private bool _contentLoaded;
 
         public FlickrCredentialsUI()
         {
@@ -116,7 +86,7 @@ namespace ObsaDex.Jing.UI {
             // gives the embed code.
             _credentials.ShareReturnType = URLSelection.IsSelected
                                                ? Engine.ShareReturnType.Url
-                                               : Engine.ShareReturnType.EmbedCode;
+                                               : Engine.ShareReturnType.Embed;
 
             // Each call makes a new target, but all of them share the panel's single credentials
             // object.
@@ -196,100 +166,6 @@ namespace ObsaDex.Jing.UI {
             // Unchecking public makes both boxes editable again, with whatever states they held.
             _isFamilyCheckBox.IsEnabled = true;
             _isFriendCheckBox.IsEnabled = true;
-        }
-
-        /// <summary>
-        /// InitializeComponent
-        /// </summary>
-        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        public void InitializeComponent() {
-            if (_contentLoaded) {
-                return;
-            }
-            _contentLoaded = true;
-            System.Uri resourceLocater = new System.Uri("/Jing;component/buttonsetup/edittargetbutton/credentialsuis/flickrcredentialsui.xaml", System.UriKind.Relative);
-            
-            #line 1 "..\..\..\ButtonSetup\EditTargetButton\CredentialsUIs\FlickrCredentialsUI.xaml"
-            System.Windows.Application.LoadComponent(this, resourceLocater);
-            
-            #line default
-            #line hidden
-        }
-        
-        /// <summary>
-        /// Connect
-        /// </summary>
-        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Never)]
-        void System.Windows.Markup.IComponentConnector.Connect(int connectionId, object target) {
-            // Markup loading calls this once per connected element, passing its id. Each case
-            // stores the element in its field, and ids 4 and 11 also attach the click and check
-            // handlers.
-            switch (connectionId)
-            {
-            case 1:
-            this._layoutArea = ((System.Windows.Controls.Grid)(target));
-            return;
-            case 2:
-            this._authenticationStackPanel = ((System.Windows.Controls.Border)(target));
-            return;
-            case 3:
-            this._connectedAsText = ((System.Windows.Controls.TextBlock)(target));
-            return;
-            case 4:
-            this._authenticateButton = ((System.Windows.Controls.Button)(target));
-            
-            #line 21 "..\..\..\ButtonSetup\EditTargetButton\CredentialsUIs\FlickrCredentialsUI.xaml"
-            this._authenticateButton.Click += new System.Windows.RoutedEventHandler(this.OnAuthenticate);
-            
-            #line default
-            #line hidden
-            return;
-            case 5:
-            this._optionsPanel = ((System.Windows.Controls.Grid)(target));
-            return;
-            case 6:
-            this._flickrSetTextBox = ((System.Windows.Controls.TextBox)(target));
-            return;
-            case 7:
-            this._permissionsPanel = ((System.Windows.Controls.StackPanel)(target));
-            return;
-            case 8:
-            this._isPrivateRadioButton = ((System.Windows.Controls.RadioButton)(target));
-            return;
-            case 9:
-            this._isFriendCheckBox = ((System.Windows.Controls.CheckBox)(target));
-            return;
-            case 10:
-            this._isFamilyCheckBox = ((System.Windows.Controls.CheckBox)(target));
-            return;
-            case 11:
-            this._isPublicRadioButton = ((System.Windows.Controls.RadioButton)(target));
-            
-            #line 52 "..\..\..\ButtonSetup\EditTargetButton\CredentialsUIs\FlickrCredentialsUI.xaml"
-            this._isPublicRadioButton.Checked += new System.Windows.RoutedEventHandler(this.OnIsPublicRadioBtnChecked);
-            
-            #line default
-            #line hidden
-            
-            #line 53 "..\..\..\ButtonSetup\EditTargetButton\CredentialsUIs\FlickrCredentialsUI.xaml"
-            this._isPublicRadioButton.Unchecked += new System.Windows.RoutedEventHandler(this.OnIsPublicRadioBtnUnchecked);
-            
-            #line default
-            #line hidden
-            return;
-            case 12:
-            this._clipboardContentsCombobox = ((System.Windows.Controls.ComboBox)(target));
-            return;
-            case 13:
-            this.URLSelection = ((System.Windows.Controls.ComboBoxItem)(target));
-            return;
-            case 14:
-            this.EmbedCodeSelection = ((System.Windows.Controls.ComboBoxItem)(target));
-            return;
-            }
-            // Reached only by an id outside 1 to 14, since every case returns first.
-            this._contentLoaded = true;
         }
     }
 }

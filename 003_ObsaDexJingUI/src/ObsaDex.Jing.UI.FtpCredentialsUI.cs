@@ -15,39 +15,13 @@ namespace ObsaDex.Jing.UI {
     /// <summary>
     /// FtpCredentialsUI
     /// </summary>
-    public class FtpCredentialsUI : System.Windows.Controls.UserControl, ObsaDex.Jing.Engine.ISettingsPanel, System.Windows.Markup.IComponentConnector {
+    public partial class FtpCredentialsUI : System.Windows.Controls.UserControl, ObsaDex.Jing.Engine.ISettingsPanel, System.Windows.Markup.IComponentConnector {
         
         /// <summary>
         /// Filled only as a side effect of AreRequireFieldsValid through uint.TryParse;
         /// CreateShareTargetFromCredentialsUI reads it right after a successful validation.
         /// </summary>
         private uint _portToConnectTo;
-        
-        internal System.Windows.Controls.TextBox _serverAddressTextBox;
-        
-        internal System.Windows.Controls.TextBox _portNumberTextBox;
-        
-        internal System.Windows.Controls.TextBox _directoryTextBox;
-        
-        internal System.Windows.Controls.TextBox _userNameTextBox;
-        
-        internal System.Windows.Controls.PasswordBox _passwordTextBox;
-        
-        internal System.Windows.Controls.CheckBox _rememberPasswordCheckBox;
-        
-        internal System.Windows.Controls.TextBlock _messageText;
-        
-        internal System.Windows.Controls.ComboBoxItem NoneReturnTextOption;
-        
-        internal System.Windows.Controls.ComboBoxItem CustomReturnTextOption;
-        
-        internal System.Windows.Controls.StackPanel CustomTextStackPanel;
-        
-        internal System.Windows.Controls.TextBox _imageCustomReturnTextBox;
-        
-        internal System.Windows.Controls.TextBox _videoCustomReturnTextBox;
-        
-        private bool _contentLoaded;
 
         public FtpCredentialsUI()
         {
@@ -264,131 +238,6 @@ namespace ObsaDex.Jing.UI {
             // Hidden, unlike Collapsed, keeps the message line's space in the layout, so the form
             // does not shift as the user types.
             _messageText.Visibility = System.Windows.Visibility.Hidden;
-        }
-
-        /// <summary>
-        /// InitializeComponent
-        /// </summary>
-        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        public void InitializeComponent() {
-            if (_contentLoaded) {
-                return;
-            }
-            _contentLoaded = true;
-            System.Uri resourceLocater = new System.Uri("/Jing;component/buttonsetup/edittargetbutton/credentialsuis/ftpcredentialsui.xaml", System.UriKind.Relative);
-            
-            #line 1 "..\..\..\ButtonSetup\EditTargetButton\CredentialsUIs\FTPCredentialsUI.xaml"
-            System.Windows.Application.LoadComponent(this, resourceLocater);
-            
-            #line default
-            #line hidden
-        }
-        
-        /// <summary>
-        /// Connect
-        /// </summary>
-        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Never)]
-        void System.Windows.Markup.IComponentConnector.Connect(int connectionId, object target) {
-            // Each id stores its element in a field and, where the markup names a handler,
-            // attaches it. Id 1 is the panel itself and gets the Loaded handler, the five text and
-            // password boxes get the key handler, id 8 is the test button and id 13 is the
-            // hyperlink.
-            switch (connectionId)
-            {
-            case 1:
-            
-            #line 3 "..\..\..\ButtonSetup\EditTargetButton\CredentialsUIs\FTPCredentialsUI.xaml"
-            ((ObsaDex.Jing.UI.FtpCredentialsUI)(target)).Loaded += new System.Windows.RoutedEventHandler(this.UserControl_Loaded);
-            
-            #line default
-            #line hidden
-            return;
-            case 2:
-            this._serverAddressTextBox = ((System.Windows.Controls.TextBox)(target));
-            
-            #line 22 "..\..\..\ButtonSetup\EditTargetButton\CredentialsUIs\FTPCredentialsUI.xaml"
-            this._serverAddressTextBox.PreviewKeyDown += new System.Windows.Input.KeyEventHandler(this.OnPreviewKeyDown);
-            
-            #line default
-            #line hidden
-            return;
-            case 3:
-            this._portNumberTextBox = ((System.Windows.Controls.TextBox)(target));
-            
-            #line 27 "..\..\..\ButtonSetup\EditTargetButton\CredentialsUIs\FTPCredentialsUI.xaml"
-            this._portNumberTextBox.PreviewKeyDown += new System.Windows.Input.KeyEventHandler(this.OnPreviewKeyDown);
-            
-            #line default
-            #line hidden
-            return;
-            case 4:
-            this._directoryTextBox = ((System.Windows.Controls.TextBox)(target));
-            
-            #line 32 "..\..\..\ButtonSetup\EditTargetButton\CredentialsUIs\FTPCredentialsUI.xaml"
-            this._directoryTextBox.PreviewKeyDown += new System.Windows.Input.KeyEventHandler(this.OnPreviewKeyDown);
-            
-            #line default
-            #line hidden
-            return;
-            case 5:
-            this._userNameTextBox = ((System.Windows.Controls.TextBox)(target));
-            
-            #line 37 "..\..\..\ButtonSetup\EditTargetButton\CredentialsUIs\FTPCredentialsUI.xaml"
-            this._userNameTextBox.PreviewKeyDown += new System.Windows.Input.KeyEventHandler(this.OnPreviewKeyDown);
-            
-            #line default
-            #line hidden
-            return;
-            case 6:
-            this._passwordTextBox = ((System.Windows.Controls.PasswordBox)(target));
-            
-            #line 42 "..\..\..\ButtonSetup\EditTargetButton\CredentialsUIs\FTPCredentialsUI.xaml"
-            this._passwordTextBox.PreviewKeyDown += new System.Windows.Input.KeyEventHandler(this.OnPreviewKeyDown);
-            
-            #line default
-            #line hidden
-            return;
-            case 7:
-            this._rememberPasswordCheckBox = ((System.Windows.Controls.CheckBox)(target));
-            return;
-            case 8:
-            
-            #line 46 "..\..\..\ButtonSetup\EditTargetButton\CredentialsUIs\FTPCredentialsUI.xaml"
-            ((System.Windows.Controls.Button)(target)).Click += new System.Windows.RoutedEventHandler(this.OnTestButtonClick);
-            
-            #line default
-            #line hidden
-            return;
-            case 9:
-            this._messageText = ((System.Windows.Controls.TextBlock)(target));
-            return;
-            case 10:
-            this.NoneReturnTextOption = ((System.Windows.Controls.ComboBoxItem)(target));
-            return;
-            case 11:
-            this.CustomReturnTextOption = ((System.Windows.Controls.ComboBoxItem)(target));
-            return;
-            case 12:
-            this.CustomTextStackPanel = ((System.Windows.Controls.StackPanel)(target));
-            return;
-            case 13:
-            
-            #line 93 "..\..\..\ButtonSetup\EditTargetButton\CredentialsUIs\FTPCredentialsUI.xaml"
-            ((System.Windows.Documents.Hyperlink)(target)).RequestNavigate += new System.Windows.Navigation.RequestNavigateEventHandler(this.OnRequestNavigate);
-            
-            #line default
-            #line hidden
-            return;
-            case 14:
-            this._imageCustomReturnTextBox = ((System.Windows.Controls.TextBox)(target));
-            return;
-            case 15:
-            this._videoCustomReturnTextBox = ((System.Windows.Controls.TextBox)(target));
-            return;
-            }
-            // Reached only by an id outside 1 to 15, since every case returns first.
-            this._contentLoaded = true;
         }
     }
 }

@@ -13,13 +13,7 @@ namespace ObsaDex.Jing.UI {
     /// <summary>
     /// GoProCredentialsUI
     /// </summary>
-    public class GoProCredentialsUI : System.Windows.Controls.UserControl, ObsaDex.Jing.Engine.ISettingsPanel, System.Windows.Markup.IComponentConnector {
-        
-        internal System.Windows.Controls.StackPanel _goProContainer;
-        
-        internal PopupExpander _goProExpander;
-        
-        private bool _contentLoaded;
+    public partial class GoProCredentialsUI : System.Windows.Controls.UserControl, ObsaDex.Jing.Engine.ISettingsPanel, System.Windows.Markup.IComponentConnector {
 
         public GoProCredentialsUI()
         {
@@ -102,57 +96,6 @@ namespace ObsaDex.Jing.UI {
         {
             // Declining only collapses the expander; nothing is stored.
             _goProExpander.IsExpanded = false;
-        }
-        
-        /// <summary>
-        /// InitializeComponent
-        /// </summary>
-        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        public void InitializeComponent() {
-            if (_contentLoaded) {
-                return;
-            }
-            _contentLoaded = true;
-            System.Uri resourceLocater = new System.Uri("/Jing;component/buttonsetup/edittargetbutton/credentialsuis/goprocredentialsui.xa" +
-                    "ml", System.UriKind.Relative);
-            
-            #line 1 "..\..\..\ButtonSetup\EditTargetButton\CredentialsUIs\GoProCredentialsUI.xaml"
-            System.Windows.Application.LoadComponent(this, resourceLocater);
-            
-            #line default
-            #line hidden
-        }
-        
-        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        internal System.Delegate _CreateDelegate(System.Type delegateType, string handler) {
-            // Binds the named instance method of this control to the given delegate type;
-            // Delegate.CreateDelegate throws if no method with a matching signature exists.
-            return System.Delegate.CreateDelegate(delegateType, this, handler);
-        }
-        
-        /// <summary>
-        /// Connect
-        /// </summary>
-        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Never)]
-        void System.Windows.Markup.IComponentConnector.Connect(int connectionId, object target) {
-            // Only the container and the expander are stored here; this method attaches no
-            // handlers.
-            switch (connectionId)
-            {
-            case 1:
-            this._goProContainer = ((System.Windows.Controls.StackPanel)(target));
-            return;
-            case 2:
-            
-            #line 18 "..\..\..\ButtonSetup\EditTargetButton\CredentialsUIs\GoProCredentialsUI.xaml"
-            this._goProExpander = ((ObsaDex.Jing.UI.PopupExpander)(target));
-            
-            #line default
-            #line hidden
-            return;
-            }
-            this._contentLoaded = true;
         }
     }
 }

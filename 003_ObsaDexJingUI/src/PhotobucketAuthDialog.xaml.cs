@@ -20,7 +20,12 @@ namespace ObsaDex.Jing.UI
 		/// True between a successful first step and the following click.
 		/// </summary>
 		bool _authorized;
-		
+
+		public PhotobucketAuthDialog()
+		{
+			InitializeComponent();
+		}
+
 
 		private void StartDrag(object sender, MouseEventArgs e)
 		{

@@ -14,6 +14,11 @@ namespace ObsaDex.Jing.UI
 	/// </summary>	
 	public partial class PhotobucketSettings : Window
 	{
+		public PhotobucketSettings()
+		{
+			InitializeComponent();
+		}
+
 		#region Event Handlers
 
 		private void OnLoaded(object sender, RoutedEventArgs e)

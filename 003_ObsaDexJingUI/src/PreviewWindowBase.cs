@@ -5,8 +5,7 @@
  * and the window closes only if the target's PreUpload returns true. Closing saves the item and
  * asks the helper to share it; a ShareCanceledException cancels the close and raises
  * RemoveFromHistoryEvent. The helper's share and history events are re-raised as this window's own
- * events. OnLoaded, OnClosing and OnClosed are not attached here, so a derived window has to wire
- * them.
+ * events. The constructor attaches OnLoaded, OnClosing and OnClosed.
  */
 using System;
 using System.Windows;
@@ -54,6 +53,9 @@ namespace ObsaDex.Jing.UI
             _previewWindowHelper = new PreviewWindowHelper();
             _previewWindowHelper.ShareEvent += new EventHandler<HistoryItemEventArgs>(SharePassThru);
             _previewWindowHelper.AddToHistoryEvent += new EventHandler<HistoryItemEventArgs>(AddToHistoryPassThru);
+            Loaded += OnLoaded;
+            Closing += OnClosing;
+            Closed += OnClosed;
         }
         #endregion
 
@@ -95,7 +97,9 @@ namespace ObsaDex.Jing.UI
                 {
                     // Each window gets a clone of every implementation, so for example 5 shared
                     // targets with 3 supporting PNG yield 3 buttons.
-                    TargetButtonList.Add(new TargetButtonUI(buttonImpl.Clone()));
+                    TargetButtonUI button = new TargetButtonUI(buttonImpl.Clone());
+                    button.Click += OnTargetButtonClick;
+                    TargetButtonList.Add(button);
                 }
             }
             // UpdateSize needs ActualWidth and ActualHeight after the new buttons have been

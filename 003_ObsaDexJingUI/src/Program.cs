@@ -203,7 +203,7 @@ namespace ObsaDex.Jing.UI
 				return;
 			}
 			
-			ScreencastApi.InitalizeApi(Settings.Default.ServiceUrl);
+			ScreencastApi.InitalizeApi(Properties.Settings.Default.ServiceUrl);
 
 			Instance.ClearTempFolder();
 
@@ -1102,7 +1102,7 @@ namespace ObsaDex.Jing.UI
 		{
 			// Not using currentContext as a checker because the download of a file
 			// would not have one
-			if( UpdateChecker.UpdateStatus == UpdateChecker.UpdateDownloadStatus.DownloadInProgress )
+			if( UpdateChecker.UpdateStatus == UpdateChecker.UpdateDownloadStatus.Downloading )
 			{
 				UpdateChecker.CancelDownload();
 			}
@@ -1256,7 +1256,7 @@ namespace ObsaDex.Jing.UI
 		{
 			public Uri ProvideUrl()
 			{
-				return new Uri(Settings.Default.UpdaterServiceUrl);
+				return new Uri(Properties.Settings.Default.UpdaterServiceUrl);
 			}
 		}
 

@@ -83,7 +83,7 @@ namespace ObsaDex.Jing.UI
             // type.
             _creds = creds as ScreencastCredentials;
 
-            if (_creds.ShareReturnType == ShareReturnType.UrlOnly)
+            if (_creds.ShareReturnType == ShareReturnType.Url)
             {
                 URLSelection.IsSelected = true;
             }
@@ -314,7 +314,7 @@ namespace ObsaDex.Jing.UI
             {
                 EmailToAttempt = ScreencastCredentials.MasterEmail,
                 AuthCode = ScreencastCredentials.MasterAuthCode,
-                ShareReturnType = URLSelection.IsSelected ? ShareReturnType.UrlOnly : ShareReturnType.UrlAndEmbedCode,
+                ShareReturnType = URLSelection.IsSelected ? ShareReturnType.Url : ShareReturnType.UrlAndEmbed,
                 MediaGroupName = shareFolderItemBox.Tag.ToString() == String.Empty ? "Jing" : shareFolderItemBox.Tag.ToString(),
                 IsCommentEnabled = IsCommentEnabledCheckBox.IsChecked ?? false,
                 IsCommentEmailNotificationEnabled = IsCommentEmailNotificationEnabledCheckBox.IsChecked ?? false 

@@ -43,9 +43,8 @@ namespace ObsaDex.Jing.UI
         {
             try
             {
-                // Process.Start with a URL string goes through the shell, which opens the default
-                // browser.
-                Process.Start(uriToLaunch);
+                // Going through the shell opens the default browser for a URL.
+                Process.Start(new ProcessStartInfo(uriToLaunch) { UseShellExecute = true });
             }
             catch (Exception e)
             {

@@ -39,7 +39,7 @@ namespace ObsaDex.Jing.UI
 			_userNameText.Text = ytCreds.LoginToAttempt;
 			_passwordText.Password = ytCreds.PasswordToAttempt;
 
-			if (ytCreds.ShareReturnType == ShareReturnType.ExternalUri)
+			if (ytCreds.ShareReturnType == ShareReturnType.Url)
 			{
 				URLSelection.IsSelected = true;
 			}
@@ -85,7 +85,7 @@ namespace ObsaDex.Jing.UI
 				ytCreds.PasswordToAttempt = password;
 				// Choosing the embed item stores ShareReturnType.None rather than a separate embed
 				// value.
-				ytCreds.ShareReturnType = URLSelection.IsSelected ? ShareReturnType.ExternalUri : ShareReturnType.None;
+				ytCreds.ShareReturnType = URLSelection.IsSelected ? ShareReturnType.Url : ShareReturnType.None;
 				target = new YouTubeTarget();
 				target.Credentials = ytCreds;
 			}

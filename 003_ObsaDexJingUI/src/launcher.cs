@@ -857,7 +857,7 @@ namespace ObsaDex.Jing.UI
 
                     // if free user, remind them for upsell
                     if (application.AccountStatusChecker.AccountStatus !=
-                        AccountStatus.Paid)
+                        AccountStatus.Pro)
                     {
                         // Shows the dialog only on exactly the third start, and only for accounts
                         // that are not Paid; the launcher owns the dialog.

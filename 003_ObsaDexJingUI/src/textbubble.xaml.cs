@@ -14,7 +14,6 @@ using System.Windows.Controls;
 using System.Windows.Documents;
 using System.Windows.Media;
 using System.Windows.Media.Effects;
-using ColorSelector;
 
 namespace ObsaDex.Jing.UI
 {
@@ -156,7 +155,7 @@ namespace ObsaDex.Jing.UI
             _textControl.Focus();
         }
 
-        void _textMod_ColorPicked(object sender, ColorPickedEventArgs args)
+        void _textMod_ColorPicked(object sender, ColorSelector.ColorPickedEventArgs args)
         {
             _textControl.Foreground = new SolidColorBrush(args.ColorPicked);
             ToolSettings.TextSettings.FontColor = args.ColorPicked;

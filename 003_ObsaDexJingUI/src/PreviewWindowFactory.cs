@@ -1,0 +1,25 @@
+using ObsaDex.Jing.Engine;
+
+namespace ObsaDex.Jing.UI
+{
+	/// <summary>
+	/// Builds the preview window for each kind of history item.
+	/// </summary>
+	public class PreviewWindowFactory : IPreviewWindowFactory
+	{
+		public IPreviewWindow CreateImagePreview(IPreviewWindowImpl previewWindowImpl, ImageHistoryItem historyItem)
+		{
+			return new ImagePreview(previewWindowImpl, historyItem);
+		}
+
+		public IPreviewWindow CreateSWFPreview(IPreviewWindowImpl previewWindowImpl, SWFHistoryItem swfHistoryItem)
+		{
+			return null;
+		}
+
+		public IPreviewWindow CreateMP4Preview(IPreviewWindowImpl previewWindowImpl, MP4HistoryItem mp4HistoryItem)
+		{
+			return null;
+		}
+	}
+}

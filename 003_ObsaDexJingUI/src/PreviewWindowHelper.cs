@@ -1,0 +1,70 @@
+/*
+ * What a preview window does when it closes: it keeps the capture in the data store, under the
+ * title typed and with the annotated image, bound to the target button clicked, and then asks for
+ * that capture to be shared.
+ */
+using System;
+using System.Windows.Media.Imaging;
+using ObsaDex.Jing.Engine;
+
+namespace ObsaDex.Jing.UI
+{
+	public class PreviewWindowHelper
+	{
+		public event EventHandler<HistoryItemEventArgs> ShareEvent;
+		public event EventHandler<HistoryItemEventArgs> AddToHistoryEvent;
+
+		public TargetButtonImpl TargetButtonSelected { get; set; }
+		public bool IsNewCapture { get; set; }
+		public bool WasCancelled { get; set; }
+		public string Title { get; set; }
+		public bool ImageHasBeenChanged { get; set; }
+		public BitmapSource CurrentImage { get; set; }
+
+		private bool WillShare
+		{
+			get { return !WasCancelled && TargetButtonSelected != null && !(TargetButtonSelected is EmptyTargetButtonImpl); }
+		}
+
+		/// <summary>
+		/// Replaces the item by a copy when its title, image or target changes, saves it, and adds a
+		/// new capture to the history.
+		/// </summary>
+		public void SaveToDataStore(ref IHistoryItem item)
+		{
+			string title = string.IsNullOrEmpty(Title) ? item.Title : Title;
+			if (ImageHasBeenChanged || WillShare || title != item.Title)
+			{
+				IShareTarget target = WillShare ? TargetButtonSelected.ShareTarget : item.ShareTarget;
+				string buttonName = WillShare ? TargetButtonSelected.ButtonName : item.TargetButtonName;
+				BitmapSource image = ImageHasBeenChanged && CurrentImage != null ? CurrentImage : null;
+				item = item.CreateSimilarHistoryItem(image, target, buttonName, title);
+			}
+			item.Save();
+			if (IsNewCapture && AddToHistoryEvent != null)
+			{
+				AddToHistoryEvent(this, new HistoryItemEventArgs(item));
+				IsNewCapture = false;
+			}
+		}
+
+		/// <summary>
+		/// Shares the item to the target button clicked; throws ShareCanceledException when the
+		/// share was refused before it started (for example a login the user cancelled).
+		/// </summary>
+		public void ShareDocument(IHistoryItem item)
+		{
+			if (!WillShare || ShareEvent == null)
+			{
+				return;
+			}
+			HistoryItemEventArgs args = new HistoryItemEventArgs(item);
+			ShareEvent(this, args);
+			TargetButtonSelected = null;
+			if (args.Canceled)
+			{
+				throw new ShareCanceledException();
+			}
+		}
+	}
+}
