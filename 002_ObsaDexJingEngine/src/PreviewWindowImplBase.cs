@@ -24,9 +24,12 @@ namespace ObsaDex.Jing.Engine
 			set { _previewWindowFactory = value; }
 		}
 
+		/// <summary>
+		/// Made on first use, so that the implementation can be built without the WPF assemblies.
+		/// </summary>
 		public IPaintToolSettings PaintToolSettings
 		{
-			get { return _paintToolSettings; }
+			get { return _paintToolSettings ?? (_paintToolSettings = new PaintToolSettings()); }
 			set { _paintToolSettings = value; }
 		}
 

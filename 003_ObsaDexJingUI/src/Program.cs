@@ -172,6 +172,9 @@ namespace ObsaDex.Jing.UI
 			_currentCopyRight = (AssemblyCopyrightAttribute)Attribute.GetCustomAttribute(Assembly.GetExecutingAssembly(), typeof(AssemblyCopyrightAttribute));
 			_updateChecker = new UpdateChecker(new RestApiProvider(), UpdaterUrl, ObsaDex.Jing.UI.Properties.Settings.Default.UpdaterApplicationGuid, _currentVersion, new WrappedWebClient());
 
+			JingDefines.PurchasePageUri = new Uri(Properties.Settings.Default.PurchasePageUrl);
+			JingDefines.AccountStatusCheckUri = new Uri(Properties.Settings.Default.PurchaseRecordStoreUrl);
+
 			// Initialize the account status checker
 			IPurchaseRecordQuery recordQuery = new PurchaseRecordQuery(JingDefines.AccountStatusCheckUri);
 			_accountStatusChecker = new AccountStatusChecker(recordQuery);

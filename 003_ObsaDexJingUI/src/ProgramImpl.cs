@@ -24,7 +24,6 @@ namespace ObsaDex.Jing.UI
 		private readonly ObservableCollection<TargetButtonImpl> _targetButtons = new ObservableCollection<TargetButtonImpl>();
 		private readonly LauncherSettings _launcherSettings = new LauncherSettings();
 		private readonly VideoRecorderSettings _videoRecorderSettings = new VideoRecorderSettings();
-		private readonly IPaintToolSettings _paintToolSettings = new PaintToolSettings();
 		private readonly WebCamImpl _webCamImpl = new WebCamImpl(new DSWebCamWrapper());
 
 		private IPreviewWindowImpl _previewWindowImpl;
@@ -59,15 +58,20 @@ namespace ObsaDex.Jing.UI
 				_launcherImpl = value.CreateLauncherImpl();
 				_launcherImpl.Settings = _launcherSettings;
 
+				IPaintToolSettings paintToolSettings = null;
 				if (_previewWindowImpl != null)
 				{
+					paintToolSettings = _previewWindowImpl.PaintToolSettings;
 					_previewWindowImpl.ShareEvent -= OnShare;
 					_previewWindowImpl.AddToHistoryEvent -= OnAddToHistory;
 					_previewWindowImpl.RemoveFromHistoryEvent -= OnRemoveFromHistory;
 				}
 				_previewWindowImpl = value.CreatePreviewImpl(_previewWindowFactory);
 				_previewWindowImpl.TargetButtonList = _targetButtons;
-				_previewWindowImpl.PaintToolSettings = _paintToolSettings;
+				if (paintToolSettings != null)
+				{
+					_previewWindowImpl.PaintToolSettings = paintToolSettings;
+				}
 				_previewWindowImpl.AddOfficeButtonAsDefault = _addOfficeButtonAsDefault;
 				_previewWindowImpl.ShareEvent += OnShare;
 				_previewWindowImpl.AddToHistoryEvent += OnAddToHistory;
@@ -199,8 +203,6 @@ namespace ObsaDex.Jing.UI
 			XPathNavigator node = root.SelectSingleNode("LauncherSettings");
 			if (node != null) _launcherSettings.LoadSettings(node);
 			_videoRecorderSettings.ReadXml(root);
-			node = root.SelectSingleNode("PaintToolSettings");
-			if (node != null) _paintToolSettings.LoadSettings(node);
 			node = root.SelectSingleNode("CommunicationManager");
 			if (node != null) _commMgr.LoadSettings(node, _targetButtons);
 			node = root.SelectSingleNode("PreviewWindow");
@@ -235,7 +237,6 @@ namespace ObsaDex.Jing.UI
 				writer.WriteEndElement();
 				_launcherSettings.SaveSettings(writer);
 				_videoRecorderSettings.WriteXml(writer);
-				_paintToolSettings.SaveSettings(writer);
 				_commMgr.SaveSettings(writer);
 				_previewWindowImpl.SaveSettings(writer);
 				writer.WriteEndElement();

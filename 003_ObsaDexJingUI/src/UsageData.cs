@@ -207,7 +207,7 @@ namespace ObsaDex.Jing.UI
 		/// </summary>
 		private static BackgroundWorker _backgroundPoster = new BackgroundWorker();
 
-		private const string _usageDataPostSite = "http://usage.example/jing/shareData.asp";
+		private static readonly string _usageDataPostSite = Properties.Settings.Default.UsageStatsUrl;
 		/// <summary>
 		/// Written into every saved file; ReadXml skips the contents of files with a higher
 		/// version.

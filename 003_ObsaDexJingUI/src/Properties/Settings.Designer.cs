@@ -57,5 +57,50 @@ namespace ObsaDex.Jing.UI.Properties {
                 return ((string)(this["UpdaterApplicationGuid"]));
             }
         }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://www.vendor.example/")]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        public string PurchasePageUrl {
+            get {
+                return ((string)(this["PurchasePageUrl"]));
+            }
+        }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://store.vendor.example/purchases/")]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        public string PurchaseRecordStoreUrl {
+            get {
+                return ((string)(this["PurchaseRecordStoreUrl"]));
+            }
+        }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("https://api.flickr.com/services/")]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        public string FlickrServiceUrl {
+            get {
+                return ((string)(this["FlickrServiceUrl"]));
+            }
+        }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("https://gdata.youtube.com/")]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        public string YouTubeServiceUrl {
+            get {
+                return ((string)(this["YouTubeServiceUrl"]));
+            }
+        }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://usage.example/jing/shareData.asp")]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        public string UsageStatsUrl {
+            get {
+                return ((string)(this["UsageStatsUrl"]));
+            }
+        }
     }
 }
