@@ -11,22 +11,26 @@ namespace ObsaDex.Jing.Engine
  
 		public IPreviewWindowImpl CreatePreviewImpl(IPreviewWindowFactory previewWindowFactory)
 		{
-			return null;
+			FreePreviewWindowImpl impl = new FreePreviewWindowImpl();
+			impl.PreviewWindowFactory = previewWindowFactory;
+			return impl;
 		}
 
 		public IPreferencesImpl CreatePreferencesImpl(LauncherSettings launcherSettings, VideoRecorderSettings videoSettings, ObservableCollection<TargetButtonImpl> targetButtonList)
 		{
-			return null;
+			FreePreferencesImpl impl = new FreePreferencesImpl();
+			impl.Initialize(launcherSettings, videoSettings, targetButtonList);
+			return impl;
 		}
 
 		public IHistoryImpl CreateHistoryImpl()
 		{
-			return null;
+			return new FreeHistoryImpl();
 		}
 
 		public ILauncherImpl CreateLauncherImpl()
 		{
-			return null;
+			return new LauncherImpl();
 		}
 	}
 }
