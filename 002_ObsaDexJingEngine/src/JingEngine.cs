@@ -1143,6 +1143,7 @@ namespace ObsaDex.Jing.Engine
 		}
 	}
 
+	// Stand-in for the DirectShow webcam device: this machine has no camera, so it finds none and its calls do nothing.
 	public class DSWebCamWrapper : IWebCam
 	{
 		public DSWebCamWrapper()
@@ -1151,7 +1152,7 @@ namespace ObsaDex.Jing.Engine
 
 		public bool IsWebCamAvailable()
 		{
-			return true;
+			return false;
 		}
 
 		public void SetHeightAndWidth(int height, int width)
@@ -1204,13 +1205,14 @@ namespace ObsaDex.Jing.Engine
 		
 		public ErrorEventArgs(System.Exception ex)
 		{
+			_caughtException = ex;
 		}
 
 		public System.Exception CaughtException
 		{
 			get
 			{
-				return null;
+				return _caughtException;
 			}
 			private set
 			{

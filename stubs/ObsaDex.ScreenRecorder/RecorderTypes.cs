@@ -1,5 +1,5 @@
-// Stand-in for the ObsaDex.ScreenRecorder state, error and event-argument types that IVideoCapturer, Program and
-// VideoControls use; the recorder device itself comes later.
+// Stand-in for the ObsaDex.ScreenRecorder state, error, format and event-argument types that IVideoCapturer, Program,
+// VideoControls and VideoRecorder use.
 using System;
 
 namespace ObsaDex.ScreenRecorder
@@ -9,6 +9,12 @@ namespace ObsaDex.ScreenRecorder
 		Stopped,
 		Capturing,
 		Paused
+	}
+
+	public enum RecorderOutputFormat
+	{
+		Swf,
+		Mp4
 	}
 
 	/// <summary>ToString() is shown to the user.</summary>
