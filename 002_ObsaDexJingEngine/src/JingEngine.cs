@@ -444,38 +444,77 @@ namespace ObsaDex.Jing.Engine
 
 		public ButtonBarSetupImpl(IButtonBarSetupUI ui, ObservableCollection<TargetButtonImpl> targetButtonList)
 		{
+			_ui = ui;
+			_buttons = targetButtonList;
+			CheckMaxButtons();
 		}
 
 		private void Add(TargetButtonImpl targetButton)
 		{
+			_buttons.Add(targetButton);
+			CheckMaxButtons();
 		}
 
 		private void CheckMaxButtons()
 		{
+			_ui.CanAddButton = _buttons.Count < MAX_BUTTONS;
 		}
 
 		private void Replace(TargetButtonImpl toBeReplaced, TargetButtonImpl newTargetButton)
 		{
+			_buttons[IndexOf(toBeReplaced)] = newTargetButton;
 		}
 
 		private void RemoveAt(int index)
 		{
+			_buttons.RemoveAt(index);
+			CheckMaxButtons();
+		}
+
+		/// <summary>
+		/// By reference: two buttons may be equal (same name and target) and still be two entries.
+		/// </summary>
+		private int IndexOf(TargetButtonImpl targetButton)
+		{
+			for (int i = 0; i < _buttons.Count; i++)
+			{
+				if (ReferenceEquals(_buttons[i], targetButton))
+				{
+					return i;
+				}
+			}
+			return -1;
 		}
 
 		public void MoveButton(int from, int to)
 		{
+			_buttons.Move(from, to);
 		}
 
 		public void Delete(TargetButtonImpl targetButton)
 		{
+			if (_ui.CreateDeleteButtonConfirmation().ShowDialog() == true)
+			{
+				RemoveAt(IndexOf(targetButton));
+			}
 		}
 
 		public void Edit(TargetButtonImpl targetButton)
 		{
+			IEditTargetButtonDlg dialog = _ui.CreateEditTargetButtonDlg(targetButton);
+			if (dialog.ShowDialog() == true)
+			{
+				Replace(targetButton, dialog.TargetButton);
+			}
 		}
 
 		public void New()
 		{
+			IEditTargetButtonDlg dialog = _ui.CreateEditTargetButtonDlg(null);
+			if (dialog.ShowDialog() == true)
+			{
+				Add(dialog.TargetButton);
+			}
 		}
 		
 		protected const int MAX_BUTTONS = 8;
@@ -1232,44 +1271,133 @@ namespace ObsaDex.Jing.Engine
 		{
 		}
 
+		/// <summary>
+		/// A new button starts on the initial (Screencast) panel with its default name.
+		/// </summary>
 		public void InitUI(IEtbd_UI ui, ISettingsPanel initialPanel)
 		{
+			_ui = ui;
+			_currentSettings = initialPanel;
+			_ui.SelectScreencastListBoxItem();
+			ShowSettingsPanel(initialPanel);
+			_ui.SelectButtonName();
 		}
 
+		/// <summary>
+		/// The panel gets a copy of the button's credentials, so that a cancelled edit leaves the
+		/// button as it was. A name other than the target's default counts as typed by the user.
+		/// </summary>
 		public void InitUI(IEtbd_UI ui, ISettingsPanel initialPanel, TargetButtonImpl targetButton)
 		{
+			_ui = ui;
+			_currentSettings = initialPanel;
+			ISettingsPanel panel = SelectTargetOption(targetButton.ShareTarget);
+			SwitchPanels(panel);
+			IShareCredentials creds = targetButton.ShareTarget.Credentials;
+			panel.InitCredentialFields(creds == null ? null : creds.Clone());
+			_ui.ButtonName = targetButton.ButtonName;
+			_ui.SetPreviewButtonIcon(targetButton.IconKey);
+			_targetButtonNameWasDirtied = targetButton.ButtonName != panel.DefaultTargetButtonName;
+			_ui.SelectButtonName();
 		}
 
 		public void TargetButtonNameWasDirtied()
 		{
+			_targetButtonNameWasDirtied = true;
 		}
 
 		public void ClickedTargetOption(ISettingsPanel panel)
 		{
+			SwitchPanels(panel);
 		}
 
+		/// <summary>
+		/// A panel that refuses its input returns no target (and tells the user why): the dialog
+		/// stays open.
+		/// </summary>
 		public void SaveClicked()
 		{
+			IShareTarget target = _currentSettings.CreateShareTargetFromCredentialsUI();
+			if (target == null)
+			{
+				return;
+			}
+			_resultTargetButton = new TargetButtonImpl(_ui.ButtonName, _currentSettings.DefaultTargetButtonIconKey, target);
+			_ui.DialogResult = true;
 		}
 
 		public void CancelClicked()
 		{
+			_resultTargetButton = null;
+			_ui.DialogResult = false;
 		}
 
 		public TargetButtonImpl TargetButton
 		{
 			get
 			{
-				return null;
+				return _resultTargetButton;
 			}
+		}
+
+		/// <summary>
+		/// Selects the list item of the target's type; the UI's Selected handler may call
+		/// ClickedTargetOption as well, which does the same switch.
+		/// </summary>
+		private ISettingsPanel SelectTargetOption(IShareTarget target)
+		{
+			if (target is YouTubeTarget)
+			{
+				_ui.SelectYouTubeListBoxItem();
+				return _ui.YouTubePanel;
+			}
+			if (target is SaveTarget)
+			{
+				_ui.SelectSaveListBoxItem();
+				return _ui.SavePanel;
+			}
+			if (target is CopyTarget)
+			{
+				_ui.SelectCopyListBoxItem();
+				return _ui.CopyPanel;
+			}
+			if (target is FtpTarget)
+			{
+				_ui.SelectFtpListBoxItem();
+				return _ui.FtpPanel;
+			}
+			if (target is FlickrTarget)
+			{
+				_ui.SelectFlickrListBoxItem();
+				return _ui.FlickrPanel;
+			}
+			if (target is OfficeTarget)
+			{
+				_ui.SelectOfficeListBoxItem();
+				return _ui.OfficePanel;
+			}
+			_ui.SelectScreencastListBoxItem();
+			return _ui.ScreencastPanel;
 		}
 
 		private void SwitchPanels(ISettingsPanel panel)
 		{
+			_currentSettings.Hide();
+			_currentSettings = panel;
+			ShowSettingsPanel(panel);
 		}
 
+		/// <summary>
+		/// The icon always follows the target; the name only until the user typed one.
+		/// </summary>
 		private void ShowSettingsPanel(ISettingsPanel panel)
 		{
+			panel.Show();
+			_ui.SetPreviewButtonIcon(panel.DefaultTargetButtonIconKey);
+			if (!_targetButtonNameWasDirtied)
+			{
+				_ui.ButtonName = panel.DefaultTargetButtonName;
+			}
 		}
 		
 		private IEtbd_UI _ui;
