@@ -328,13 +328,15 @@ namespace ObsaDex.Jing.Engine
 
 		internal AsyncTaskId(YouTubeEntry entry, AsyncTaskId.TaskType task)
 		{
+			_youTubeEntry = entry;
+			_task = task;
 		}
 
 		public YouTubeEntry Entry
 		{
 			get
 			{
-				return null;
+				return _youTubeEntry;
 			}
 		}
 
@@ -342,7 +344,7 @@ namespace ObsaDex.Jing.Engine
 		{
 			get
 			{
-				return DefaultValues.TaskTypeValue;
+				return _task;
 			}
 		}
 		
@@ -1466,12 +1468,21 @@ namespace ObsaDex.Jing.Engine
 
 	public class FlickrApi : IFlickrApi
 	{
+		private const string ApiKey = "YOUR_FLICKR_API_KEY";
+
 		public FlickrApi()
 		{
+			_flickr = new FlickrNet.Flickr(ApiKey);
+			_flickr.OnUploadProgress += OnUploadProgressHandler;
 		}
 
 		private void OnUploadProgressHandler(object sender, FlickrNet.UploadProgressEventArgs e)
 		{
+			FlickrNet.Flickr.UploadProgressHandler handler = _uploadProgress;
+			if (handler != null)
+			{
+				handler(this, e);
+			}
 		}
 
 		public event FlickrNet.Flickr.UploadProgressHandler OnUploadProgress
@@ -1479,73 +1490,78 @@ namespace ObsaDex.Jing.Engine
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			add
 			{
+				_uploadProgress = (FlickrNet.Flickr.UploadProgressHandler)Delegate.Combine(_uploadProgress, value);
 			}
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			remove
 			{
+				_uploadProgress = (FlickrNet.Flickr.UploadProgressHandler)Delegate.Remove(_uploadProgress, value);
 			}
 		}
 
 		public void Flickr_PhotosDelete(string photoId)
 		{
+			_flickr.PhotosDelete(photoId);
 		}
 
 		public FlickrNet.PhotoInfo Flickr_PhotosGetInfo(string photoId)
 		{
-			return null;
+			return _flickr.PhotosGetInfo(photoId);
 		}
 
 		public string Flickr_UploadPicture(Stream stream, string title, string description, string tags, int isPublic, int isFamily, int isFriend, FlickrNet.ContentType contentType, FlickrNet.SafetyLevel safetyLevel, FlickrNet.HiddenFromSearch hiddenFromSearch)
 		{
-			return "";
+			return _flickr.UploadPicture(stream, title, description, tags, isPublic, isFamily, isFriend, contentType, safetyLevel, hiddenFromSearch);
 		}
 
 		public FlickrNet.Auth Flickr_AuthCheckToken(string token)
 		{
-			return null;
+			return _flickr.AuthCheckToken(token);
 		}
 
 		public string GetWebUrlFromPhotoInfo(FlickrNet.PhotoInfo info)
 		{
-			return "";
+			return info.WebUrl;
 		}
 
 		public FlickrNet.Auth Flickr_AuthGetToken(string frob)
 		{
-			return null;
+			return _flickr.AuthGetToken(frob);
 		}
 
 		public string Flickr_AuthGetFrob()
 		{
-			return "";
+			return _flickr.AuthGetFrob();
 		}
 
 		public string Flickr_AuthCalcUrl(string frob, FlickrNet.AuthLevel authLevel)
 		{
-			return "";
+			return _flickr.AuthCalcUrl(frob, authLevel);
 		}
 
 		public FlickrNet.Photosets Flickr_PhotosetsGetList()
 		{
-			return null;
+			return _flickr.PhotosetsGetList();
 		}
 
 		public FlickrNet.Photoset Flickr_PhotosetsCreate(string title, string primaryPhotoId)
 		{
-			return null;
+			return _flickr.PhotosetsCreate(title, primaryPhotoId);
 		}
 
 		public void Flickr_PhotosetsAddPhoto(string photosetId, string photoId)
 		{
+			_flickr.PhotosetsAddPhoto(photosetId, photoId);
 		}
 
 		public string GetUsernameFromAuth(FlickrNet.Auth auth)
 		{
-			return "";
+			return auth.User.UserName;
 		}
 
 		public void SetAuthToken(string token)
 		{
+			_flickr.AuthToken = token;
 		}
 		
 		static FlickrApi()

@@ -174,6 +174,8 @@ namespace ObsaDex.Jing.UI
 
 			JingDefines.PurchasePageUri = new Uri(Properties.Settings.Default.PurchasePageUrl);
 			JingDefines.AccountStatusCheckUri = new Uri(Properties.Settings.Default.PurchaseRecordStoreUrl);
+			FlickrNet.Flickr.DefaultBaseUri = new Uri(Properties.Settings.Default.FlickrServiceUrl);
+			Google.GData.YouTube.YouTubeService.DefaultBaseUri = new Uri(Properties.Settings.Default.YouTubeServiceUrl);
 
 			// Initialize the account status checker
 			IPurchaseRecordQuery recordQuery = new PurchaseRecordQuery(JingDefines.AccountStatusCheckUri);

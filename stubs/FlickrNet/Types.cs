@@ -13,22 +13,22 @@ namespace FlickrNet
 
 	public enum ContentType
 	{
-		Photo,
-		Screenshot,
-		Other
+		Photo = 1,
+		Screenshot = 2,
+		Other = 3
 	}
 
 	public enum SafetyLevel
 	{
-		Safe,
-		Moderate,
-		Restricted
+		Safe = 1,
+		Moderate = 2,
+		Restricted = 3
 	}
 
 	public enum HiddenFromSearch
 	{
-		Visible,
-		Hidden
+		Visible = 1,
+		Hidden = 2
 	}
 
 	public class UploadProgressEventArgs : EventArgs
@@ -43,18 +43,12 @@ namespace FlickrNet
 
 	public class AuthUser
 	{
-		public string UserId { get; set; }
-
 		public string UserName { get; set; }
-
-		public string FullName { get; set; }
 	}
 
 	public class Auth
 	{
 		public string Token { get; set; }
-
-		public AuthLevel Permissions { get; set; }
 
 		public AuthUser User { get; set; }
 	}
@@ -65,9 +59,6 @@ namespace FlickrNet
 
 		/// <summary>The photo's page on the site.</summary>
 		public string WebUrl { get; set; }
-
-		/// <summary>The image itself, for embed code.</summary>
-		public string ImageUrl { get; set; }
 	}
 
 	public class Photoset

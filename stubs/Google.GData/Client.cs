@@ -1,4 +1,5 @@
-// Stand-in for the Google.GData.Client async-operation events that IYouTubeApi names: upload progress and completion.
+// Stand-in for the Google.GData.Client async-operation events that IYouTubeApi names (upload progress and
+// completion) and the errors the YouTube service calls throw.
 using System;
 using System.ComponentModel;
 using Google.GData.YouTube;
@@ -28,4 +29,22 @@ namespace Google.GData.Client
 	public delegate void AsyncOperationProgressEventHandler(object sender, AsyncOperationProgressEventArgs e);
 
 	public delegate void AsyncOperationCompletedEventHandler(object sender, AsyncOperationCompletedEventArgs e);
+
+	/// <summary>The service answered with an error, or gave no answer (then InnerException tells why).</summary>
+	public class GDataRequestException : Exception
+	{
+		public GDataRequestException(string message, Exception inner)
+			: base(message, inner)
+		{
+		}
+	}
+
+	/// <summary>The sign-in was refused: wrong user name or password.</summary>
+	public class InvalidCredentialsException : GDataRequestException
+	{
+		public InvalidCredentialsException(string message)
+			: base(message, null)
+		{
+		}
+	}
 }
