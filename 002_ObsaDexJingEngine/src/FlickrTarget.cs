@@ -18,6 +18,7 @@ namespace ObsaDex.Jing.Engine
 
 		public FlickrTarget()
 		{
+			Credentials = new FlickrCredentials();
 		}
 
 		#region UploadProgressed implementation
@@ -28,15 +29,27 @@ namespace ObsaDex.Jing.Engine
 
 		#endregion UploadProgressed implementation
 
+		/// <summary>
+		/// The target follows the token of the credentials it holds (OnAuthTokenChanged).
+		/// </summary>
 		public override IShareCredentials Credentials
 		{
 			get
 			{
-				return null;
+				return _credentials;
 			}
 
 			set
 			{
+				if (_credentials != null)
+				{
+					_credentials.AuthTokenChangedEvent -= OnAuthTokenChanged;
+				}
+				_credentials = (FlickrCredentials)value;
+				if (_credentials != null)
+				{
+					_credentials.AuthTokenChangedEvent += OnAuthTokenChanged;
+				}
 			}
 		}
 
@@ -102,7 +115,7 @@ namespace ObsaDex.Jing.Engine
 		{
 			get
 			{
-				return "";
+				return "Flickr";
 			}
 		}
 
@@ -110,17 +123,17 @@ namespace ObsaDex.Jing.Engine
 
 		public override string GetDefaultButtonName()
 		{
-			return "";
+			return DefaultButtonName;
 		}
 
 		public override string GetDefaultIconKey()
 		{
-			return "";
+			return DefaultIconKey;
 		}
 
 		public override string GetUsageDataTargetName()
 		{
-			return "";
+			return "Flickr";
 		}
 
 		#endregion generated properties
@@ -175,7 +188,7 @@ namespace ObsaDex.Jing.Engine
 		/// <returns></returns>
 		protected override IShareTarget CreateInstance()
 		{
-			return null;
+			return new FlickrTarget();
 		}
 
 		#endregion CreateInstance implementation
@@ -188,6 +201,7 @@ namespace ObsaDex.Jing.Engine
 		/// </summary>
 		protected override void InitPreviewCompatibility()
 		{
+			_previewCompatibility.Add(ContentType.Image);
 		}
 
 		#endregion InitPreviewCompatibility implementation

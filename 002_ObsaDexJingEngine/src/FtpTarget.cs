@@ -9,7 +9,7 @@ namespace ObsaDex.Jing.Engine
 		public const string DefaultIconKey = "FtpIcon";
 
 		protected IFtpClient _client;
-		private FtpCredentials _credentials;
+		private FtpCredentials _credentials = new FtpCredentials();
 
 		public FtpTarget()
 		{
@@ -33,10 +33,11 @@ namespace ObsaDex.Jing.Engine
 		{
 			get
 			{
-				return null;
+				return _credentials;
 			}
 			set
 			{
+				_credentials = (FtpCredentials)value;
 			}
 		}
 
@@ -119,7 +120,7 @@ namespace ObsaDex.Jing.Engine
 		{
 			get
 			{
-				return "";
+				return "FTP";
 			}
 		}
 
@@ -127,17 +128,17 @@ namespace ObsaDex.Jing.Engine
 
 		public override string GetDefaultButtonName()
 		{
-			return "";
+			return DefaultButtonName;
 		}
 
 		public override string GetDefaultIconKey()
 		{
-			return "";
+			return DefaultIconKey;
 		}
 
 		public override string GetUsageDataTargetName()
 		{
-			return "";
+			return "FTP";
 		}
 		#endregion virtual property implementations
 
@@ -169,7 +170,7 @@ namespace ObsaDex.Jing.Engine
 		/// <returns></returns>
 		protected override IShareTarget CreateInstance()
 		{
-			return null;
+			return new FtpTarget();
 		}
 		#endregion CreateInstance implementation
 
@@ -181,6 +182,8 @@ namespace ObsaDex.Jing.Engine
 		/// </summary>
 		protected override void InitPreviewCompatibility()
 		{
+			_previewCompatibility.Add(ContentType.Image);
+			_previewCompatibility.Add(ContentType.Video);
 		}
 		#endregion InitPreviewCompatibility implementation
 	}

@@ -1,5 +1,7 @@
+/*
+ * The highlight tool's fill colour, kept in the settings XML as #AARRGGBB.
+ */
 using System.Windows.Media;
-using System.Windows.Ink;
 using System.Xml;
 using System.Xml.XPath;
 
@@ -9,7 +11,7 @@ namespace ObsaDex.Jing.Engine
 	{
 		#region Fields
 
-		private Color _fillColor;
+		private Color _fillColor = Colors.Yellow;
 
 		#endregion
 
@@ -27,10 +29,11 @@ namespace ObsaDex.Jing.Engine
 		{
 		  get 
 			{
-				return Color.FromArgb(0,0,0,0);
+				return _fillColor;
 			}
 			set
 			{
+				_fillColor = value;
 			}
 		}
 
@@ -38,10 +41,14 @@ namespace ObsaDex.Jing.Engine
 
 		public void SaveSettings(XmlWriter writer)
 		{
+			writer.WriteStartElement("HighlightSettings");
+			writer.WriteAttributeString("FillColor", PaintToolSettings.ColorToString(_fillColor));
+			writer.WriteEndElement();
 		}
 
 		public void LoadSettings(XPathNavigator navigator)
 		{
+			_fillColor = PaintToolSettings.ReadColor(navigator, "FillColor", _fillColor);
 		}
 	}
 }

@@ -300,22 +300,27 @@ namespace ObsaDex.Jing.Engine
 		{
 			get
 			{
-				return DefaultValues.ColorValue;
+				return _drawColor;
 			}
 			set
 			{
+				_drawColor = value;
 			}
 		}
 
 		public void SaveSettings(XmlWriter writer)
 		{
+			writer.WriteStartElement("ArrowSettings");
+			writer.WriteAttributeString("DrawColor", PaintToolSettings.ColorToString(_drawColor));
+			writer.WriteEndElement();
 		}
 
 		public void LoadSettings(XPathNavigator navigator)
 		{
+			_drawColor = PaintToolSettings.ReadColor(navigator, "DrawColor", _drawColor);
 		}
 		
-		private Color _drawColor;
+		private Color _drawColor = Colors.Red;
 		
 		static ArrowSettings()
 		{
@@ -534,11 +539,14 @@ namespace ObsaDex.Jing.Engine
 		{
 		}
 
+		/// <summary>
+		/// True once the master Screencast account has an auth code.
+		/// </summary>
 		public bool HasJingAccount
 		{
 			get
 			{
-				return true;
+				return !string.IsNullOrEmpty(ScreencastCredentials.MasterAuthCode);
 			}
 		}
 
@@ -546,10 +554,11 @@ namespace ObsaDex.Jing.Engine
 		{
 			get
 			{
-				return true;
+				return _hasShared;
 			}
 			set
 			{
+				_hasShared = value;
 			}
 		}
 
@@ -573,20 +582,71 @@ namespace ObsaDex.Jing.Engine
 		{
 		}
 
+		/// <summary>
+		/// Reads HasShared and the master Screencast account from the CommunicationManager element.
+		/// </summary>
 		public void LoadSettings(XPathNavigator navigator)
 		{
+			string version = navigator.GetAttribute("Version", string.Empty);
+			if (version.Length > 0 && XmlConvert.ToUInt32(version) > CommunicationManager._currentVersion)
+			{
+				throw new FutureVersionException("The share settings were saved by a newer version.");
+			}
+			string hasShared = navigator.GetAttribute("HasShared", string.Empty);
+			_hasShared = hasShared.Length > 0 && XmlConvert.ToBoolean(hasShared);
+			XPathNavigator master = navigator.SelectSingleNode("ScreencastMaster");
+			if (master != null)
+			{
+				ScreencastCredentials.LoadMasterCredentials(master);
+			}
 		}
 
+		/// <summary>
+		/// Keeps targetButtons as the list SaveSettings writes, and, when navigator is not null, reads
+		/// the settings and adds the saved buttons to the list.
+		/// </summary>
 		public void LoadSettings(XPathNavigator navigator, ObservableCollection<TargetButtonImpl> targetButtons)
 		{
+			_targetButtons = targetButtons;
+			if (navigator == null)
+			{
+				return;
+			}
+			LoadSettings(navigator);
+			foreach (XPathNavigator buttonNav in navigator.Select("TargetButton"))
+			{
+				XPathNavigator type = buttonNav.SelectSingleNode("ShareTarget/@Type");
+				AddTargetToList(buttonNav, "ShareTarget", type == null ? null : ShareTargetFactory.CreateShareTarget(type.Value), targetButtons);
+			}
 		}
 
+		/// <summary>
+		/// xNav is a saved button whose target lies in its child element tagName; target is a blank
+		/// target of the saved type, null for a type this version does not know (the button is left out).
+		/// </summary>
 		private void AddTargetToList(XPathNavigator xNav, string tagName, IShareTarget target, ObservableCollection<TargetButtonImpl> targetButtons)
 		{
+			if (target != null)
+			{
+				target.LoadFromXml(xNav.SelectSingleNode(tagName));
+				targetButtons.Add(new TargetButtonImpl(xNav.GetAttribute("Name", string.Empty), xNav.GetAttribute("IconKey", string.Empty), target));
+			}
 		}
 
 		public void SaveSettings(XmlWriter writer)
 		{
+			writer.WriteStartElement("CommunicationManager");
+			writer.WriteAttributeString("Version", XmlConvert.ToString(CommunicationManager._currentVersion));
+			writer.WriteAttributeString("HasShared", XmlConvert.ToString(_hasShared));
+			ScreencastCredentials.SaveMasterCredentials(writer);
+			if (_targetButtons != null)
+			{
+				foreach (TargetButtonImpl button in _targetButtons)
+				{
+					button.SaveSettings(writer);
+				}
+			}
+			writer.WriteEndElement();
 		}
 		
 		protected static uint _currentVersion;
@@ -598,6 +658,8 @@ namespace ObsaDex.Jing.Engine
 		private bool _cancelCurrentUpload;
 		
 		private bool _hasShared;
+		
+		private ObservableCollection<TargetButtonImpl> _targetButtons;
 		
 		public System.EventHandler<CredentialsRequiredEventArgs> CredentialsRequiredEvent;
 		
@@ -821,36 +883,42 @@ namespace ObsaDex.Jing.Engine
 		{
 			get
 			{
-				return 0u;
+				return CopyCredentials._currentVersion;
 			}
 		}
 
 		public override void LoadSettings(XPathNavigator navigator)
 		{
+			CheckVersionAndForNull(navigator);
 		}
 
 		public override void SaveSettings(XmlWriter writer)
 		{
+			WriteStartElement(writer);
+			writer.WriteEndElement();
 		}
 
 		public override IShareCredentials Clone()
 		{
-			return null;
+			return new CopyCredentials();
 		}
 
 		public override bool IsSameUploadDestination(IShareCredentials creds)
 		{
-			return true;
+			return creds is CopyCredentials;
 		}
 
 		public override string GetUsageDataShareType()
 		{
-			return "";
+			return ShareReturnType.Image.ToString();
 		}
 
+		/// <summary>
+		/// Copy credentials hold no values, so any two are equal.
+		/// </summary>
 		public override bool Equals(object obj)
 		{
-			return true;
+			return obj is CopyCredentials;
 		}
 
 		public override int GetHashCode()
@@ -872,10 +940,11 @@ namespace ObsaDex.Jing.Engine
 		{
 			get
 			{
-				return null;
+				return _credentials;
 			}
 			set
 			{
+				_credentials = (CopyCredentials)value;
 			}
 		}
 
@@ -925,32 +994,34 @@ namespace ObsaDex.Jing.Engine
 		{
 			get
 			{
-				return "";
+				return "Copy";
 			}
 		}
 
 		public override string GetDefaultButtonName()
 		{
-			return "";
+			return DefaultButtonName;
 		}
 
 		public override string GetDefaultIconKey()
 		{
-			return "";
+			return DefaultIconKey;
 		}
 
 		public override string GetUsageDataTargetName()
 		{
-			return "";
+			return "Copy";
 		}
 
 		protected override IShareTarget CreateInstance()
 		{
-			return null;
+			return new CopyTarget();
 		}
 
 		protected override void InitPreviewCompatibility()
 		{
+			_previewCompatibility.Add(ContentType.Image);
+			_previewCompatibility.Add(ContentType.Video);
 		}
 		
 		static CopyTarget()
@@ -960,7 +1031,7 @@ namespace ObsaDex.Jing.Engine
 		
 		public const string DefaultIconKey = "CopyIcon";
 		
-		private CopyCredentials _credentials;
+		private CopyCredentials _credentials = new CopyCredentials();
 	}
 
 	[Serializable]
@@ -1025,16 +1096,19 @@ namespace ObsaDex.Jing.Engine
 		}
 	}
 
+	/// <summary>
+	/// Hands on to StringCryptor, the cipher the credentials use.
+	/// </summary>
 	public static class Cryptographer
 	{
 		public static byte[] Encrypt(string password)
 		{
-			return null;
+			return new StringCryptor().Encrypt(password);
 		}
 
 		public static string Decrypt(byte[] bytes)
 		{
-			return "";
+			return new StringCryptor().Decrypt(bytes);
 		}
 		
 		static Cryptographer()
@@ -1053,24 +1127,62 @@ namespace ObsaDex.Jing.Engine
 			return;
 		}
 
+		/// <summary>
+		/// Turns a saved template (format placeholders) back into the tokens the user types.
+		/// </summary>
 		public static string PrepTemplateTextForUI(string sourceString)
 		{
-			return "";
+			return ReplaceStrings(sourceString, CustomTemplateStringUtl.replaceTokensArray, CustomTemplateStringUtl.shareTokensArray);
 		}
 
 		public static string PrepTemplateTextForSaving(string sourceString)
 		{
-			return "";
+			return ReplaceStrings(sourceString, CustomTemplateStringUtl.shareTokensArray, CustomTemplateStringUtl.replaceTokensArray);
 		}
 
+		/// <summary>
+		/// One pass from the left: where lookFor[i] starts, replaceWith[i] is written instead (the
+		/// first match in array order wins), so a replacement is never replaced again. Empty entries
+		/// match nothing; a null source gives an empty string.
+		/// </summary>
 		private static string ReplaceStrings(string sourceString, string[] lookFor, string[] replaceWith)
 		{
-			return "";
+			if (sourceString == null)
+			{
+				return string.Empty;
+			}
+			StringBuilder result = new StringBuilder(sourceString.Length);
+			int position = 0;
+			while (position < sourceString.Length)
+			{
+				int match = Array.FindIndex(lookFor, token => token.Length > 0 && string.CompareOrdinal(sourceString, position, token, 0, token.Length) == 0);
+				if (match < 0)
+				{
+					result.Append(sourceString[position]);
+					position++;
+				}
+				else
+				{
+					result.Append(replaceWith[match]);
+					position += lookFor[match].Length;
+				}
+			}
+			return result.ToString();
 		}
 
+		/// <summary>
+		/// The bare host name of an FTP server: no spaces, no "scheme://" in front, no path after it.
+		/// </summary>
 		public static string FixServerAddress(string server)
 		{
-			return "";
+			string host = server.Trim();
+			int scheme = host.IndexOf("://", StringComparison.Ordinal);
+			if (scheme >= 0)
+			{
+				host = host.Substring(scheme + 3);
+			}
+			int path = host.IndexOf('/');
+			return path < 0 ? host : host.Substring(0, path);
 		}
 		
 		private static string[] shareTokensArray;
@@ -1183,9 +1295,12 @@ namespace ObsaDex.Jing.Engine
 		{
 		}
 
+		/// <summary>
+		/// The one "no button" value: every EmptyTargetButtonImpl equals every other.
+		/// </summary>
 		public override bool Equals(object obj)
 		{
-			return true;
+			return obj is EmptyTargetButtonImpl;
 		}
 
 		public override int GetHashCode()
@@ -1446,18 +1561,57 @@ namespace ObsaDex.Jing.Engine
 			charList.Append(RuntimeProtection.DecodeBase64Unicode("IAA="));
 			FilenameValidation.InvalidFilenameCharsRegex = string.Format(RuntimeProtection.DecodeBase64Unicode(""), charList.ToString());
 			FilenameValidation.ValidScreencastCharsRegex = RuntimeProtection.DecodeBase64Unicode("");
+			FilenameValidation.InvalidFilenameChars = charList.ToString();
 			return;
 		}
 
+		/// <summary>
+		/// Replaces what the invalid-characters pattern matches; an empty pattern would match
+		/// between every two characters, so then each invalid character is replaced one by one.
+		/// </summary>
 		public static string GetFileSafeString(string inputString, string replacementString)
 		{
-			return "";
+			if (FilenameValidation.InvalidFilenameCharsRegex.Length > 0)
+			{
+				return System.Text.RegularExpressions.Regex.Replace(inputString, FilenameValidation.InvalidFilenameCharsRegex, replacementString);
+			}
+			StringBuilder result = new StringBuilder(inputString.Length);
+			foreach (char c in inputString)
+			{
+				if (FilenameValidation.InvalidFilenameChars.IndexOf(c) >= 0)
+				{
+					result.Append(replacementString);
+				}
+				else
+				{
+					result.Append(c);
+				}
+			}
+			return result.ToString();
 		}
 
+		/// <summary>
+		/// Replaces each character that the valid-characters pattern does not match; an empty
+		/// pattern matches every character.
+		/// </summary>
 		public static string GetScreencastSafeString(string inputString, string replacementString)
 		{
-			return "";
+			StringBuilder result = new StringBuilder(inputString.Length);
+			foreach (char c in inputString)
+			{
+				if (System.Text.RegularExpressions.Regex.IsMatch(c.ToString(), FilenameValidation.ValidScreencastCharsRegex))
+				{
+					result.Append(c);
+				}
+				else
+				{
+					result.Append(replacementString);
+				}
+			}
+			return result.ToString();
 		}
+		
+		private static string InvalidFilenameChars;
 		
 		private static string InvalidFilenameCharsRegex;
 		
@@ -1576,18 +1730,31 @@ namespace ObsaDex.Jing.Engine
 		{
 			get
 			{
-				return 0u;
+				return FlickrCredentials._currentVersion;
 			}
 		}
 
+		/// <summary>
+		/// Setting another token raises AuthTokenChangedEvent.
+		/// </summary>
 		public string AuthToken
 		{
 			get
 			{
-				return "";
+				return _authToken;
 			}
 			set
 			{
+				if (value == _authToken)
+				{
+					return;
+				}
+				_authToken = value;
+				_needsPersisting = true;
+				if (_authTokenChanged != null)
+				{
+					_authTokenChanged(value);
+				}
 			}
 		}
 
@@ -1595,10 +1762,12 @@ namespace ObsaDex.Jing.Engine
 		{
 			get
 			{
-				return "";
+				return _connectedUser;
 			}
 			set
 			{
+				_connectedUser = value;
+				_needsPersisting = true;
 			}
 		}
 
@@ -1606,10 +1775,12 @@ namespace ObsaDex.Jing.Engine
 		{
 			get
 			{
-				return DefaultValues.ShareReturnTypeValue;
+				return _shareReturnType;
 			}
 			set
 			{
+				_shareReturnType = value;
+				_needsPersisting = true;
 			}
 		}
 
@@ -1617,10 +1788,11 @@ namespace ObsaDex.Jing.Engine
 		{
 			get
 			{
-				return "";
+				return _frob;
 			}
 			set
 			{
+				_frob = value;
 			}
 		}
 
@@ -1628,10 +1800,11 @@ namespace ObsaDex.Jing.Engine
 		{
 			get
 			{
-				return "";
+				return _authUrl;
 			}
 			set
 			{
+				_authUrl = value;
 			}
 		}
 
@@ -1639,10 +1812,12 @@ namespace ObsaDex.Jing.Engine
 		{
 			get
 			{
-				return "";
+				return _photosetTitle;
 			}
 			set
 			{
+				_photosetTitle = value;
+				_needsPersisting = true;
 			}
 		}
 
@@ -1650,10 +1825,12 @@ namespace ObsaDex.Jing.Engine
 		{
 			get
 			{
-				return "";
+				return _photosetId;
 			}
 			set
 			{
+				_photosetId = value;
+				_needsPersisting = true;
 			}
 		}
 
@@ -1661,10 +1838,12 @@ namespace ObsaDex.Jing.Engine
 		{
 			get
 			{
-				return true;
+				return _isPublic;
 			}
 			set
 			{
+				_isPublic = value;
+				_needsPersisting = true;
 			}
 		}
 
@@ -1672,10 +1851,12 @@ namespace ObsaDex.Jing.Engine
 		{
 			get
 			{
-				return true;
+				return _isFamily;
 			}
 			set
 			{
+				_isFamily = value;
+				_needsPersisting = true;
 			}
 		}
 
@@ -1683,49 +1864,95 @@ namespace ObsaDex.Jing.Engine
 		{
 			get
 			{
-				return true;
+				return _isFriend;
 			}
 			set
 			{
+				_isFriend = value;
+				_needsPersisting = true;
 			}
 		}
 
+		/// <summary>
+		/// The token is saved encrypted; the frob and the authorization URL belong to one
+		/// authorization only and are not saved.
+		/// </summary>
 		public override void SaveSettings(XmlWriter writer)
 		{
+			WriteStartElement(writer);
+			WriteSecret(writer, "AuthToken", _authToken);
+			writer.WriteAttributeString("ConnectedUser", _connectedUser);
+			writer.WriteAttributeString("ShareReturnType", _shareReturnType.ToString());
+			writer.WriteAttributeString("PhotosetTitle", _photosetTitle);
+			writer.WriteAttributeString("PhotosetId", _photosetId);
+			writer.WriteAttributeString("IsPublic", XmlConvert.ToString(_isPublic));
+			writer.WriteAttributeString("IsFamily", XmlConvert.ToString(_isFamily));
+			writer.WriteAttributeString("IsFriend", XmlConvert.ToString(_isFriend));
+			writer.WriteEndElement();
 		}
 
 		public override void LoadSettings(XPathNavigator flickrSettings)
 		{
+			CheckVersionAndForNull(flickrSettings);
+			_authToken = ReadSecret(flickrSettings, "AuthToken");
+			_connectedUser = ReadString(flickrSettings, "ConnectedUser", _connectedUser);
+			_shareReturnType = ReadShareReturnType(flickrSettings, _shareReturnType);
+			_photosetTitle = ReadString(flickrSettings, "PhotosetTitle", _photosetTitle);
+			_photosetId = ReadString(flickrSettings, "PhotosetId", _photosetId);
+			_isPublic = GetBoolValueFromXml(flickrSettings, "IsPublic");
+			_isFamily = GetBoolValueFromXml(flickrSettings, "IsFamily");
+			_isFriend = GetBoolValueFromXml(flickrSettings, "IsFriend");
 		}
 
+		/// <summary>
+		/// The copy has no AuthTokenChangedEvent handlers.
+		/// </summary>
 		public override IShareCredentials Clone()
 		{
-			return null;
+			FlickrCredentials clone = (FlickrCredentials)MemberwiseClone();
+			clone._authTokenChanged = null;
+			return clone;
 		}
 
+		/// <summary>
+		/// The same connected account, whatever the photo set.
+		/// </summary>
 		public override bool IsSameUploadDestination(IShareCredentials creds)
 		{
-			return true;
+			FlickrCredentials other = creds as FlickrCredentials;
+			return other != null && other._connectedUser == _connectedUser;
 		}
 
 		public override string GetUsageDataShareType()
 		{
-			return "";
+			return _shareReturnType.ToString();
 		}
 
 		public override bool Equals(object obj)
 		{
-			return true;
+			FlickrCredentials other = obj as FlickrCredentials;
+			return other != null
+				&& other._authToken == _authToken
+				&& other._connectedUser == _connectedUser
+				&& other._shareReturnType == _shareReturnType
+				&& other._photosetTitle == _photosetTitle
+				&& other._photosetId == _photosetId
+				&& other._isPublic == _isPublic
+				&& other._isFamily == _isFamily
+				&& other._isFriend == _isFriend;
 		}
 
 		public override int GetHashCode()
 		{
-			return 0;
+			return HashCode.Combine(_connectedUser, _shareReturnType, _photosetTitle, _isPublic);
 		}
 
+		/// <summary>
+		/// A missing value reads as false, the default of the three privacy flags.
+		/// </summary>
 		private bool GetBoolValueFromXml(XPathNavigator navigator, string elementName)
 		{
-			return true;
+			return ReadBool(navigator, elementName, false);
 		}
 
 		internal event FlickrCredentials.AuthTokenChangedDelegate AuthTokenChangedEvent
@@ -1733,28 +1960,30 @@ namespace ObsaDex.Jing.Engine
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			add
 			{
+				_authTokenChanged = (FlickrCredentials.AuthTokenChangedDelegate)Delegate.Combine(_authTokenChanged, value);
 			}
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			remove
 			{
+				_authTokenChanged = (FlickrCredentials.AuthTokenChangedDelegate)Delegate.Remove(_authTokenChanged, value);
 			}
 		}
 		
 		protected static uint _currentVersion;
 		
-		private string _authToken;
+		private string _authToken = string.Empty;
 		
-		private string _connectedUser;
+		private string _connectedUser = string.Empty;
 		
-		private ShareReturnType _shareReturnType;
+		private ShareReturnType _shareReturnType = ShareReturnType.Url;
 		
 		private string _frob;
 		
 		private string _authUrl;
 		
-		private string _photosetTitle;
+		private string _photosetTitle = string.Empty;
 		
-		private string _photosetId;
+		private string _photosetId = string.Empty;
 		
 		private bool _isPublic;
 		

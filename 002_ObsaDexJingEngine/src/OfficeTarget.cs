@@ -87,6 +87,8 @@ namespace ObsaDex.Jing.Engine
 
 		protected override void InitPreviewCompatibility()
 		{
+			_previewCompatibility.Add(ContentType.Image);
+			_previewCompatibility.Add(ContentType.Video);
 		}
 	}
 }

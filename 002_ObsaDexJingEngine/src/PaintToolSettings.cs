@@ -2,6 +2,8 @@
  * The annotation tools' settings (arrow, highlight, frame and text), kept together in the settings
  * XML.
  */
+using System.Globalization;
+using System.Windows.Media;
 using System.Xml;
 using System.Xml.XPath;
 
@@ -54,6 +56,20 @@ namespace ObsaDex.Jing.Engine
 			if (node != null) _rectangleSettings.LoadSettings(node);
 			node = navigator.SelectSingleNode("TextSettings");
 			if (node != null) _textSettings.LoadSettings(node);
+		}
+
+		/// <summary>
+		/// A colour as the tools' settings keep it: #AARRGGBB.
+		/// </summary>
+		internal static string ColorToString(Color color)
+		{
+			return string.Format(CultureInfo.InvariantCulture, "#{0:X2}{1:X2}{2:X2}{3:X2}", color.A, color.R, color.G, color.B);
+		}
+
+		internal static Color ReadColor(XPathNavigator navigator, string name, Color value)
+		{
+			string text = navigator.GetAttribute(name, string.Empty);
+			return text.Length == 0 ? value : (Color)ColorConverter.ConvertFromString(text);
 		}
 	}
 }

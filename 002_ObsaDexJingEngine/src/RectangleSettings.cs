@@ -1,6 +1,5 @@
 /*
- * Holds a rectangle stroke colour with XML save and load hooks. The setter and both hooks do
- * nothing, so StrokeColor always reads default(Color).
+ * The frame tool's stroke colour, kept in the settings XML as #AARRGGBB.
  */
 using System.Xml.XPath;
 using System.Windows.Media;
@@ -10,7 +9,7 @@ namespace ObsaDex.Jing.Engine
 {
 	public class RectangleSettings
 	{
-		Color _strokeColor;
+		Color _strokeColor = Colors.Red;
 
 		public RectangleSettings()
 		{
@@ -19,15 +18,19 @@ namespace ObsaDex.Jing.Engine
 		public Color StrokeColor
 		{
 			get { return _strokeColor; }
-			set {}
+			set { _strokeColor = value; }
 		}
 
 		public void SaveSettings(XmlWriter writer)
 		{
+			writer.WriteStartElement("RectangleSettings");
+			writer.WriteAttributeString("StrokeColor", PaintToolSettings.ColorToString(_strokeColor));
+			writer.WriteEndElement();
 		}
 
 		public void LoadSettings(XPathNavigator navigator)
 		{
+			_strokeColor = PaintToolSettings.ReadColor(navigator, "StrokeColor", _strokeColor);
 		}
 	}
 }

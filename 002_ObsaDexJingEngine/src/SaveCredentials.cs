@@ -1,12 +1,11 @@
 /*
- * Credentials for the save-to-folder target, built on ShareCredentialsBase so they share its XML
- * save, load and clone contract. A static constructor sets the shared _currentVersion once before
- * first use. The properties return fixed values and drop what is set, and Equals returns true with
- * a constant hash.
+ * Credentials for the save-to-folder target, built on ShareCredentialsBase: the folder, whether to
+ * ask for a file name on each save, and the custom text a save returns for images and videos. A
+ * static constructor sets the shared _currentVersion once before first use.
  */
+using System;
 using System.Xml;
 using System.Xml.XPath;
-using ObsaDex.Jing.Publish;
 
 namespace ObsaDex.Jing.Engine
 {
@@ -25,23 +24,23 @@ namespace ObsaDex.Jing.Engine
 		/// should not have anything to do with the files product version.
 		/// </summary>
 		protected static uint _currentVersion;
-		protected override uint CurrentVersion { get { return 0; } }
+		protected override uint CurrentVersion { get { return _currentVersion; } }
 
 
-		private bool _alwaysPromptOnSave;
-		public bool AlwaysPromptOnSave { get { return true; } set {} }
+		private bool _alwaysPromptOnSave = true;
+		public bool AlwaysPromptOnSave { get { return _alwaysPromptOnSave; } set { _alwaysPromptOnSave = value; _needsPersisting = true; } }
 
 		private bool _useCustomReturnText;
-		public bool UseCustomReturnText { get { return true; } set {} }
+		public bool UseCustomReturnText { get { return _useCustomReturnText; } set { _useCustomReturnText = value; _needsPersisting = true; } }
 
-		private string _saveDirectory;
-		public string SaveDirectory { get { return string.Empty; } set {} }
+		private string _saveDirectory = string.Empty;
+		public string SaveDirectory { get { return _saveDirectory; } set { _saveDirectory = value; _needsPersisting = true; } }
 
-		private string _imageCustomTextToReturn;
-		public string ImageCustomTextToReturn { get { return string.Empty; } set {} }
+		private string _imageCustomTextToReturn = string.Empty;
+		public string ImageCustomTextToReturn { get { return _imageCustomTextToReturn; } set { _imageCustomTextToReturn = value; _needsPersisting = true; } }
 
-		private string _videoCustomTextToReturn;
-		public string VideoCustomTextToReturn { get { return string.Empty; } set {} }
+		private string _videoCustomTextToReturn = string.Empty;
+		public string VideoCustomTextToReturn { get { return _videoCustomTextToReturn; } set { _videoCustomTextToReturn = value; _needsPersisting = true; } }
 
 		public SaveCredentials()
 		{
@@ -49,7 +48,7 @@ namespace ObsaDex.Jing.Engine
 
 		public override IShareCredentials Clone()
 		{
-			return null;
+			return (IShareCredentials)MemberwiseClone();
 		}
 
 
@@ -59,6 +58,12 @@ namespace ObsaDex.Jing.Engine
 		/// <param name="saveSettings">Navigator over the save settings stored on disk</param>
 		public override void LoadSettings( XPathNavigator saveSettings )
 		{
+			CheckVersionAndForNull( saveSettings );
+			_alwaysPromptOnSave = ReadBool( saveSettings, "AlwaysPromptOnSave", _alwaysPromptOnSave );
+			_useCustomReturnText = ReadBool( saveSettings, "UseCustomReturnText", _useCustomReturnText );
+			_saveDirectory = ReadString( saveSettings, "SaveDirectory", _saveDirectory );
+			_imageCustomTextToReturn = ReadString( saveSettings, "ImageCustomTextToReturn", _imageCustomTextToReturn );
+			_videoCustomTextToReturn = ReadString( saveSettings, "VideoCustomTextToReturn", _videoCustomTextToReturn );
 		}
 
 		/// <summary>
@@ -67,35 +72,43 @@ namespace ObsaDex.Jing.Engine
 		/// <param name="writer">Where to save the settings</param>
 		public override void SaveSettings( XmlWriter writer )
 		{
+			WriteStartElement( writer );
+			writer.WriteAttributeString( "AlwaysPromptOnSave", XmlConvert.ToString( _alwaysPromptOnSave ) );
+			writer.WriteAttributeString( "UseCustomReturnText", XmlConvert.ToString( _useCustomReturnText ) );
+			writer.WriteAttributeString( "SaveDirectory", _saveDirectory );
+			writer.WriteAttributeString( "ImageCustomTextToReturn", _imageCustomTextToReturn );
+			writer.WriteAttributeString( "VideoCustomTextToReturn", _videoCustomTextToReturn );
+			writer.WriteEndElement();
 		}
 
 		/// <summary>
-		/// Returns true for any creds, including null or another target's credentials, so every
-		/// pair counts as the same destination.
+		/// Every folder on this computer counts as the same destination.
 		/// </summary>
 		public override bool IsSameUploadDestination( IShareCredentials creds )
 		{
-			return true;
+			return creds is SaveCredentials;
 		}
 
 		public override string GetUsageDataShareType()
 		{
-			return string.Empty;
+			return (_useCustomReturnText ? ShareReturnType.Url : ShareReturnType.None).ToString();
 		}
 
 
-		/// <summary>
-		/// Equals is true for any object and GetHashCode is always 0, so a HashSet or a dictionary
-		/// keyed on these keeps only the first SaveCredentials added.
-		/// </summary>
 		public override bool Equals(object obj)
 		{
-			return true;
+			SaveCredentials other = obj as SaveCredentials;
+			return other != null
+				&& other._alwaysPromptOnSave == _alwaysPromptOnSave
+				&& other._useCustomReturnText == _useCustomReturnText
+				&& other._saveDirectory == _saveDirectory
+				&& other._imageCustomTextToReturn == _imageCustomTextToReturn
+				&& other._videoCustomTextToReturn == _videoCustomTextToReturn;
 		}
 
 		public override int GetHashCode()
 		{
-			return 0;
+			return HashCode.Combine( _alwaysPromptOnSave, _useCustomReturnText, _saveDirectory );
 		}
 	}
 }

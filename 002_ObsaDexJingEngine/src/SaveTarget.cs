@@ -1,9 +1,7 @@
 /*
  * Share target that writes captures to a local folder, derived from ShareTargetBase and paired
- * with SaveCredentials and an IFileApi held in protected fields. The overrides answer with
- * constants: true for the boolean checks, null for Credentials and CreateInstance, and empty
- * strings for names and keys. The upload, delete, validation, toast and clipboard members have
- * empty bodies.
+ * with SaveCredentials and an IFileApi held in protected fields. The upload, delete, validation,
+ * toast and clipboard members have empty bodies.
  */
 using System.Windows;
 using System.Xml.XPath;
@@ -15,7 +13,7 @@ namespace ObsaDex.Jing.Engine
 	{
         public const string DefaultIconKey = "SaveIcon";
         protected IFileApi _fileApi;
-		protected SaveCredentials _credentials;
+		protected SaveCredentials _credentials = new SaveCredentials();
 
 		static SaveTarget()
 		{
@@ -27,14 +25,10 @@ namespace ObsaDex.Jing.Engine
 
 		#region Creds
 
-		/// <summary>
-		/// The getter returns null whatever is set, so a caller must check for null before reading
-		/// settings from it.
-		/// </summary>
 		public override IShareCredentials Credentials
 		{
-			get { return null; }
-			set {}
+			get { return _credentials; }
+			set { _credentials = (SaveCredentials)value; }
 		}
 
 		#endregion
@@ -105,17 +99,17 @@ namespace ObsaDex.Jing.Engine
 		/// </summary>
 		public static string DefaultButtonName
 		{
-			get { return string.Empty; }
+			get { return "Save"; }
 		}
 
 		public override string GetDefaultButtonName()
 		{
-			return string.Empty;
+			return DefaultButtonName;
 		}
 
 		public override string GetDefaultIconKey()
 		{
-			return string.Empty;
+			return DefaultIconKey;
 		}
 
 		/// <summary>
@@ -129,7 +123,7 @@ namespace ObsaDex.Jing.Engine
 
 		public override string GetUsageDataTargetName()
 		{
-			return string.Empty;
+			return "Save";
 		}
 
 		#endregion
@@ -161,16 +155,15 @@ namespace ObsaDex.Jing.Engine
 			return true;
 		}
 
-		/// <summary>
-		/// Returns null, so a caller expecting a fresh SaveTarget must check for null.
-		/// </summary>
 		protected override IShareTarget CreateInstance()
 		{
-			return null;
+			return new SaveTarget();
 		}
 
 		protected override void InitPreviewCompatibility()
 		{
+			_previewCompatibility.Add(ContentType.Image);
+			_previewCompatibility.Add(ContentType.Video);
 		}
 	}
 }

@@ -1,16 +1,14 @@
 /*
  * Credentials for the media-hosting target, built on ShareCredentialsBase. A master email and auth
  * code live in static StringBuilders created by the static constructor, so every instance sees the
- * same pair. Each instance has its own email, password, auth code, return type, group name and
- * comment flags. As shown, the properties return fixed values and ignore writes,
- * SynchWithMasterCredentials and the XML hooks do nothing, and Equals is true for every object
- * with a hash of 0.
+ * same pair; CommunicationManager keeps them in its settings element (SaveMasterCredentials /
+ * LoadMasterCredentials). Each instance has its own email, password, auth code, return type, group
+ * name and comment flags; the password is never saved, the auth code is saved encrypted.
  */
 using System;
 using System.Text;
 using System.Xml;
 using System.Xml.XPath;
-using ObsaDex.Jing.Publish;
 
 namespace ObsaDex.Jing.Engine
 {
@@ -26,17 +24,35 @@ namespace ObsaDex.Jing.Engine
 		#region User management
 
 		static private StringBuilder _masterEmail;
-		static public string MasterEmail { get { return string.Empty; } set {} }
+		static public string MasterEmail { get { return _masterEmail.ToString(); } set { ClearAndSetStringBuilder( ref _masterEmail, value ); } }
 
 		static private StringBuilder _masterAuthCode;
-		static public string MasterAuthCode { get { return string.Empty; } set {} }
+		static public string MasterAuthCode { get { return _masterAuthCode.ToString(); } set { ClearAndSetStringBuilder( ref _masterAuthCode, value ); } }
 
 		/// <summary>
-		/// Takes the builder by ref, so it could also replace the caller's reference. The body is
-		/// empty, so the builder is left as it was.
+		/// Clears the builder in place, so the old value does not linger in another copy.
 		/// </summary>
 		static private void ClearAndSetStringBuilder( ref StringBuilder stringBuilder, string value )
 		{
+			stringBuilder.Clear();
+			stringBuilder.Append( value );
+		}
+
+		/// <summary>
+		/// Writes the master account as a ScreencastMaster element, the auth code encrypted.
+		/// </summary>
+		internal static void SaveMasterCredentials( XmlWriter writer )
+		{
+			writer.WriteStartElement( "ScreencastMaster" );
+			writer.WriteAttributeString( "Email", MasterEmail );
+			WriteSecret( writer, "AuthCode", MasterAuthCode );
+			writer.WriteEndElement();
+		}
+
+		internal static void LoadMasterCredentials( XPathNavigator masterNav )
+		{
+			MasterEmail = ReadString( masterNav, "Email", string.Empty );
+			MasterAuthCode = ReadSecret( masterNav, "AuthCode" );
 		}
 
 		#endregion
@@ -46,45 +62,41 @@ namespace ObsaDex.Jing.Engine
 		/// should not have anything to do with the files product version.
 		/// </summary>
 		protected static uint _currentVersion;
-		protected override uint CurrentVersion { get { return 0; } }
+		protected override uint CurrentVersion { get { return _currentVersion; } }
 
 		/// <summary>
 		/// The email and auth code are held in StringBuilders while the password is a string, so
 		/// only the first two can be cleared in place.
 		/// </summary>
-		private StringBuilder _emailToAttempt;
+		private StringBuilder _emailToAttempt = new StringBuilder();
 
-		public string EmailToAttempt { get { return string.Empty; } set {} }
-
-
-		private string _passwordToAttempt;
-		public string PasswordToAttempt { get { return string.Empty; } set {} }
+		public string EmailToAttempt { get { return _emailToAttempt.ToString(); } set { ClearAndSetStringBuilder( ref _emailToAttempt, value ); _needsPersisting = true; } }
 
 
-		private StringBuilder _authCode;
-		public string AuthCode { get { return string.Empty; } set {} }
+		private string _passwordToAttempt = string.Empty;
+		public string PasswordToAttempt { get { return _passwordToAttempt; } set { _passwordToAttempt = value; } }
 
 
-		private ShareReturnType _shareReturnType;
-		/// <summary>
-		/// The only getter here that returns its field. With an empty constructor and setter, it
-		/// stays default(ShareReturnType).
-		/// </summary>
-		public ShareReturnType ShareReturnType { get { return _shareReturnType; } set {} }
+		private StringBuilder _authCode = new StringBuilder();
+		public string AuthCode { get { return _authCode.ToString(); } set { ClearAndSetStringBuilder( ref _authCode, value ); _needsPersisting = true; } }
 
-		private string _mediaGroupName;
-		public string MediaGroupName { get { return string.Empty; } set {} }
 
-		private string _jingGroupTemplateName;
-		public string JingGroupTemplateName { get { return string.Empty; } }
+		private ShareReturnType _shareReturnType = ShareReturnType.Url;
+		public ShareReturnType ShareReturnType { get { return _shareReturnType; } set { _shareReturnType = value; _needsPersisting = true; } }
+
+		private string _mediaGroupName = "Jing";
+		public string MediaGroupName { get { return _mediaGroupName; } set { _mediaGroupName = value; _needsPersisting = true; } }
+
+		private string _jingGroupTemplateName = "Jing";
+		public string JingGroupTemplateName { get { return _jingGroupTemplateName; } }
 
 
 		private bool _isCommentEnabled;
-		public bool IsCommentEnabled { get { return true; } set {} }
+		public bool IsCommentEnabled { get { return _isCommentEnabled; } set { _isCommentEnabled = value; _needsPersisting = true; } }
 
 
 		private bool _isCommentEmailNotificationEnabled;
-		public bool IsCommentEmailNotificationEnabled { get { return true; } set {} }
+		public bool IsCommentEmailNotificationEnabled { get { return _isCommentEmailNotificationEnabled; } set { _isCommentEmailNotificationEnabled = value; _needsPersisting = true; } }
 
 
 		public ScreencastCredentials()
@@ -93,13 +105,23 @@ namespace ObsaDex.Jing.Engine
 
 		public void SynchWithMasterCredentials()
 		{
-        }
+			EmailToAttempt = MasterEmail;
+			AuthCode = MasterAuthCode;
+		}
 
 		#region Object stuff
 
 		public override bool Equals(object obj)
 		{
-			return true;
+			ScreencastCredentials other = obj as ScreencastCredentials;
+			return other != null
+				&& other.EmailToAttempt == EmailToAttempt
+				&& other.AuthCode == AuthCode
+				&& other._passwordToAttempt == _passwordToAttempt
+				&& other._shareReturnType == _shareReturnType
+				&& other._mediaGroupName == _mediaGroupName
+				&& other._isCommentEnabled == _isCommentEnabled
+				&& other._isCommentEmailNotificationEnabled == _isCommentEmailNotificationEnabled;
 		}
 
 		/// <summary>
@@ -109,14 +131,17 @@ namespace ObsaDex.Jing.Engine
 		/// <returns></returns>
 		public override int GetHashCode()
 		{
-			return 0;
+			return HashCode.Combine( EmailToAttempt, _shareReturnType, _mediaGroupName );
 		}
 
 		#endregion
 
 		public override IShareCredentials Clone()
 		{
-			return null;
+			ScreencastCredentials clone = (ScreencastCredentials)MemberwiseClone();
+			clone._emailToAttempt = new StringBuilder( EmailToAttempt );
+			clone._authCode = new StringBuilder( AuthCode );
+			return clone;
 		}
 
 		/// <summary>
@@ -125,6 +150,13 @@ namespace ObsaDex.Jing.Engine
 		/// <param name="screencastSettings">Navigator over the settings saved to disk</param>
 		public override void LoadSettings(XPathNavigator screencastSettings)
 		{
+			CheckVersionAndForNull( screencastSettings );
+			ClearAndSetStringBuilder( ref _emailToAttempt, ReadString( screencastSettings, "EmailToAttempt", string.Empty ) );
+			ClearAndSetStringBuilder( ref _authCode, ReadSecret( screencastSettings, "AuthCode" ) );
+			_shareReturnType = ReadShareReturnType( screencastSettings, _shareReturnType );
+			_mediaGroupName = ReadString( screencastSettings, "MediaGroupName", _mediaGroupName );
+			_isCommentEnabled = ReadBool( screencastSettings, "IsCommentEnabled", _isCommentEnabled );
+			_isCommentEmailNotificationEnabled = ReadBool( screencastSettings, "IsCommentEmailNotificationEnabled", _isCommentEmailNotificationEnabled );
 		}
 
 		/// <summary>
@@ -133,19 +165,28 @@ namespace ObsaDex.Jing.Engine
 		/// <param name="writer">Where to save the settings</param>
 		public override void SaveSettings(XmlWriter writer)
 		{
+			WriteStartElement( writer );
+			writer.WriteAttributeString( "EmailToAttempt", EmailToAttempt );
+			WriteSecret( writer, "AuthCode", AuthCode );
+			writer.WriteAttributeString( "ShareReturnType", _shareReturnType.ToString() );
+			writer.WriteAttributeString( "MediaGroupName", _mediaGroupName );
+			writer.WriteAttributeString( "IsCommentEnabled", XmlConvert.ToString( _isCommentEnabled ) );
+			writer.WriteAttributeString( "IsCommentEmailNotificationEnabled", XmlConvert.ToString( _isCommentEmailNotificationEnabled ) );
+			writer.WriteEndElement();
 		}
 
 		/// <summary>
-		/// True for any creds, so every pair of credentials counts as one upload destination.
+		/// The same account, whatever the folder.
 		/// </summary>
 		public override bool IsSameUploadDestination( IShareCredentials creds )
 		{
-			return true;
+			ScreencastCredentials other = creds as ScreencastCredentials;
+			return other != null && string.Equals( other.EmailToAttempt, EmailToAttempt, StringComparison.OrdinalIgnoreCase );
 		}
 
 		public override string GetUsageDataShareType()
 		{
-			return string.Empty;
+			return _shareReturnType.ToString();
 		}
 	}
 }

@@ -3,9 +3,8 @@
  * ScreencastCredentials. All instances and the static helpers go through one IScreencastApi held
  * in a protected static field, which the static constructor fills with a ScreencastApi. Because
  * the field is shared, a derived class can swap it for every caller at once. Static methods cover
- * account creation, country and folder lists and the master-account check. The overrides answer
- * with fixed values, and the upload, delete, validation, toast and clipboard members have empty
- * bodies.
+ * account creation, country and folder lists and the master-account check. The upload, delete,
+ * validation, toast and clipboard members have empty bodies.
  */
 using System.Collections.Generic;
 using System.Windows;
@@ -32,7 +31,7 @@ namespace ObsaDex.Jing.Engine
 		/// </summary>
 		protected static IScreencastApi _screencastApi;
 
-		private ScreencastCredentials _credentials;
+		private ScreencastCredentials _credentials = new ScreencastCredentials();
 
 		/// <summary>
 		/// Readonly and not set in the constructor, so it stays 0, and any code that steps through
@@ -106,14 +105,10 @@ namespace ObsaDex.Jing.Engine
 			return null;
 		}
 
-		/// <summary>
-		/// The getter returns null whatever was set, so callers must check for null before casting
-		/// to ScreencastCredentials.
-		/// </summary>
 		public override IShareCredentials Credentials
 		{
-			get { return null; }
-			set {}
+			get { return _credentials; }
+			set { _credentials = (ScreencastCredentials)value; }
 		}
 
 		#endregion
@@ -176,22 +171,22 @@ namespace ObsaDex.Jing.Engine
 
 		public static string DefaultButtonName
 		{
-			get { return string.Empty; }
+			get { return "Screencast"; }
 		}
 
 		public override string GetDefaultButtonName()
 		{
-			return string.Empty;
+			return DefaultButtonName;
 		}
 
 		public override string GetDefaultIconKey()
 		{
-			return string.Empty;
+			return DefaultIconKey;
 		}
 	
 		public override string GetUsageDataTargetName()
 		{
-			return string.Empty;
+			return "Screencast";
 		}
 
 		#endregion
@@ -238,7 +233,7 @@ namespace ObsaDex.Jing.Engine
 
 		protected override IShareTarget CreateInstance()
 		{
-			return null;
+			return new ScreencastTarget();
 		}
 
 		/// <summary>
@@ -246,6 +241,8 @@ namespace ObsaDex.Jing.Engine
 		/// </summary>
 		protected override void InitPreviewCompatibility()
 		{
+			_previewCompatibility.Add(ContentType.Image);
+			_previewCompatibility.Add(ContentType.Video);
 		}
 	}
 }

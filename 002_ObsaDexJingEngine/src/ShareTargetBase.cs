@@ -1,11 +1,11 @@
 /*
  * Abstract base for share targets. Subclasses supply credentials, upload, delete, validation,
  * toast and clipboard behavior, preview compatibility and a blank instance. This class adds XML
- * load and save, clone, equality, format checks and a progress event. In the shown bodies,
- * LoadTarget and Clone return null, Equals is true for any object with a hash of 0, the boolean
- * checks return true, and the save, load and cache helpers do nothing.
+ * load and save (a ShareTarget element with the class name as Type around the credentials
+ * element), clone, equality (same type, equal credentials), format checks and a progress event.
  */
 using System;
+using System.Collections.Generic;
 using System.Xml;
 using System.Xml.XPath;
 using ObsaDex.Jing.Publish;
@@ -21,7 +21,7 @@ namespace ObsaDex.Jing.Engine
 	{
 		protected string _cachedUrl;
 		protected string _cachedReturnedText;
-		protected ContentType _previewCompatibility;
+		protected readonly List<ContentType> _previewCompatibility = new List<ContentType>();
 		public abstract bool UploadIsCancelable();
 		public abstract IShareCredentials Credentials { get; set; }
 		public abstract void HardValidateCredentials();
@@ -49,6 +49,7 @@ namespace ObsaDex.Jing.Engine
 
 		public ShareTargetBase()
 		{
+			InitPreviewCompatibility();
 		}
 
 		#region ITransfer implementation
@@ -69,20 +70,21 @@ namespace ObsaDex.Jing.Engine
 		/// </summary>
 		/// <param name="nav">Settings containing layout of Transfer object</param>
 		/// <returns>An IShareTarget</returns>
+		/// <returns>The target, or null when nav is null or names a type this version does not know</returns>
 		public static IShareTarget LoadTarget(XPathNavigator nav)
 		{
-			// Returns null for any navigator, so callers must check for null before using the
-			// target.
-			return null;
+			IShareTarget target = nav == null ? null : ShareTargetFactory.CreateShareTarget(nav.GetAttribute("Type", string.Empty));
+			if (target != null)
+			{
+				target.LoadFromXml(nav);
+			}
+			return target;
 		}
 
-		/// <summary>
-		/// True for any argument, with a constant hash of 0. A HashSet of targets therefore keeps
-		/// only the first one added, and Contains matches any non-null target.
-		/// </summary>
 		public override bool Equals(object obj)
 		{
-			return true;
+			IShareTarget other = obj as IShareTarget;
+			return other != null && other.GetType() == GetType() && Equals(other.Credentials, Credentials);
 		}
 
 		/// <summary>
@@ -92,28 +94,41 @@ namespace ObsaDex.Jing.Engine
 		/// <returns></returns>
 		public override int GetHashCode()
 		{
-			return 0;
+			return GetType().GetHashCode() ^ (Credentials == null ? 0 : Credentials.GetHashCode());
 		}
 
+		/// <summary>
+		/// A blank target of the same type with a copy of the credentials.
+		/// </summary>
 		public IShareTarget Clone()
 		{
-			return null;
+			IShareTarget clone = CreateInstance();
+			clone.Credentials = Credentials == null ? null : Credentials.Clone();
+			return clone;
 		}
 
 
 		public void Save(XmlWriter writer)
 		{
+			writer.WriteStartElement("ShareTarget");
+			writer.WriteAttributeString("Type", GetType().Name);
+			Credentials.SaveSettings(writer);
+			writer.WriteEndElement();
 		}
 
 		/// <summary>
 		/// Restores the target settings from disk
 		/// </summary>
-		/// <param name="nav">Navigator over the settings</param>
+		/// <param name="nav">Navigator over the ShareTarget element; a missing credentials element
+		/// throws SettingsCorruptException</param>
 		public void LoadFromXml(XPathNavigator nav)
 		{
+			IShareCredentials credentials = Credentials;
+			credentials.LoadSettings(nav.SelectSingleNode(credentials.GetType().Name));
+			Credentials = credentials;
 		}
 
-		public bool NeedsPersisting { get { return true; } }
+		public bool NeedsPersisting { get { return Credentials != null && Credentials.NeedsPersisting; } }
 
 		/// <summary>
 		/// Virtual; the base returns true for any window and document, null included.
@@ -124,11 +139,11 @@ namespace ObsaDex.Jing.Engine
 		}
 
 		/// <summary>
-		/// Returns true for every ContentType, so every format counts as supported.
+		/// True for the content types the target listed in InitPreviewCompatibility.
 		/// </summary>
 		public bool SupportsFormat(ContentType contentType)
 		{
-			return true;
+			return _previewCompatibility.Contains(contentType);
 		}
 
 		public virtual bool Conversion_1_6_MatchesTarget(IShareTarget shareTarget)

@@ -1,17 +1,26 @@
 /*
- * Abstract holder for a static CreateShareTarget, which returns null for any target type string.
+ * Makes a blank share target from the type name a saved target carries (ShareTargetBase.Save).
  */
-using ObsaDex.Jing.Publish;
-
 namespace ObsaDex.Jing.Engine
 {
 	public abstract class ShareTargetFactory
 	{
 		protected ShareTargetFactory() {}
 
+		/// <returns>A new target, or null for a name this version does not know</returns>
 		public static IShareTarget CreateShareTarget(string targetType)
 		{
-			return null;
+			switch (targetType)
+			{
+				case "ScreencastTarget": return new ScreencastTarget();
+				case "SaveTarget": return new SaveTarget();
+				case "CopyTarget": return new CopyTarget();
+				case "FtpTarget": return new FtpTarget();
+				case "FlickrTarget": return new FlickrTarget();
+				case "YouTubeTarget": return new YouTubeTarget();
+				case "OfficeTarget": return new OfficeTarget();
+				default: return null;
+			}
 		}
 	}
 }

@@ -1,9 +1,12 @@
 /*
- * Symmetric string encryptor built on System.Security.Cryptography. Encrypt turns text into bytes,
- * Decrypt turns bytes back into text, and the virtual CreateSymmetricKey lets a subclass pick the
- * algorithm. As shown, Encrypt returns null and Decrypt returns an empty string.
+ * Symmetric string encryptor built on System.Security.Cryptography: AES with a key derived from the
+ * program's passphrase and salt, and a fresh IV stored in front of each cipher. A cipher that
+ * cannot be decrypted raises BadCipherException. The virtual CreateSymmetricKey lets a subclass
+ * pick the algorithm.
  */
+using System;
 using System.Security.Cryptography;
+using System.Text;
 
 namespace ObsaDex.Jing.Engine
 {
@@ -11,24 +14,44 @@ namespace ObsaDex.Jing.Engine
     {
         const string _pp = "PASSPHRASE_PLACEHOLDER";
         readonly byte[] _saltBytes;
-        readonly byte[] _initVectorBytes;  // Must be 16 bytes; Must use the same IV to decrypt
         public StringCryptor()
         {
+            _saltBytes = Encoding.UTF8.GetBytes( "ObsaDex.Jing.Engine.StringCryptor" );
         }
 
         public byte[] Encrypt( string clearText )
         {
-            return null;
+            using ( SymmetricAlgorithm key = CreateSymmetricKey() )
+            {
+                byte[] cipher = key.EncryptCbc( Encoding.UTF8.GetBytes( clearText ), key.IV );
+                byte[] result = new byte[key.IV.Length + cipher.Length];
+                key.IV.CopyTo( result, 0 );
+                cipher.CopyTo( result, key.IV.Length );
+                return result;
+            }
         }
 
         public string Decrypt( byte[] cipherData )
         {
-            return string.Empty;
+            using ( SymmetricAlgorithm key = CreateSymmetricKey() )
+            {
+                int ivLength = key.BlockSize / 8;
+                try
+                {
+                    return Encoding.UTF8.GetString( key.DecryptCbc( cipherData.AsSpan( ivLength ), cipherData.AsSpan( 0, ivLength ) ) );
+                }
+                catch ( Exception ex ) when ( ex is CryptographicException || ex is ArgumentException )
+                {
+                    throw new BadCipherException( "The stored cipher cannot be decrypted.", ex );
+                }
+            }
         }
 
         protected virtual SymmetricAlgorithm CreateSymmetricKey()
         {
-            return null;
+            Aes aes = Aes.Create();
+            aes.Key = Rfc2898DeriveBytes.Pbkdf2( _pp, _saltBytes, 10000, HashAlgorithmName.SHA256, 32 );
+            return aes;
         }
     }
 }

@@ -1,5 +1,7 @@
 /*
  * One button of the share bar: the name the user sees, the icon key and the share target it uses.
+ * Saved as <TargetButton Name IconKey> around the target's ShareTarget element; CommunicationManager
+ * reads it back.
  */
 using System.Xml;
 using System.Xml.XPath;
@@ -39,6 +41,15 @@ namespace ObsaDex.Jing.Engine
 		{
 			get { return _shareTarget; }
 			set { _shareTarget = value; }
+		}
+
+		public void SaveSettings(XmlWriter writer)
+		{
+			writer.WriteStartElement("TargetButton");
+			writer.WriteAttributeString("Name", _buttonName);
+			writer.WriteAttributeString("IconKey", _iconKey);
+			_shareTarget.Save(writer);
+			writer.WriteEndElement();
 		}
 
 		public TargetButtonImpl Clone()

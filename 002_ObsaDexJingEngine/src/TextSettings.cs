@@ -40,10 +40,28 @@ namespace ObsaDex.Jing.Engine
 
 		public void SaveSettings(XmlWriter writer)
 		{
+			writer.WriteStartElement("TextSettings");
+			writer.WriteAttributeString("FontColor", PaintToolSettings.ColorToString(_fontColor));
+			writer.WriteAttributeString("OutlineColor", PaintToolSettings.ColorToString(_outlineColor));
+			writer.WriteAttributeString("FontFamily", _fontFamily.Source);
+			writer.WriteAttributeString("FontSize", XmlConvert.ToString(_fontSize));
+			writer.WriteEndElement();
 		}
 
 		public void LoadSettings(XPathNavigator navigator)
 		{
+			_fontColor = PaintToolSettings.ReadColor(navigator, "FontColor", _fontColor);
+			_outlineColor = PaintToolSettings.ReadColor(navigator, "OutlineColor", _outlineColor);
+			string family = navigator.GetAttribute("FontFamily", string.Empty);
+			if (family.Length > 0)
+			{
+				_fontFamily = new FontFamily(family);
+			}
+			string size = navigator.GetAttribute("FontSize", string.Empty);
+			if (size.Length > 0)
+			{
+				_fontSize = XmlConvert.ToDouble(size);
+			}
 		}
 	}
 }

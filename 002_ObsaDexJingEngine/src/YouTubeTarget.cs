@@ -87,6 +87,7 @@ namespace ObsaDex.Jing.Engine
 
 		protected override void InitPreviewCompatibility()
 		{
+			_previewCompatibility.Add(ContentType.Video);
 		}
 	}
 }

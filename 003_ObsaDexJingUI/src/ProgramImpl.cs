@@ -40,6 +40,7 @@ namespace ObsaDex.Jing.UI
 			_previewWindowFactory = previewWindowFactory;
 			_userWarningDlgs = userWarningDlgs;
 			ImplFactory = new FreeVersionImplFactory();
+			_commMgr.LoadSettings(null, _targetButtons);
 		}
 
 		public static string SettingsFile
@@ -171,7 +172,7 @@ namespace ObsaDex.Jing.UI
 				_userWarningDlgs.ShowNeedToGetLatestVersion();
 				throw;
 			}
-			catch (Exception ex) when (ex is SettingsCorruptException || ex is XmlException || ex is FormatException)
+			catch (Exception ex) when (ex is SettingsCorruptException || ex is BadCipherException || ex is XmlException || ex is FormatException)
 			{
 				_userWarningDlgs.ShowSettingsCorrupt(ex);
 			}
@@ -183,6 +184,10 @@ namespace ObsaDex.Jing.UI
 			if (_targetButtons.Count == 0)
 			{
 				_previewWindowImpl.AddDefaultTargetButtons();
+			}
+			else
+			{
+				_previewWindowImpl.SortAndPruneTargetButtonList();
 			}
 			StartupCount++;
 			_historyImpl.LoadHistoryItems(_targetButtons);
