@@ -20,10 +20,11 @@ namespace ObsaDex.Jing.Engine
 		{
 		  get
 			{
-				return null;
+				return _launcherSettings;
 			}
 			set
 			{
+				_launcherSettings = value;
 			}
 		}
 	}

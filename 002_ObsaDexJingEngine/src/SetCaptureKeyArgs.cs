@@ -1,6 +1,5 @@
 /*
- * Event data carrying a hot-key KeyGesture. The constructor stores nothing, and HotKeyGesture
- * always returns null.
+ * Event data carrying the new capture hot key.
  */
 using System;
 using System.Windows.Input;
@@ -11,7 +10,7 @@ namespace ObsaDex.Jing.Engine
 	public class SetCaptureKeyArgs : EventArgs
 	{
 		KeyGesture _hotKeyGesture;
-		public SetCaptureKeyArgs( KeyGesture hotKeyGesture ) {}
-		public KeyGesture HotKeyGesture { get { return null; } }
+		public SetCaptureKeyArgs( KeyGesture hotKeyGesture ) { _hotKeyGesture = hotKeyGesture; }
+		public KeyGesture HotKeyGesture { get { return _hotKeyGesture; } }
 	}
 }

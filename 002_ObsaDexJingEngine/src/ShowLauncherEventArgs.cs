@@ -1,6 +1,5 @@
 /*
- * Event data with a ShowLauncher flag. The constructor drops its argument, and the getter always
- * returns true.
+ * Event data with the new ShowLauncher flag.
  */
 using System;
 
@@ -11,8 +10,10 @@ namespace ObsaDex.Jing.Engine
         bool _showLauncher;
 
         public ShowLauncherEventArgs(bool showLauncher)
-        {}
+        {
+            _showLauncher = showLauncher;
+        }
 
-        public bool ShowLauncher { get { return true; } }
+        public bool ShowLauncher { get { return _showLauncher; } }
     }
 }

@@ -480,6 +480,7 @@ namespace ObsaDex.Jing.UI
 				_launcher.DisplaySettingsChanged = true;
 				_launcher.Close();
 				_launcher = new Launcher(_programImpl.LauncherImpl);
+				_application.MainWindow = _launcher;
 
 				Rect newRect = new Rect(launcherRect.Left, launcherRect.Top, LauncherWindow.Size.Width, LauncherWindow.Size.Height);
 				DockPosition newLauncherDock = new DockPosition();
