@@ -60,20 +60,27 @@ namespace ObsaDex.Jing.Engine
 		{
 		}
 
-		public HistoryItemBase(IContentDocument doc)
+		public HistoryItemBase(IContentDocument doc) : this(null, null, doc, null)
 		{
 		}
 
 		public HistoryItemBase(IShareTarget target, string targetButtonName,
 								IContentDocument doc, string title)
 		{
+			_shareTarget = target;
+			_targetButtonName = targetButtonName;
+			_contentDocument = doc;
+			_title = title;
+			_dateCreated = DateTime.Now;
 		}
 
 		/// <summary>
 		/// A new video capture: the recorded file and the thumbnail of its first frame.
 		/// </summary>
 		protected HistoryItemBase(BitmapSource thumbnail, string file)
+			: this(new VideoDocument(file, thumbnail.PixelWidth, thumbnail.PixelHeight))
 		{
+			((VideoDocument)_contentDocument).SetFirstFrame(thumbnail);
 		}
 
 		static HistoryItemBase()
@@ -89,23 +96,62 @@ namespace ObsaDex.Jing.Engine
 		{
 		  get
 			{
-				return "";
+				return _dataStoreDirectory;
 			}
 			set
 			{
+				_dataStoreDirectory = value;
 			}
 		}
 
+		/// <summary>
+		/// Loads the item a metadata file holds; the file's extension names the item's class.
+		/// A broken or unknown file, or a missing media file, throws CorruptHistoryItemException.
+		/// </summary>
 		public static IHistoryItem LoadItem(string fullPathToFile)
 		{
-			return null;
+			HistoryItemBase item;
+			if (fullPathToFile.EndsWith(ImageHistoryItem.MetadataFileExtension))
+			{
+				item = new ImageHistoryItem();
+			}
+			else if (fullPathToFile.EndsWith(SWFHistoryItem.MetadataFileExtension))
+			{
+				item = new SWFHistoryItem();
+			}
+			else if (fullPathToFile.EndsWith(MP4HistoryItem.MetadataFileExtension))
+			{
+				item = new MP4HistoryItem();
+			}
+			else
+			{
+				throw new CorruptHistoryItemException(fullPathToFile);
+			}
+			try
+			{
+				using (Stream stream = _fileApi.File_Read(fullPathToFile))
+				using (XmlReader reader = XmlReader.Create(stream))
+				{
+					item.LoadFromXml(reader);
+				}
+			}
+			catch (XmlException e)
+			{
+				throw new CorruptHistoryItemException(fullPathToFile, e);
+			}
+			catch (FormatException e)
+			{
+				throw new CorruptHistoryItemException(fullPathToFile, e);
+			}
+			item.CheckRequiredFiles();
+			return item;
 		}
 
 		public IContentDocument ContentDocument
 		{
 		  get 
 			{
-				return null;
+				return _contentDocument;
 			}
 		}
 
@@ -113,7 +159,7 @@ namespace ObsaDex.Jing.Engine
 		{
 		  get 
 			{
-				return null;
+				return _shareTarget;
 			}
 		}
 
@@ -121,7 +167,7 @@ namespace ObsaDex.Jing.Engine
 		{
 		  get 
 			{
-				return "";
+				return _targetButtonName;
 			}
 		}
 
@@ -129,7 +175,7 @@ namespace ObsaDex.Jing.Engine
 		{
 		  get 
 			{
-				return "";
+				return _title;
 			}
 		}
 
@@ -137,18 +183,22 @@ namespace ObsaDex.Jing.Engine
 		{
 		  get 
 			{
-				return DateTime.MinValue;
+				return _dateCreated;
 			}
 		}
 
+		/// <summary>
+		/// The id a share target gave the media; empty while the item is not shared.
+		/// </summary>
 		public string MediaIdOnServer
 		{
 		  get 
 			{
-				return "";
+				return _mediaIdOnServer;
 			}
 			set
 			{
+				_mediaIdOnServer = value;
 			}
 		}
 
@@ -156,7 +206,7 @@ namespace ObsaDex.Jing.Engine
 		{
 		  get 
 			{
-				return "";
+				return Path.Combine(_contentDocument.BaseDirectoryLocation, _contentDocument.MediaIdInDataStore + DerivedClassMetadataFileExtension);
 			}
 		}
 
@@ -167,7 +217,7 @@ namespace ObsaDex.Jing.Engine
 		{
 		  get
 			{
-				return 0;
+				return _contentDocument.MediaFileSizeInBytes;
 			}
 		}
 
@@ -175,7 +225,7 @@ namespace ObsaDex.Jing.Engine
 		{
 		  get 
 			{
-				return null;
+				return _contentDocument.Thumbnail;
 			}
 		}
 
@@ -183,7 +233,7 @@ namespace ObsaDex.Jing.Engine
 		{
 		  get
 			{
-				return null;
+				return _contentDocument.MediaStream;
 			}
 		}
 
@@ -194,7 +244,7 @@ namespace ObsaDex.Jing.Engine
 		{
 		  get
 			{
-				return new Size(0,0);
+				return _contentDocument.MediaDimensions;
 			}
 		}
 		#endregion
@@ -202,53 +252,120 @@ namespace ObsaDex.Jing.Engine
 		#region Public functions
 		public void Share()
 		{
+			_shareTarget.UploadItem(this);
 		}
 
 		public void DeleteFromTarget()
 		{
-
+			_shareTarget.DeleteItem(_mediaIdOnServer);
 		}
 
 		public void DeleteFromDataStore()
 		{
-
+			_contentDocument.DeleteContent();
+			if (_fileApi.File_Exists(FullPathToMetaDataFile))
+			{
+				_fileApi.File_Delete(FullPathToMetaDataFile);
+			}
 		}
 
 		public void FillInFirstCaptureToast(ICaptureToast toast)
 		{
+			_shareTarget.FillInFirstCaptureToast(toast);
 		}
 
 		public void FillInCaptureToast(ICaptureToast toast)
 		{
+			_shareTarget.FillInCaptureToast(toast);
 		}
 
 		public void FillInClipboardErrorToast(ICaptureToast toast)
 		{
+			_shareTarget.FillInClipboardErrorToast(toast);
 		}
 
+		/// <summary>
+		/// Reads the element WriteXml writes.
+		/// </summary>
 		public void LoadFromXml(XmlReader reader)
 		{
+			XPathNavigator nav = new XPathDocument(reader).CreateNavigator().SelectSingleNode("HistoryItem");
+			XPathNavigator documentNav = nav == null ? null : nav.SelectSingleNode("ContentDocument");
+			if (documentNav == null)
+			{
+				throw new CorruptHistoryItemException("No content document");
+			}
+			_title = nav.GetAttribute("Title", string.Empty);
+			_dateCreated = XmlConvert.ToDateTime(nav.GetAttribute("DateCreated", string.Empty), XmlDateTimeSerializationMode.RoundtripKind);
+			_targetButtonName = nav.GetAttribute("TargetButtonName", string.Empty);
+			_mediaIdOnServer = nav.GetAttribute("MediaIdOnServer", string.Empty);
+			_contentDocument = LoadDocument(documentNav);
+			XPathNavigator targetNav = nav.SelectSingleNode("ShareTarget");
+			if (targetNav != null)
+			{
+				_shareTarget = ShareTargetBase.LoadTarget(targetNav);
+			}
 		}
 
+		/// <summary>
+		/// Writes the item in the current format.
+		/// </summary>
 		public void SaveConverted()
 		{
+			Save();
 		}
 
+		/// <summary>
+		/// Writes the item's metadata file (and the document's files) into the data store.
+		/// </summary>
 		public void Save()
 		{
+			using (Stream stream = _fileApi.File_Create(FullPathToMetaDataFile))
+			using (XmlWriter writer = XmlWriter.Create(stream, new XmlWriterSettings { Indent = true }))
+			{
+				WriteXml(writer);
+			}
 		}
 
 		public void WriteXml(XmlWriter writer)
 		{
-
+			writer.WriteStartElement("HistoryItem");
+			writer.WriteAttributeString("Version", s_currentVersion.ToString(System.Globalization.CultureInfo.InvariantCulture));
+			writer.WriteAttributeString("Title", _title);
+			writer.WriteAttributeString("DateCreated", XmlConvert.ToString(_dateCreated, XmlDateTimeSerializationMode.RoundtripKind));
+			writer.WriteAttributeString("TargetButtonName", _targetButtonName);
+			writer.WriteAttributeString("MediaIdOnServer", _mediaIdOnServer);
+			_contentDocument.Save(writer);
+			if (_shareTarget != null)
+			{
+				_shareTarget.Save(writer);
+			}
+			writer.WriteEndElement();
 		}
 
+		/// <summary>
+		/// A new item for another title, target or image; a null image keeps the same media (copied).
+		/// </summary>
 		public IHistoryItem CreateSimilarHistoryItem(BitmapSource thumbnail, IShareTarget target, string targetButtonName, string title)
 		{
-			return null;
+			return CreateNewOfMe(target, targetButtonName, _contentDocument.CreateSimilarContentDocument(thumbnail), title);
 		}
 
-		public void MatchShareTarget(ObservableCollection<TargetButtonImpl> targetButtons) { }
+		/// <summary>
+		/// Binds the item to the button of its name: the item takes that button's target unless it
+		/// loaded its own (which keeps what its share returned).
+		/// </summary>
+		public void MatchShareTarget(ObservableCollection<TargetButtonImpl> targetButtons)
+		{
+			foreach (TargetButtonImpl button in targetButtons)
+			{
+				if (button.ButtonName == _targetButtonName)
+				{
+					_shareTarget = _shareTarget ?? button.ShareTarget;
+					return;
+				}
+			}
+		}
 
 		#endregion Public functions
 

@@ -10,10 +10,13 @@ namespace ObsaDex.Jing.Engine
 
 		public HistoryItemEventArgs(IHistoryItem historyItem)
 		{
+			_historyItem = historyItem;
 		}
 
 		public HistoryItemEventArgs(IHistoryItem historyItem, bool maxLengthExceeded)
 		{
+			_historyItem = historyItem;
+			_maxLengthExceeded = maxLengthExceeded;
 		}
 
 
@@ -21,21 +24,22 @@ namespace ObsaDex.Jing.Engine
 		{
 		  get 
 			{
-				return null;
+				return _historyItem;
 			}
 		}
 
 		public bool Canceled
 		{
-			get { return true; }
+			get { return _canceled; }
 			set
 			{
+				_canceled = value;
 			}
 		}
 
 		public bool MaxLengthExceeded
 		{
-			get { return true; }
+			get { return _maxLengthExceeded; }
 		}
 	}
 }

@@ -14,7 +14,7 @@ namespace ObsaDex.Jing.Engine
 		{
 		}
 
-		public ImageDocument(BitmapSource image)
+		public ImageDocument(BitmapSource image) : base(image)
 		{
 		}
 		#endregion
@@ -29,7 +29,11 @@ namespace ObsaDex.Jing.Engine
 		{
 		  get 
 			{
-				return null;
+				if (_imageBitmap == null)
+				{
+					_imageBitmap = DecodeBitmap(_fullPathToMediaFile);
+				}
+				return _imageBitmap;
 			}
 		}
 
@@ -41,29 +45,50 @@ namespace ObsaDex.Jing.Engine
 
 		protected override void InitializeContentType()
 		{
+			_mediaFileExtension = ".png";
 		}
 
 		#endregion InitializeContentType implementation
 
 		#region GetFirstFrameImage implementation
 
+		/// <summary>
+		/// Read for the thumbnail without being kept, so a long history does not hold every full image.
+		/// </summary>
 		protected override BitmapSource GetFirstFrameImage()
 		{
-			return null;
+			return _imageBitmap ?? DecodeBitmap(_fullPathToMediaFile);
 		}
 		#endregion GetFirstFrameImage implementation
 
 		#endregion
 
+		/// <summary>
+		/// A new document for a changed image; with no image, a copy of this one's.
+		/// </summary>
 		public override IContentDocument CreateSimilarContentDocument(BitmapSource image)
 		{
-			return null;
+			if (image != null || NeedsPersisting)
+			{
+				return new ImageDocument(image ?? _imageBitmap);
+			}
+			ImageDocument copy = new ImageDocument();
+			copy.CopyMediaOf(this);
+			return copy;
 		}
 
 		#region Save implementation
 		
+		/// <summary>
+		/// Writes the image as a PNG file when it is not yet written, then the document's element.
+		/// </summary>
 		public override void Save(XmlWriter writer)
 		{
+			if (NeedsPersisting)
+			{
+				SaveAsPng(_imageBitmap, _fullPathToMediaFile);
+			}
+			base.Save(writer);
 		}
 		#endregion
 	}

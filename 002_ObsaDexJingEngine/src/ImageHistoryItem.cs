@@ -13,12 +13,12 @@ namespace ObsaDex.Jing.Engine
 		{
 		}
 
-		public ImageHistoryItem(BitmapSource image)
+		public ImageHistoryItem(BitmapSource image) : base(new ImageDocument(image))
 		{
 		}
 
 		public ImageHistoryItem(IShareTarget target, string targetButtonName,
-								IContentDocument doc, string title)
+								IContentDocument doc, string title) : base(target, targetButtonName, doc, title)
 		{
 		}
 
@@ -36,7 +36,7 @@ namespace ObsaDex.Jing.Engine
 		{
 		  get 
 			{
-				return "";
+				return ".image.xml";
 			}
 		}
 
@@ -44,31 +44,39 @@ namespace ObsaDex.Jing.Engine
 		{
 		  get 
 			{
-				return "";
+				return MetadataFileExtension;
 			}
 		}
 
 		protected override IContentDocument LoadDocument(XPathNavigator tempNav)
 		{
-			return null;
+			ImageDocument document = new ImageDocument();
+			document.LoadFromXml(tempNav);
+			return document;
 		}
 
 		protected override void CheckRequiredFiles()
 		{
+			if (!_fileApi.File_Exists(_contentDocument.FullPathToMediaFile))
+			{
+				throw new CorruptHistoryItemException(_contentDocument.FullPathToMediaFile);
+			}
 		}
 
 		public override void Preview(IPreviewWindowImpl previewWindowImpl, bool isNewCapture)
 		{
+			previewWindowImpl.PreviewImage(this, isNewCapture);
 		}
 
 		protected override HistoryItemBase CreateNewOfMe(IShareTarget target, string targetButtonName,
 												IContentDocument document, string title)
 		{
-			return null;
+			return new ImageHistoryItem(target, targetButtonName, document, title);
 		}
 
 		public override void PutReturnedObjectOnClipboard(IClipboardPutter cb)
 		{
+			_shareTarget.PutImageReturnObjectOnClipboard(cb, _contentDocument);
 		}
 
 		#region PreviewDimensions implementation
@@ -77,14 +85,14 @@ namespace ObsaDex.Jing.Engine
 		{
 		  get
 			{
-				return new Size(0,0);
+				return MediaDimensions;
 			}
 		}
 		#endregion PreviewDimensions implementation
 
 		public override string GetUsageDataContentType()
 		{
-			return "";
+			return "image";
 		}
 	}
 }

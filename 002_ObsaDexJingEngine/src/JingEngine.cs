@@ -613,12 +613,21 @@ namespace ObsaDex.Jing.Engine
 		
 		public const int MaxThumbnailPixelWidth = 200;
 		
+		/// <summary>
+		/// A new document with its own id in the data store; LoadFromXml fills in a stored one.
+		/// </summary>
 		protected ContentDocumentBase()
 		{
+			InitializeContentType();
+			_mediaIdInDataStore = Guid.NewGuid();
+			_dateCreated = DateTime.Now;
+			_baseDirectoryLocation = HistoryItemBase.DataStoreDirectory;
+			SetPaths();
 		}
 
-		public ContentDocumentBase(BitmapSource initialFrame)
+		public ContentDocumentBase(BitmapSource initialFrame) : this()
 		{
+			InitializeContentDocument(initialFrame);
 		}
 		
 		static ContentDocumentBase()
@@ -629,21 +638,82 @@ namespace ObsaDex.Jing.Engine
 
 		private void InitializeContentDocument(BitmapSource initialFrame)
 		{
+			_imageBitmap = initialFrame;
+			_mediaWidth = initialFrame.PixelWidth;
+			_mediaHeight = initialFrame.PixelHeight;
+			_needsPersisting = true;
 		}
 
 		protected BitmapSource CreateThumbnailFromFirstFrame()
 		{
-			return null;
+			BitmapSource frame = GetFirstFrameImage();
+			if (frame == null || frame.PixelWidth <= MaxThumbnailPixelWidth)
+			{
+				return frame;
+			}
+			double scale = (double)MaxThumbnailPixelWidth / frame.PixelWidth;
+			// A copy of the scaled pixels, so the thumbnail does not hold on to the full frame.
+			WriteableBitmap thumbnail = new WriteableBitmap(new TransformedBitmap(frame, new ScaleTransform(scale, scale)));
+			thumbnail.Freeze();
+			return thumbnail;
 		}
 
+		/// <summary>
+		/// Reads the image at once, so that the file stays free to be deleted; null when there is no file.
+		/// </summary>
 		protected BitmapFrame DecodeBitmap(string filePath)
 		{
-			return null;
+			if (!_fileApi.File_Exists(filePath))
+			{
+				return null;
+			}
+			using (Stream stream = _fileApi.File_Read(filePath))
+			{
+				BitmapFrame frame = BitmapFrame.Create(stream, BitmapCreateOptions.None, BitmapCacheOption.OnLoad);
+				frame.Freeze();
+				return frame;
+			}
+		}
+
+		protected void SaveAsPng(BitmapSource image, string filePath)
+		{
+			PngBitmapEncoder encoder = new PngBitmapEncoder();
+			encoder.Frames.Add(BitmapFrame.Create(image));
+			using (Stream stream = _fileApi.File_Create(filePath))
+			{
+				encoder.Save(stream);
+			}
 		}
 
 		protected string GenerateFullPathToMediaFile()
 		{
-			return "";
+			return Path.Combine(_baseDirectoryLocation, _mediaIdInDataStore.ToString() + _mediaFileExtension);
+		}
+
+		/// <summary>
+		/// The files are named after the id; a document without a preview extension previews its media file.
+		/// </summary>
+		protected void SetPaths()
+		{
+			_fullPathToMediaFile = GenerateFullPathToMediaFile();
+			_fullPathToPreviewFile = _previewFileExtension == null ? _fullPathToMediaFile
+				: Path.Combine(_baseDirectoryLocation, _mediaIdInDataStore.ToString() + "_preview" + _previewFileExtension);
+		}
+
+		/// <summary>
+		/// Makes this new document a copy of another one's media (and preview) file under its own id.
+		/// </summary>
+		protected void CopyMediaOf(ContentDocumentBase source)
+		{
+			_mediaFileExtension = source._mediaFileExtension;
+			_mediaWidth = source._mediaWidth;
+			_mediaHeight = source._mediaHeight;
+			SetPaths();
+			_fileApi.File_Copy(source._fullPathToMediaFile, _fullPathToMediaFile);
+			if (_fullPathToPreviewFile != _fullPathToMediaFile && _fileApi.File_Exists(source._fullPathToPreviewFile))
+			{
+				_fileApi.File_Copy(source._fullPathToPreviewFile, _fullPathToPreviewFile);
+			}
 		}
 
 		protected abstract void InitializeContentType();
@@ -654,7 +724,7 @@ namespace ObsaDex.Jing.Engine
 		{
 			get
 			{
-				return "";
+				return _mediaIdInDataStore.ToString();
 			}
 		}
 
@@ -662,7 +732,7 @@ namespace ObsaDex.Jing.Engine
 		{
 			get
 			{
-				return "";
+				return _mediaFileExtension;
 			}
 		}
 
@@ -670,7 +740,7 @@ namespace ObsaDex.Jing.Engine
 		{
 			get
 			{
-				return DefaultValues.DateTimeValue;
+				return _dateCreated;
 			}
 		}
 
@@ -678,7 +748,11 @@ namespace ObsaDex.Jing.Engine
 		{
 			get
 			{
-				return 0L;
+				if (_mediaFileSizeInBytes == 0L && _fileApi.File_Exists(_fullPathToMediaFile))
+				{
+					_mediaFileSizeInBytes = _fileApi.File_Length(_fullPathToMediaFile);
+				}
+				return _mediaFileSizeInBytes;
 			}
 		}
 
@@ -686,7 +760,7 @@ namespace ObsaDex.Jing.Engine
 		{
 			get
 			{
-				return "";
+				return _fullPathToMediaFile;
 			}
 		}
 
@@ -694,7 +768,7 @@ namespace ObsaDex.Jing.Engine
 		{
 			get
 			{
-				return "";
+				return _fullPathToPreviewFile;
 			}
 		}
 
@@ -702,7 +776,7 @@ namespace ObsaDex.Jing.Engine
 		{
 			get
 			{
-				return "";
+				return _baseDirectoryLocation;
 			}
 		}
 
@@ -710,10 +784,13 @@ namespace ObsaDex.Jing.Engine
 		{
 			get
 			{
-				return DefaultValues.SizeValue;
+				return new Size(_mediaWidth, _mediaHeight);
 			}
 			set
 			{
+				_mediaWidth = value.Width;
+				_mediaHeight = value.Height;
+				OnPropertyChanged("MediaDimensions");
 			}
 		}
 
@@ -721,36 +798,72 @@ namespace ObsaDex.Jing.Engine
 		{
 			get
 			{
-				return null;
+				if (_thumbnail == null)
+				{
+					_thumbnail = CreateThumbnailFromFirstFrame();
+				}
+				return _thumbnail;
 			}
 		}
 
+		/// <summary>
+		/// Writes the document's element; a derived document writes its files first.
+		/// </summary>
 		public virtual void Save(XmlWriter writer)
 		{
+			writer.WriteStartElement("ContentDocument");
+			writer.WriteAttributeString("Version", s_currentVersion.ToString(System.Globalization.CultureInfo.InvariantCulture));
+			writer.WriteAttributeString("MediaId", MediaIdInDataStore);
+			writer.WriteAttributeString("MediaFileExtension", _mediaFileExtension);
+			writer.WriteAttributeString("DateCreated", XmlConvert.ToString(_dateCreated, XmlDateTimeSerializationMode.RoundtripKind));
+			writer.WriteAttributeString("Width", XmlConvert.ToString(_mediaWidth));
+			writer.WriteAttributeString("Height", XmlConvert.ToString(_mediaHeight));
+			writer.WriteEndElement();
+			_needsPersisting = false;
 		}
 
 		public void DeleteContent()
 		{
+			foreach (string file in new string[] { _fullPathToMediaFile, _fullPathToPreviewFile })
+			{
+				if (_fileApi.File_Exists(file))
+				{
+					_fileApi.File_Delete(file);
+				}
+			}
 		}
 
 		public Stream MediaStream
 		{
 			get
 			{
-				return null;
+				return _fileApi.File_Read(_fullPathToMediaFile);
 			}
 		}
 
+		/// <summary>
+		/// True while the document holds an image not yet written to its file.
+		/// </summary>
 		public bool NeedsPersisting
 		{
 			get
 			{
-				return true;
+				return _needsPersisting;
 			}
 		}
 
+		/// <summary>
+		/// Reads the element written by Save; the navigator is on it.
+		/// </summary>
 		public void LoadFromXml(XPathNavigator nav)
 		{
+			_mediaIdInDataStore = Guid.Parse(nav.GetAttribute("MediaId", string.Empty));
+			_mediaFileExtension = nav.GetAttribute("MediaFileExtension", string.Empty);
+			_dateCreated = XmlConvert.ToDateTime(nav.GetAttribute("DateCreated", string.Empty), XmlDateTimeSerializationMode.RoundtripKind);
+			_mediaWidth = XmlConvert.ToDouble(nav.GetAttribute("Width", string.Empty));
+			_mediaHeight = XmlConvert.ToDouble(nav.GetAttribute("Height", string.Empty));
+			SetPaths();
+			_needsPersisting = false;
 		}
 
 		public event PropertyChangedEventHandler PropertyChanged
@@ -758,15 +871,21 @@ namespace ObsaDex.Jing.Engine
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			add
 			{
+				_propertyChanged += value;
 			}
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			remove
 			{
+				_propertyChanged -= value;
 			}
 		}
 
-		private void OnPropertyChanged(string propertyName)
+		protected void OnPropertyChanged(string propertyName)
 		{
+			if (_propertyChanged != null)
+			{
+				_propertyChanged(this, new PropertyChangedEventArgs(propertyName));
+			}
 		}
 
 		public abstract IContentDocument CreateSimilarContentDocument(BitmapSource image);
@@ -776,6 +895,8 @@ namespace ObsaDex.Jing.Engine
 		protected static IFileApi _fileApi;
 		
 		protected BitmapSource _imageBitmap;
+
+		protected BitmapSource _thumbnail;
 		
 		protected string _mediaFileExtension;
 		
@@ -799,7 +920,7 @@ namespace ObsaDex.Jing.Engine
 
 		protected double _mediaHeight;
 		
-		private bool _needsPersisting;
+		protected bool _needsPersisting;
 		
 		private PropertyChangedEventHandler _propertyChanged;
 	}
@@ -1083,16 +1204,19 @@ namespace ObsaDex.Jing.Engine
 		
 		public DeleteCompletedEventArgs()
 		{
+			_itemsNotDeleted = new List<UndeletableItem>();
+			_itemsDeleted = new List<IHistoryItem>();
 		}
 
 		public List<UndeletableItem> ItemsNotDeleted
 		{
 			get
 			{
-				return null;
+				return _itemsNotDeleted;
 			}
 			set
 			{
+				_itemsNotDeleted = value;
 			}
 		}
 
@@ -1100,10 +1224,11 @@ namespace ObsaDex.Jing.Engine
 		{
 			get
 			{
-				return null;
+				return _itemsDeleted;
 			}
 			set
 			{
+				_itemsDeleted = value;
 			}
 		}
 		
@@ -1122,16 +1247,18 @@ namespace ObsaDex.Jing.Engine
 		
 		public DeleteItemEventArgs(List<IHistoryItem> itemsToDelete)
 		{
+			_itemsToDelete = itemsToDelete;
 		}
 
 		public List<IHistoryItem> ItemsToDelete
 		{
 			get
 			{
-				return null;
+				return _itemsToDelete;
 			}
 			set
 			{
+				_itemsToDelete = value;
 			}
 		}
 		
@@ -1204,16 +1331,18 @@ namespace ObsaDex.Jing.Engine
 		
 		public ErrorEventArgs(System.Exception ex)
 		{
+			_caughtException = ex;
 		}
 
 		public System.Exception CaughtException
 		{
 			get
 			{
-				return null;
+				return _caughtException;
 			}
 			private set
 			{
+				_caughtException = value;
 			}
 		}
 		
@@ -1363,68 +1492,79 @@ namespace ObsaDex.Jing.Engine
 
 		public bool File_Exists(string path)
 		{
-			return true;
+			return File.Exists(path);
 		}
 
 		public void File_Delete(string path)
 		{
+			File.Delete(path);
 		}
 
 		public void File_Copy(string source, string destination)
 		{
+			File.Copy(source, destination, true);
 		}
 
 		public void File_Move(string source, string destination)
 		{
+			File.Move(source, destination, true);
 		}
 
 		public Stream File_Create(string path)
 		{
-			return null;
+			return File.Create(path);
 		}
 
 		public Stream File_Read(string path)
 		{
-			return null;
+			return File.OpenRead(path);
 		}
 
 		public bool Directory_Exists(string directory)
 		{
-			return true;
+			return Directory.Exists(directory);
 		}
 
 		public long File_Length(string path)
 		{
-			return 0L;
+			return new FileInfo(path).Length;
 		}
 
 		public DateTime File_CreateDate(string path)
 		{
-			return DefaultValues.DateTimeValue;
+			return File.GetCreationTime(path);
 		}
 
+		/// <summary>
+		/// The history items' metadata files: every history item class's metadata extension ends in ".xml".
+		/// </summary>
 		public IList<string> GetMetadataFilesFromDirectory(string directory)
 		{
-			return null;
+			return GetFilesFromDirectory(directory, "*.xml");
 		}
 
+		/// <summary>
+		/// Every file of one history item: its files are all named after its media id in the data store.
+		/// </summary>
 		public IList<string> GetHistoryFilesFromDirectory(string directory, string mediaIdOnServer)
 		{
-			return null;
+			return GetFilesFromDirectory(directory, mediaIdOnServer + "*");
 		}
 
 		public void File_SetAttributes(string path, FileAttributes attributes)
 		{
+			File.SetAttributes(path, attributes);
 		}
 
 		private IList<string> GetFilesFromDirectory(string directory, string searchPattern)
 		{
-			return null;
+			Directory.CreateDirectory(directory);
+			return Directory.GetFiles(directory, searchPattern);
 		}
 
 		public IList<string> GetAllFilesFromDirectory(string directory)
 		{
-			return null;
+			return GetFilesFromDirectory(directory, "*");
 		}
 		
 		static FileApi()

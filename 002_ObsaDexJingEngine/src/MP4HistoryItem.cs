@@ -17,6 +17,13 @@ namespace ObsaDex.Jing.Engine
 		{
 		}
 
+		/// <summary>
+		/// A new recording whose document was made without WPF (see VideoDocument).
+		/// </summary>
+		public MP4HistoryItem(IContentDocument doc) : base(doc)
+		{
+		}
+
 		public MP4HistoryItem(IShareTarget target, string targetButtonName, IContentDocument doc, string title) : base(target, targetButtonName, doc, title)
 		{
 		}
@@ -29,41 +36,54 @@ namespace ObsaDex.Jing.Engine
 		{
 		}
 
+		public static string MetadataFileExtension
+		{
+			get { return ".mp4.xml"; }
+		}
+
 		protected override string DerivedClassMetadataFileExtension
 		{
-			get { return string.Empty; }
+			get { return MetadataFileExtension; }
 		}
 
 		protected override IContentDocument LoadDocument(XPathNavigator tempNav)
 		{
-			return null;
+			VideoDocument document = new VideoDocument();
+			document.LoadFromXml(tempNav);
+			return document;
 		}
 
 		protected override void CheckRequiredFiles()
 		{
+			if (!_fileApi.File_Exists(_contentDocument.FullPathToMediaFile))
+			{
+				throw new CorruptHistoryItemException(_contentDocument.FullPathToMediaFile);
+			}
 		}
 
 		public override void Preview(IPreviewWindowImpl previewWindowImpl, bool isNewCapture)
 		{
+			previewWindowImpl.PreviewMP4(this, isNewCapture);
 		}
 
 		protected override HistoryItemBase CreateNewOfMe(IShareTarget target, string targetButtonName, IContentDocument document, string title)
 		{
-			return null;
+			return new MP4HistoryItem(target, targetButtonName, document, title);
 		}
 
 		public override void PutReturnedObjectOnClipboard(IClipboardPutter cb)
 		{
+			_shareTarget.PutVideoReturnObjectOnClipboard(cb, _contentDocument);
 		}
 
 		public override Size PreviewDimensions
 		{
-			get { return Size.Empty; }
+			get { return MediaDimensions; }
 		}
 
 		public override string GetUsageDataContentType()
 		{
-			return string.Empty;
+			return "mp4";
 		}
 	}
 }

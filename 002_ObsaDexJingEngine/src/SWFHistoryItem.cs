@@ -1,10 +1,6 @@
 /*
  * History item for Flash captures, derived from HistoryItemBase and supplying its protected
  * overrides for loading, required-file checks, offsets, preview, copies and clipboard output.
- * Three constructors cover loading from XML, a new capture with thumbnail and file, and a copy for
- * another target; the last two pass straight to the base. As shown, the overrides return null, an
- * empty string or Size.Empty, or do nothing. Size.Empty has negative-infinity width and height, so
- * a caller sizing an editor from PreviewDimensions must check IsEmpty first.
  */
 using System.Windows;
 using System.Windows.Controls;
@@ -32,6 +28,13 @@ namespace ObsaDex.Jing.Engine
 		/// Used when creating a new history item.
 		/// </summary>
 		public SWFHistoryItem( BitmapSource thumnail, string file ) : base( thumnail, file )
+		{
+		}
+
+		/// <summary>
+		/// A new recording whose document was made without WPF (see VideoDocument).
+		/// </summary>
+		public SWFHistoryItem( IContentDocument doc ) : base( doc )
 		{
 		}
 
@@ -70,9 +73,7 @@ namespace ObsaDex.Jing.Engine
 		/// </summary>
 		public static string MetadataFileExtension
 		{
-			// Returns an empty string, the same value as DerivedClassMetadataFileExtension, so
-			// static and instance lookups agree.
-			get { return string.Empty; }
+			get { return ".swf.xml"; }
 		}
 
 		/// <summary>
@@ -80,7 +81,7 @@ namespace ObsaDex.Jing.Engine
 		/// </summary>
 		protected override string DerivedClassMetadataFileExtension
 		{
-			get { return string.Empty; }
+			get { return MetadataFileExtension; }
 		}
 
 		/// <summary>
@@ -90,22 +91,25 @@ namespace ObsaDex.Jing.Engine
 		/// <returns></returns>
 		protected override IContentDocument LoadDocument( XPathNavigator tempNav )
 		{
-			// Returns null for any navigator, so loading through this item yields no document.
-			return null;
+			VideoDocument document = new VideoDocument();
+			document.LoadFromXml( tempNav );
+			return document;
 		}
 
 		/// <summary>
-		/// used when saving, ensures all required contentNav files exists.
+		/// used when loading, ensures the media file exists.
 		/// </summary>
 		protected override void CheckRequiredFiles()
 		{
+			if ( !_fileApi.File_Exists( _contentDocument.FullPathToMediaFile ) )
+			{
+				throw new CorruptHistoryItemException( _contentDocument.FullPathToMediaFile );
+			}
 		}
 
-		/// <summary>
-		/// The body is empty, so nothing is shown whether or not isNewCapture is set.
-		/// </summary>
 		public override void Preview(IPreviewWindowImpl previewWindowImpl, bool isNewCapture)
 		{
+			previewWindowImpl.PreviewSWF(this, isNewCapture);
 		}
 
 		/// <summary>
@@ -115,9 +119,7 @@ namespace ObsaDex.Jing.Engine
 		/// <returns>HistoryItem with media type specific members</returns>
 		protected override HistoryItemBase CreateNewOfMe( IShareTarget target, string targetButtonName, IContentDocument document, string title )
 		{
-			// Returns null rather than a new SWFHistoryItem, so callers making a copy for another
-			// target must check for null.
-			return null;
+			return new SWFHistoryItem( target, targetButtonName, document, title );
 		}
 
 		#region IHistoryItem members
@@ -127,6 +129,7 @@ namespace ObsaDex.Jing.Engine
 		/// </summary>
 		public override void PutReturnedObjectOnClipboard(IClipboardPutter cb)
 		{
+			_shareTarget.PutVideoReturnObjectOnClipboard(cb, _contentDocument);
 		}
 
 		#endregion
@@ -136,14 +139,11 @@ namespace ObsaDex.Jing.Engine
 		/// <summary>
 		/// Property to detemine the size in pixels of the editor for a history item recording.
 		/// </summary>
-		public override Size PreviewDimensions { get { return Size.Empty; } }
+		public override Size PreviewDimensions { get { return MediaDimensions; } }
 
-		/// <summary>
-		/// Empty for every item, so usage data gets no content type from this class.
-		/// </summary>
 		public override string GetUsageDataContentType()
 		{
-			return string.Empty;
+			return "swf";
 		}
 
 		#endregion
