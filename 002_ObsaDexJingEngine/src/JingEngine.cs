@@ -158,13 +158,15 @@ namespace ObsaDex.Jing.Engine
 		
 		public AccountStatusChangedArgs(AccountStatus oldValue, AccountStatus newValue)
 		{
+			_oldValue = oldValue;
+			_newValue = newValue;
 		}
 
 		public AccountStatus OldValue
 		{
 			get
 			{
-				return DefaultValues.AccountStatusValue;
+				return _oldValue;
 			}
 		}
 
@@ -172,7 +174,7 @@ namespace ObsaDex.Jing.Engine
 		{
 			get
 			{
-				return DefaultValues.AccountStatusValue;
+				return _newValue;
 			}
 		}
 		
@@ -182,15 +184,22 @@ namespace ObsaDex.Jing.Engine
 		}
 	}
 
+	/// <summary>
+	/// Finds the account status from the master Screencast account's latest purchase record in the
+	/// store. While the store can't be reached, the expiration date cached from the last record
+	/// answers; without it the account is Free.
+	/// </summary>
 	public class AccountStatusChecker
 	{
 
-		public AccountStatusChecker(IPurchaseRecordQuery query)
+		public AccountStatusChecker(IPurchaseRecordQuery query) : this(query, new FileApi())
 		{
 		}
 
 		protected AccountStatusChecker(IPurchaseRecordQuery query, IFileApi fileApi)
 		{
+			_purchaseRecordQuery = query;
+			_fileApi = fileApi;
 		}
 		
 		static AccountStatusChecker()
@@ -205,77 +214,161 @@ namespace ObsaDex.Jing.Engine
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			add
 			{
+				_accountStatusChanged += value;
 			}
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			remove
 			{
+				_accountStatusChanged -= value;
 			}
 		}
 
 		public static bool IsPro()
 		{
-			return true;
+			return _accountStatus == AccountStatus.Pro;
 		}
 
 		public AccountStatus AccountStatus
 		{
 			get
 			{
-				return DefaultValues.AccountStatusValue;
+				return _accountStatus;
 			}
 			private set
 			{
+				AccountStatus oldValue = _accountStatus;
+				_accountStatus = value;
+				if (oldValue != value)
+				{
+					OnFireAccountStatusChanged(oldValue, value);
+				}
 			}
 		}
 		
 		private const double _daysInProStatus = 370d;
 
+		/// <summary>
+		/// Throws AuthenticationException when there is no master Screencast login to check with.
+		/// </summary>
 		public void CheckStatus()
 		{
+			if (string.IsNullOrEmpty(ScreencastCredentials.MasterEmail) || string.IsNullOrEmpty(ScreencastCredentials.MasterAuthCode))
+			{
+				throw new AuthenticationException("No Screencast account is signed in.");
+			}
+			if (!TryUpdateStatusFromWebStore() && !TryUpdateStatusFromLocalCache())
+			{
+				UpdateStatusWithDefaultValue();
+			}
 		}
 
 		private bool TryUpdateStatusFromWebStore()
 		{
+			PurchaseRecord record;
+			try
+			{
+				record = GetLatestPurchaseRecord();
+			}
+			catch (NetworkException)
+			{
+				return false;
+			}
+			UpdateStatusFromRecord(record);
 			return true;
 		}
 
 		private bool TryUpdateStatusFromLocalCache()
 		{
+			ExpirationInfo info;
+			try
+			{
+				info = GetLocalExpirationInfo();
+			}
+			catch (BadXmlExpirationInfoException)
+			{
+				DeleteExpirationCache();
+				return false;
+			}
+			if (info == null || info.Email != ScreencastCredentials.MasterEmail)
+			{
+				return false;
+			}
+			UpdateStatusFromLocalCache(info);
 			return true;
 		}
 
 		private PurchaseRecord GetLatestPurchaseRecord()
 		{
-			return null;
+			return _purchaseRecordQuery.GetLatestRecord(ScreencastCredentials.MasterEmail);
 		}
 
 		private void UpdateStatusFromRecord(PurchaseRecord record)
 		{
+			if (record == null)
+			{
+				DeleteExpirationCache();
+				AccountStatus = AccountStatus.Free;
+			}
+			else if (record.IsRefund)
+			{
+				DeleteExpirationCache();
+				AccountStatus = AccountStatus.Kicked;
+			}
+			else
+			{
+				WriteExpirationCache(record);
+				AccountStatus = record.DateEntered.AddDays(_daysInProStatus) > DateTime.UtcNow ? AccountStatus.Pro : AccountStatus.Expired;
+			}
 		}
 
 		private void UpdateStatusWithDefaultValue()
 		{
+			AccountStatus = AccountStatus.Free;
 		}
 
 		private void DeleteExpirationCache()
 		{
+			if (_fileApi.File_Exists(FullPathToExpirationCache))
+			{
+				_fileApi.File_Delete(FullPathToExpirationCache);
+			}
 		}
 
 		private void WriteExpirationCache(PurchaseRecord record)
 		{
+			ExpirationInfo info = new ExpirationInfo(ScreencastCredentials.MasterEmail, record.DateEntered.AddDays(_daysInProStatus));
+			using (Stream stream = _fileApi.File_Create(FullPathToExpirationCache))
+			using (XmlWriter writer = XmlWriter.Create(stream))
+			{
+				ExpirationInfo.ToXml(info, writer);
+			}
 		}
 
 		private ExpirationInfo GetLocalExpirationInfo()
 		{
-			return null;
+			if (!_fileApi.File_Exists(FullPathToExpirationCache))
+			{
+				return null;
+			}
+			using (Stream stream = _fileApi.File_Read(FullPathToExpirationCache))
+			using (XmlReader reader = XmlReader.Create(stream))
+			{
+				return ExpirationInfo.FromXml(reader);
+			}
 		}
 
 		private void UpdateStatusFromLocalCache(ExpirationInfo info)
 		{
+			AccountStatus = info.ExpirationDate > DateTime.UtcNow ? AccountStatus.Pro : AccountStatus.Expired;
 		}
 
 		private void OnFireAccountStatusChanged(AccountStatus oldValue, AccountStatus newValue)
 		{
+			AccountStatusChangedDelegate handler = _accountStatusChanged;
+			if (handler != null)
+			{
+				handler(this, new AccountStatusChangedArgs(oldValue, newValue));
+			}
 		}
 
 		private AccountStatusChangedDelegate _accountStatusChanged;
@@ -1291,13 +1384,15 @@ namespace ObsaDex.Jing.Engine
 
 		public ExpirationInfo(string email, DateTime expirationDate)
 		{
+			_email = email;
+			_expirationDate = expirationDate;
 		}
 
 		public string Email
 		{
 			get
 			{
-				return "";
+				return _email;
 			}
 		}
 
@@ -1305,17 +1400,45 @@ namespace ObsaDex.Jing.Engine
 		{
 			get
 			{
-				return DefaultValues.DateTimeValue;
+				return _expirationDate;
 			}
 		}
 
+		/// <summary>
+		/// Writes &lt;ExpirationInfo Email="..." ExpirationDate="..."/&gt; (UTC).
+		/// </summary>
 		public static void ToXml(ExpirationInfo expInfo, XmlWriter writer)
 		{
+			writer.WriteStartElement("ExpirationInfo");
+			writer.WriteAttributeString("Email", expInfo.Email);
+			writer.WriteAttributeString("ExpirationDate", XmlConvert.ToString(expInfo.ExpirationDate, XmlDateTimeSerializationMode.Utc));
+			writer.WriteEndElement();
 		}
 
+		/// <summary>
+		/// Reads what ToXml wrote; anything else throws BadXmlExpirationInfoException.
+		/// </summary>
 		public static ExpirationInfo FromXml(XmlReader xmlReader)
 		{
-			return null;
+			try
+			{
+				xmlReader.MoveToContent();
+				string email = xmlReader.GetAttribute("Email");
+				string date = xmlReader.GetAttribute("ExpirationDate");
+				if (xmlReader.Name != "ExpirationInfo" || email == null || date == null)
+				{
+					throw new BadXmlExpirationInfoException("The expiration info is not an ExpirationInfo element with Email and ExpirationDate.");
+				}
+				return new ExpirationInfo(email, XmlConvert.ToDateTime(date, XmlDateTimeSerializationMode.Utc));
+			}
+			catch (XmlException ex)
+			{
+				throw new BadXmlExpirationInfoException(ex.Message, ex);
+			}
+			catch (FormatException ex)
+			{
+				throw new BadXmlExpirationInfoException(ex.Message, ex);
+			}
 		}
 		
 		private string _email;
@@ -1328,6 +1451,9 @@ namespace ObsaDex.Jing.Engine
 		}
 	}
 
+	/// <summary>
+	/// Answers, without asking the store, a purchase made two years ago, whose Pro term has passed.
+	/// </summary>
 	public class ExpiredRecordQuery : IPurchaseRecordQuery
 	{
 		public ExpiredRecordQuery()
@@ -1344,7 +1470,7 @@ namespace ObsaDex.Jing.Engine
 
 		public PurchaseRecord GetLatestRecord(string userId)
 		{
-			return null;
+			return new PurchaseRecord(userId, false, DateTime.UtcNow.AddYears(-2));
 		}
 		
 		private Uri _fakeUri;
@@ -1363,11 +1489,12 @@ namespace ObsaDex.Jing.Engine
 
 		public bool File_Exists(string path)
 		{
-			return true;
+			return File.Exists(path);
 		}
 
 		public void File_Delete(string path)
 		{
+			File.Delete(path);
 		}
 
 		public void File_Copy(string source, string destination)
@@ -1380,12 +1507,12 @@ namespace ObsaDex.Jing.Engine
 
 		public Stream File_Create(string path)
 		{
-			return null;
+			return File.Create(path);
 		}
 
 		public Stream File_Read(string path)
 		{
-			return null;
+			return File.OpenRead(path);
 		}
 
 		public bool Directory_Exists(string directory)

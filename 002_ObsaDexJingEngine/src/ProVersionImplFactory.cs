@@ -9,22 +9,26 @@ namespace ObsaDex.Jing.Engine
 	{
 		public IPreviewWindowImpl CreatePreviewImpl(IPreviewWindowFactory previewWindowFactory)
 		{
-			return null;
+			ProPreviewWindowImpl impl = new ProPreviewWindowImpl();
+			impl.PreviewWindowFactory = previewWindowFactory;
+			return impl;
 		}
 
 		public IPreferencesImpl CreatePreferencesImpl(LauncherSettings launcherSettings, VideoRecorderSettings videoSettings, ObservableCollection<TargetButtonImpl> targetButtonList)
 		{
-			return null;
+			ProPreferencesImpl impl = new ProPreferencesImpl();
+			impl.Initialize(launcherSettings, videoSettings, targetButtonList);
+			return impl;
 		}
 
 		public IHistoryImpl CreateHistoryImpl()
 		{
-			return null;
+			return new ProHistoryImpl();
 		}
 
 		public ILauncherImpl CreateLauncherImpl()
 		{
-			return null;
+			return new LauncherImpl();
 		}
 	}
 }

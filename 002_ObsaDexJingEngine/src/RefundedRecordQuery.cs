@@ -1,6 +1,5 @@
 /*
- * An IPurchaseRecordQuery with a null location whose GetLatestRecord returns null for every user
- * id.
+ * Answers, without asking the store, a purchase of today that was refunded.
  */
 using System;
 
@@ -13,6 +12,6 @@ namespace ObsaDex.Jing.Engine
 		}
 
 		public Uri RecordLocation { get { return null; } }
-		public PurchaseRecord GetLatestRecord(string userId) { return null; }
+		public PurchaseRecord GetLatestRecord(string userId) { return new PurchaseRecord( userId, true, DateTime.UtcNow ); }
 	}
 }

@@ -1,5 +1,5 @@
 /*
- * Implements IRestApiProvider; CreateRestCall returns null for every call type and URL provider.
+ * Implements IRestApiProvider: each call is a new RestCall of the given type on the provider's URL.
  */
 using ObsaDex.Net.Rest;
 
@@ -13,7 +13,7 @@ namespace ObsaDex.Jing.Engine
 
 		public RestCall CreateRestCall(RestCallType type, IRestApiUrlProvider urlProvider)
 		{
-			return null;
+			return new RestCall(type, urlProvider);
 		}
 	}
 }

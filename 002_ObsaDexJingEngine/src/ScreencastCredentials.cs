@@ -26,17 +26,18 @@ namespace ObsaDex.Jing.Engine
 		#region User management
 
 		static private StringBuilder _masterEmail;
-		static public string MasterEmail { get { return string.Empty; } set {} }
+		static public string MasterEmail { get { return _masterEmail.ToString(); } set { ClearAndSetStringBuilder( ref _masterEmail, value ); } }
 
 		static private StringBuilder _masterAuthCode;
-		static public string MasterAuthCode { get { return string.Empty; } set {} }
+		static public string MasterAuthCode { get { return _masterAuthCode.ToString(); } set { ClearAndSetStringBuilder( ref _masterAuthCode, value ); } }
 
 		/// <summary>
-		/// Takes the builder by ref, so it could also replace the caller's reference. The body is
-		/// empty, so the builder is left as it was.
+		/// Empties the builder in place and writes the value into it.
 		/// </summary>
 		static private void ClearAndSetStringBuilder( ref StringBuilder stringBuilder, string value )
 		{
+			stringBuilder.Clear();
+			stringBuilder.Append( value );
 		}
 
 		#endregion
