@@ -83,9 +83,7 @@ namespace ObsaDex.Jing.UI
 				YouTubeCredentials ytCreds = new YouTubeCredentials();
 				ytCreds.LoginToAttempt = userName;
 				ytCreds.PasswordToAttempt = password;
-				// Choosing the embed item stores ShareReturnType.None rather than a separate embed
-				// value.
-				ytCreds.ShareReturnType = URLSelection.IsSelected ? ShareReturnType.Url : ShareReturnType.None;
+				ytCreds.ShareReturnType = URLSelection.IsSelected ? ShareReturnType.Url : ShareReturnType.Embed;
 				target = new YouTubeTarget();
 				target.Credentials = ytCreds;
 			}
