@@ -255,9 +255,15 @@ namespace ObsaDex.Jing.Engine
 			_shareTarget.UploadItem(this);
 		}
 
+		/// <summary>
+		/// Deletes the shared media from the target; an item never shared has nothing there.
+		/// </summary>
 		public void DeleteFromTarget()
 		{
-			_shareTarget.DeleteItem(_mediaIdOnServer);
+			if (_shareTarget != null && !string.IsNullOrEmpty(_mediaIdOnServer))
+			{
+				_shareTarget.DeleteItem(_mediaIdOnServer);
+			}
 		}
 
 		public void DeleteFromDataStore()

@@ -1,5 +1,5 @@
 /*
- * Puts the result of a share (text or an image) on the clipboard.
+ * Puts the result of a share (text, an image or a file) on the clipboard.
  */
 using System.Windows.Media.Imaging;
 
@@ -7,5 +7,6 @@ namespace ObsaDex.Jing.Engine {
 	public interface IClipboardPutter {
 		void SetText(string text);
 		void SetImage(BitmapSource image);
+		void SetFile(string path);
 	}
 }

@@ -629,6 +629,9 @@ namespace ObsaDex.Jing.Engine
 		}
 	}
 
+	/// <summary>
+	/// The WPF clipboard; a clipboard another program holds throws ExternalException.
+	/// </summary>
 	public class ClipboardPutter : IClipboardPutter
 	{
 		public ClipboardPutter()
@@ -637,10 +640,19 @@ namespace ObsaDex.Jing.Engine
 		
 		public void SetText(string text)
 		{
+			Clipboard.SetText(text);
 		}
 
 		public void SetImage(BitmapSource image)
 		{
+			Clipboard.SetImage(image);
+		}
+
+		public void SetFile(string path)
+		{
+			System.Collections.Specialized.StringCollection files = new System.Collections.Specialized.StringCollection();
+			files.Add(path);
+			Clipboard.SetFileDropList(files);
 		}
 		
 		static ClipboardPutter()
@@ -649,10 +661,21 @@ namespace ObsaDex.Jing.Engine
 		}
 	}
 
+	/// <summary>
+	/// Shares history items to their targets on a background worker, one at a time, and deletes them
+	/// from their targets on the caller's thread. The share events come on the thread that called
+	/// ShareAsync when it has a SynchronizationContext (the UI thread), on a pool thread otherwise.
+	/// </summary>
 	public class CommunicationManager
 	{
 		public CommunicationManager()
 		{
+			_isSharingEnabled = true;
+			_uploadBackgroundWorker = new BackgroundWorker();
+			_uploadBackgroundWorker.WorkerReportsProgress = true;
+			_uploadBackgroundWorker.DoWork += BackgroundShareDoWork;
+			_uploadBackgroundWorker.ProgressChanged += BackgroundShareProgressChanged;
+			_uploadBackgroundWorker.RunWorkerCompleted += BackgroundShareCompleted;
 		}
 		
 		static CommunicationManager()
@@ -661,16 +684,41 @@ namespace ObsaDex.Jing.Engine
 			return;
 		}
 
+		/// <summary>
+		/// After the servers refused this version: ShareAsync throws InvalidVersionException from now on.
+		/// </summary>
 		public void DisableSharing()
 		{
+			_isSharingEnabled = false;
 		}
 
+		/// <summary>
+		/// The upload stops at the target's next progress report, and completes with ShareCanceledException.
+		/// </summary>
 		public void CancelUpload()
 		{
+			_cancelCurrentUpload = true;
 		}
 
+		/// <summary>
+		/// On the worker: stops a canceled upload, else hands the progress to ShareProgressEvent.
+		/// </summary>
 		protected void TargetProgressChangedHandler(object sender, TransferProgressEventArgs e)
 		{
+			if (_cancelCurrentUpload)
+			{
+				throw new ShareCanceledException("The upload was canceled.");
+			}
+			int percent = e.TotalBytesToTransfer > 0 ? (int)(100 * e.BytesTransfered / e.TotalBytesToTransfer) : 0;
+			_uploadBackgroundWorker.ReportProgress(percent, e);
+		}
+
+		private void BackgroundShareProgressChanged(object sender, ProgressChangedEventArgs e)
+		{
+			if (ShareProgressEvent != null)
+			{
+				ShareProgressEvent(_itemBeingShared.ShareTarget, (TransferProgressEventArgs)e.UserState);
+			}
 		}
 
 		/// <summary>
@@ -696,24 +744,110 @@ namespace ObsaDex.Jing.Engine
 			}
 		}
 
+		/// <summary>
+		/// Asks for the target's login through CredentialsRequiredEvent; throws origException when
+		/// nobody asks or the user canceled.
+		/// </summary>
 		protected void PromptForLoginCredentials(IShareTarget shareTarget, System.Exception origException)
 		{
+			CredentialsRequiredEventArgs args = new CredentialsRequiredEventArgs(shareTarget);
+			args.Canceled = true;
+			if (CredentialsRequiredEvent != null)
+			{
+				CredentialsRequiredEvent(this, args);
+			}
+			if (args.Canceled)
+			{
+				System.Runtime.ExceptionServices.ExceptionDispatchInfo.Throw(origException);
+			}
 		}
 
+		/// <summary>
+		/// Checks the target's login (asking for it until it is good or the user cancels: then
+		/// AuthenticationException), then uploads the item on the worker; ShareCompletedEvent tells
+		/// how it ended. Throws InvalidOperationException while another upload runs.
+		/// </summary>
 		public void ShareAsync(IHistoryItem item)
 		{
+			if (!_isSharingEnabled)
+			{
+				throw new InvalidVersionException("Sharing is disabled until this version is updated.");
+			}
+			if (_uploadBackgroundWorker.IsBusy)
+			{
+				throw new InvalidOperationException("Another capture is being shared.");
+			}
+			IShareTarget target = item.ShareTarget;
+			while (true)
+			{
+				try
+				{
+					target.HardValidateCredentials();
+					break;
+				}
+				catch (AuthenticationException ex)
+				{
+					PromptForLoginCredentials(target, ex);
+				}
+			}
+			_itemBeingShared = item;
+			_cancelCurrentUpload = false;
+			target.ProgressChanged += TargetProgressChangedHandler;
+			_uploadBackgroundWorker.RunWorkerAsync(item);
 		}
 
 		private void BackgroundShareDoWork(object sender, DoWorkEventArgs e)
 		{
+			((IHistoryItem)e.Argument).Share();
 		}
 
 		private void BackgroundShareCompleted(object sender, RunWorkerCompletedEventArgs e)
 		{
+			IHistoryItem item = _itemBeingShared;
+			item.ShareTarget.ProgressChanged -= TargetProgressChangedHandler;
+			if (e.Error is InvalidVersionException)
+			{
+				DisableSharing();
+			}
+			if (ShareCompletedEvent != null)
+			{
+				ShareCompletedEventArgs args = new ShareCompletedEventArgs();
+				args.Item = item;
+				args.Error = e.Error;
+				ShareCompletedEvent(this, args);
+			}
 		}
 
+		/// <summary>
+		/// Deletes each item from its target; an item a target refused comes back as an
+		/// UndeletableItem with the reason. A network or version error stops the deletes (and is
+		/// thrown) after DeleteCompletedEvent told those done.
+		/// </summary>
 		public void Delete(List<IHistoryItem> historyItemsToDelete)
 		{
+			DeleteCompletedEventArgs args = new DeleteCompletedEventArgs();
+			try
+			{
+				foreach (IHistoryItem item in historyItemsToDelete)
+				{
+					try
+					{
+						item.DeleteFromTarget();
+						args.ItemsDeleted.Add(item);
+					}
+					catch (Exception ex) when (!(ex is NetworkException || ex is InvalidVersionException))
+					{
+						args.ItemsNotDeleted.Add(new UndeletableItem(item, ex.Message));
+					}
+				}
+			}
+			finally
+			{
+				if (DeleteCompletedEvent != null)
+				{
+					DeleteCompletedEvent(this, args);
+				}
+			}
 		}
 
 		/// <summary>
@@ -789,7 +923,9 @@ namespace ObsaDex.Jing.Engine
 		
 		private bool _isSharingEnabled;
 		
-		private bool _cancelCurrentUpload;
+		private volatile bool _cancelCurrentUpload;
+		
+		private IHistoryItem _itemBeingShared;
 		
 		private bool _hasShared;
 		
@@ -1203,17 +1339,28 @@ namespace ObsaDex.Jing.Engine
 			}
 		}
 
+		/// <summary>
+		/// Copy needs no login, so a prompt is always canceled.
+		/// </summary>
 		public override bool PromptForCredentials(ILoginManager loginMgr)
 		{
 			return true;
 		}
 
+		/// <summary>
+		/// Nothing was sent anywhere, so there is nothing to delete.
+		/// </summary>
 		public override void DeleteItem(string mediaId)
 		{
 		}
 
+		/// <summary>
+		/// Nothing to send: the capture goes to the clipboard when the share completes.
+		/// </summary>
 		public override void UploadItem(IHistoryItem item)
 		{
+			long size = item.MediaFileSizeInBytes;
+			OnProgressChanged(new TransferProgressEventArgs(size, size));
 		}
 
 		public override bool UploadIsCancelable()
@@ -1227,22 +1374,27 @@ namespace ObsaDex.Jing.Engine
 
 		public override void FillInFirstCaptureToast(ICaptureToast toast)
 		{
+			FillInToast(toast, "ImageCopied", null);
 		}
 
 		public override void FillInCaptureToast(ICaptureToast toast)
 		{
+			FillInToast(toast, "ImageCopied", null);
 		}
 
 		public override void FillInClipboardErrorToast(ICaptureToast toast)
 		{
+			FillInToast(toast, "ImageCopiedClipboardError", null);
 		}
 
 		public override void PutImageReturnObjectOnClipboard(IClipboardPutter cb, IContentDocument doc)
 		{
+			cb.SetImage(((IImageDocument)doc).Image);
 		}
 
 		public override void PutVideoReturnObjectOnClipboard(IClipboardPutter cb, IContentDocument doc)
 		{
+			cb.SetFile(doc.FullPathToMediaFile);
 		}
 
 		public static string DefaultButtonName
@@ -1315,18 +1467,22 @@ namespace ObsaDex.Jing.Engine
 		}
 	}
 
+	/// <summary>
+	/// A target needs a login; the handler asks for it and sets Canceled when the user refused.
+	/// </summary>
 	public class CredentialsRequiredEventArgs : System.EventArgs
 	{
 		
 		public CredentialsRequiredEventArgs(IShareTarget target)
 		{
+			_shareTarget = target;
 		}
 
 		public IShareTarget ShareTarget
 		{
 			get
 			{
-				return null;
+				return _shareTarget;
 			}
 		}
 
@@ -1334,10 +1490,11 @@ namespace ObsaDex.Jing.Engine
 		{
 			get
 			{
-				return true;
+				return _canceled;
 			}
 			set
 			{
+				_canceled = value;
 			}
 		}
 		

@@ -1,5 +1,6 @@
 /*
- * Shares a capture to Office: the image or the file is put on the clipboard for an Office document.
+ * Shares a capture to Office: the image or the file is put on the clipboard, to paste into an
+ * Office document. Nothing is sent anywhere, so there is no login and nothing to delete.
  */
 namespace ObsaDex.Jing.Engine
 {
@@ -32,13 +33,21 @@ namespace ObsaDex.Jing.Engine
 		{
 		}
 
+		/// <summary>
+		/// No login exists, so a prompt is always canceled.
+		/// </summary>
 		public override bool PromptForCredentials(ILoginManager loginMgr)
 		{
-			return false;
+			return true;
 		}
 
+		/// <summary>
+		/// Nothing to send: the capture goes to the clipboard when the share completes.
+		/// </summary>
 		public override void UploadItem(IHistoryItem historyItem)
 		{
+			long size = historyItem.MediaFileSizeInBytes;
+			OnProgressChanged(new TransferProgressEventArgs(size, size));
 		}
 
 		public override void DeleteItem(string mediaId)
@@ -47,22 +56,27 @@ namespace ObsaDex.Jing.Engine
 
 		public override void PutImageReturnObjectOnClipboard(IClipboardPutter cb, IContentDocument doc)
 		{
+			cb.SetImage(((IImageDocument)doc).Image);
 		}
 
 		public override void PutVideoReturnObjectOnClipboard(IClipboardPutter cb, IContentDocument doc)
 		{
+			cb.SetFile(doc.FullPathToMediaFile);
 		}
 
 		public override void FillInFirstCaptureToast(ICaptureToast toast)
 		{
+			FillInToast(toast, "ImageCopied", null);
 		}
 
 		public override void FillInCaptureToast(ICaptureToast toast)
 		{
+			FillInToast(toast, "ImageCopied", null);
 		}
 
 		public override void FillInClipboardErrorToast(ICaptureToast toast)
 		{
+			FillInToast(toast, "ImageCopiedClipboardError", null);
 		}
 
 		public override string GetDefaultButtonName()

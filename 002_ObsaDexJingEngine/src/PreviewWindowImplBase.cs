@@ -137,14 +137,53 @@ namespace ObsaDex.Jing.Engine
 
 		public void PreviewImage(ImageHistoryItem imageHistoryItem, bool isNewCapture)
 		{
+			ShowPreview(_previewWindowFactory.CreateImagePreview(this, imageHistoryItem), isNewCapture);
 		}
 
 		public void PreviewSWF(SWFHistoryItem swfHistoryItem, bool isNewCapture)
 		{
+			ShowPreview(_previewWindowFactory.CreateSWFPreview(this, swfHistoryItem), isNewCapture);
 		}
 
 		public void PreviewMP4(MP4HistoryItem mp4HistoryItem, bool isNewCapture)
 		{
+			ShowPreview(_previewWindowFactory.CreateMP4Preview(this, mp4HistoryItem), isNewCapture);
+		}
+
+		/// <summary>
+		/// Shows the window, its share and history events passed on as this implementation's own.
+		/// </summary>
+		private void ShowPreview(IPreviewWindow window, bool isNewCapture)
+		{
+			window.IsNewCapture = isNewCapture;
+			window.ShareEvent += OnWindowShare;
+			window.AddToHistoryEvent += OnWindowAddToHistory;
+			window.RemoveFromHistoryEvent += OnWindowRemoveFromHistory;
+			window.ShowPreview();
+		}
+
+		private void OnWindowShare(object sender, HistoryItemEventArgs args)
+		{
+			if (ShareEvent != null)
+			{
+				ShareEvent(sender, args);
+			}
+		}
+
+		private void OnWindowAddToHistory(object sender, HistoryItemEventArgs args)
+		{
+			if (AddToHistoryEvent != null)
+			{
+				AddToHistoryEvent(sender, args);
+			}
+		}
+
+		private void OnWindowRemoveFromHistory(object sender, HistoryItemEventArgs args)
+		{
+			if (RemoveFromHistoryEvent != null)
+			{
+				RemoveFromHistoryEvent(sender, args);
+			}
 		}
 	}
 }

@@ -1,8 +1,9 @@
 /*
  * Abstract base for share targets. Subclasses supply credentials, upload, delete, validation,
- * toast and clipboard behavior, preview compatibility and a blank instance. This class adds XML
- * load and save (a ShareTarget element with the class name as Type around the credentials
- * element), clone, equality (same type, equal credentials), format checks and a progress event.
+ * preview compatibility and a blank instance. This class adds XML load and save (a ShareTarget
+ * element with the class name as Type and what the last upload returned, around the credentials
+ * element), clone, equality (same type, equal credentials), format checks, a progress event, and
+ * the toasts and clipboard result of a target whose upload returns a URL or a text.
  */
 using System;
 using System.Collections.Generic;
@@ -19,6 +20,11 @@ namespace ObsaDex.Jing.Engine
 	/// </summary>
 	public abstract class ShareTargetBase : IShareTarget
 	{
+		/// <summary>
+		/// What the last upload returned, kept with the target in the history item: the link to the
+		/// shared media (the toasts link to it), and the text put on the clipboard (the URL itself,
+		/// an embed code or a custom text). UploadItem sets both.
+		/// </summary>
 		protected string _cachedUrl;
 		protected string _cachedReturnedText;
 		protected readonly List<ContentType> _previewCompatibility = new List<ContentType>();
@@ -27,11 +33,6 @@ namespace ObsaDex.Jing.Engine
 		public abstract void HardValidateCredentials();
 		public abstract void UploadItem(IHistoryItem historyItem);
 		public abstract void DeleteItem(string mediaId);
-		public abstract void PutImageReturnObjectOnClipboard(IClipboardPutter cb, IContentDocument doc);
-		public abstract void PutVideoReturnObjectOnClipboard(IClipboardPutter cb, IContentDocument doc);
-		public abstract void FillInFirstCaptureToast(ICaptureToast toast);
-		public abstract void FillInCaptureToast(ICaptureToast toast);
-		public abstract void FillInClipboardErrorToast(ICaptureToast toast);
 		public abstract string GetDefaultButtonName();
 		public abstract string GetDefaultIconKey();
 
@@ -57,10 +58,16 @@ namespace ObsaDex.Jing.Engine
 		public event EventHandler<TransferProgressEventArgs> ProgressChanged;
 
 		/// <summary>
-		/// The body is empty, so ProgressChanged handlers are never called from this helper.
+		/// Raised by UploadItem, on the thread that uploads; a handler may throw ShareCanceledException
+		/// to stop the upload.
 		/// </summary>
 		protected void OnProgressChanged(TransferProgressEventArgs e)
 		{
+			EventHandler<TransferProgressEventArgs> handler = ProgressChanged;
+			if (handler != null)
+			{
+				handler(this, e);
+			}
 		}
 
 		#endregion
@@ -112,6 +119,14 @@ namespace ObsaDex.Jing.Engine
 		{
 			writer.WriteStartElement("ShareTarget");
 			writer.WriteAttributeString("Type", GetType().Name);
+			if (_cachedUrl != null)
+			{
+				writer.WriteAttributeString("CachedUrl", _cachedUrl);
+			}
+			if (_cachedReturnedText != null)
+			{
+				writer.WriteAttributeString("CachedReturnedText", _cachedReturnedText);
+			}
 			Credentials.SaveSettings(writer);
 			writer.WriteEndElement();
 		}
@@ -126,6 +141,14 @@ namespace ObsaDex.Jing.Engine
 			IShareCredentials credentials = Credentials;
 			credentials.LoadSettings(nav.SelectSingleNode(credentials.GetType().Name));
 			Credentials = credentials;
+			_cachedUrl = ReadCachedValue(nav, "CachedUrl");
+			_cachedReturnedText = ReadCachedValue(nav, "CachedReturnedText");
+		}
+
+		private static string ReadCachedValue(XPathNavigator nav, string name)
+		{
+			XPathNavigator attribute = nav.SelectSingleNode("@" + name);
+			return attribute == null ? null : attribute.Value;
 		}
 
 		public bool NeedsPersisting { get { return Credentials != null && Credentials.NeedsPersisting; } }
@@ -153,10 +176,74 @@ namespace ObsaDex.Jing.Engine
 
 		protected void ClearCachedReturnValues()
 		{
+			_cachedUrl = null;
+			_cachedReturnedText = null;
 		}
 
+		/// <summary>
+		/// For a target that uploads a file: its path (or URL) is both the link and the clipboard text.
+		/// </summary>
 		protected void CachePathToLastFileUploaded( string fileNameForServer )
 		{
+			_cachedUrl = fileNameForServer;
+			_cachedReturnedText = fileNameForServer;
+		}
+
+		/// <summary>
+		/// Puts the returned text (if any) on the clipboard.
+		/// </summary>
+		public virtual void PutImageReturnObjectOnClipboard(IClipboardPutter cb, IContentDocument doc)
+		{
+			PutReturnedTextOnClipboard(cb);
+		}
+
+		public virtual void PutVideoReturnObjectOnClipboard(IClipboardPutter cb, IContentDocument doc)
+		{
+			PutReturnedTextOnClipboard(cb);
+		}
+
+		private void PutReturnedTextOnClipboard(IClipboardPutter cb)
+		{
+			if (!string.IsNullOrEmpty(_cachedReturnedText))
+			{
+				cb.SetText(_cachedReturnedText);
+			}
+		}
+
+		/// <summary>
+		/// "Shared", and what is on the clipboard: the URL when the returned text is the URL, else an
+		/// embed code; nothing more when no text came back.
+		/// </summary>
+		public virtual void FillInFirstCaptureToast(ICaptureToast toast)
+		{
+			FillInToast(toast, "FirstCaptureBaseText", string.IsNullOrEmpty(_cachedReturnedText) ? null : "FirstCaptureAppendText");
+		}
+
+		public virtual void FillInCaptureToast(ICaptureToast toast)
+		{
+			FillInToast(toast, "CaptureSharedTextBase", string.IsNullOrEmpty(_cachedReturnedText) ? null
+				: _cachedReturnedText == _cachedUrl ? "CaptureUrlReceived" : "EmbedCodeReceived");
+		}
+
+		/// <summary>
+		/// The toast shows the text that could not be put on the clipboard, to copy it by hand.
+		/// </summary>
+		public virtual void FillInClipboardErrorToast(ICaptureToast toast)
+		{
+			FillInToast(toast, _cachedReturnedText == _cachedUrl ? "CopyUrlToClipboardError" : "CopyEmbedCodeToClipboardError", null);
+			toast.URL = _cachedReturnedText ?? string.Empty;
+		}
+
+		/// <summary>
+		/// Titles the toast with the target's name, gives it the resource text textKey (followed by
+		/// appendKey's when not null) and links it to the returned URL.
+		/// </summary>
+		protected void FillInToast(ICaptureToast toast, string textKey, string appendKey)
+		{
+			string text = StringResourceFactory.GetResourceString(textKey);
+			toast.Title = GetDefaultButtonName();
+			toast.NotifyText = appendKey == null ? text : text + " " + StringResourceFactory.GetResourceString(appendKey);
+			toast.URL = _cachedUrl ?? string.Empty;
 		}
 	}
 }

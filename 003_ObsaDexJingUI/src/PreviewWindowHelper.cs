@@ -50,7 +50,8 @@ namespace ObsaDex.Jing.UI
 
 		/// <summary>
 		/// Shares the item to the target button clicked; throws ShareCanceledException when the
-		/// share was refused before it started (for example a login the user cancelled).
+		/// share was refused before it started (for example a login the user cancelled). The window
+		/// then takes the item out of the history, so the next save adds it again.
 		/// </summary>
 		public void ShareDocument(IHistoryItem item)
 		{
@@ -63,6 +64,7 @@ namespace ObsaDex.Jing.UI
 			TargetButtonSelected = null;
 			if (args.Canceled)
 			{
+				IsNewCapture = true;
 				throw new ShareCanceledException();
 			}
 		}
