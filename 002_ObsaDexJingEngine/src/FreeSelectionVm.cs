@@ -17,6 +17,8 @@ namespace ObsaDex.Jing.Engine
 		public event EventHandler<ErrorEventArgs> ErrorCaught = delegate { };
 
 		private System.Windows.Input.Cursor _cursor;
+		private double _selectionWidth;
+		private double _selectionHeight;
 
 		#region Public API
 
@@ -32,10 +34,12 @@ namespace ObsaDex.Jing.Engine
 		{
 		  get
 			{
-				return null;
+				return _cursor;
 			}
 			set
 			{
+				_cursor = value;
+				OnPropertyChanged("SelectionWindowCursor");
 			}
 		}
 
@@ -57,7 +61,8 @@ namespace ObsaDex.Jing.Engine
 
 		public Point CheckSelectionPointsForWebCam(Rect selection, Point mousePoint, SelectionModifyDirection initialDirection, double aspectRatio)
 		{
-			return new Point(0,0);	//makes compiler happy
+			// No webcam picture to keep clear of: the drag goes where the mouse is.
+			return mousePoint;
 		}
 
 		public string WebCamButtonTip
@@ -72,7 +77,7 @@ namespace ObsaDex.Jing.Engine
 		{
 		  get
 			{
-				return Visibility.Visible;
+				return Visibility.Collapsed;
 			}
 		}
 
@@ -100,10 +105,17 @@ namespace ObsaDex.Jing.Engine
 			}
 		}
 
+		/// <summary>
+		/// Its size, in whole pixels, is what the selection window shows beside the mouse.
+		/// </summary>
 		public Rect SelectedArea
 		{
 			set
 			{
+				_selectionWidth = Math.Round(value.Width);
+				_selectionHeight = Math.Round(value.Height);
+				OnPropertyChanged("SelectionWidth");
+				OnPropertyChanged("SelectionHeight");
 			}
 		}
 
@@ -111,14 +123,14 @@ namespace ObsaDex.Jing.Engine
 		{
 		  get 
 			{
-				return 0;
+				return _selectionWidth;
 			}
 		}
         public double SelectionHeight
 		{
 		  get 
 			{
-				return 0;
+				return _selectionHeight;
 			}
 		}
 
@@ -148,7 +160,7 @@ namespace ObsaDex.Jing.Engine
 		{
 		  get
 			{
-				return true;
+				return false;
 			}
 		}
 
@@ -192,7 +204,7 @@ namespace ObsaDex.Jing.Engine
 		{
 		  get
 			{
-				return Visibility.Visible;
+				return Visibility.Collapsed;
 			}
 		}
 
@@ -223,6 +235,7 @@ namespace ObsaDex.Jing.Engine
 
 		private void OnPropertyChanged(string propertyName)
 		{
+			PropertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
         }
 
 		#endregion

@@ -242,7 +242,7 @@ namespace ObsaDex.Jing.UI
 		/// </summary>
 		public void OperationStarted()
 		{
-			BitmapEffect = null;
+			Effect = null;
 		}
 
 		/// <summary>
@@ -256,9 +256,9 @@ namespace ObsaDex.Jing.UI
 			if (Math.Abs(X1 - X2) > 3 || Math.Abs(Y1 - Y2) > 3)
 			{
 				// Add the bitmap effect.
-				DropShadowBitmapEffect blah = new DropShadowBitmapEffect();
+				DropShadowEffect blah = new DropShadowEffect();
 				blah.ShadowDepth = 3;
-				BitmapEffect = blah;
+				Effect = blah;
 				res = true;
 			}
 			return res;

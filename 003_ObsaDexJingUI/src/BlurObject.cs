@@ -22,7 +22,7 @@ namespace ObsaDex.Jing.UI
 		{
 			_image = new Image();
 			_image.Source = backgroundSource;
-			_image.BitmapEffect = new BlurBitmapEffect();
+			_image.Effect = new BlurEffect();
 
 			Children.Add(_image);
 			ClipToBounds = true;

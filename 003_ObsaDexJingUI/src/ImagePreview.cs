@@ -40,6 +40,7 @@ namespace ObsaDex.Jing.UI {
 			ToolSettings.PaintToolSettings = _previewWindowImpl.PaintToolSettings;
 			_paintCanvas.ToolMode = PaintCanvas.ToolModes.ArrowTool;
 			UpdateColorButton(PaintCanvas.ToolModes.ArrowTool);
+			_paintToolArrow.IsChecked = true;
 			ImageDocument captureDocument = imageHistoryItem.ContentDocument as ImageDocument;
 			_paintCanvas.BackgroundImage = captureDocument.Image;
 			// The canvas takes the capture's media size, and the layout transform then scales it
@@ -50,6 +51,7 @@ namespace ObsaDex.Jing.UI {
 
 			_contentType = ContentType.Image;
 			_goProExpander.Visibility = previewWindowImpl.ShowGoProUIs ? Visibility.Visible : Visibility.Hidden;
+			PositionWindow();
 		}
 
 		#endregion

@@ -1,6 +1,8 @@
 /*
  * Keeps the rectangles of the visible top-level windows, in screen pixels, in the z-order
  * EnumWindows gives (topmost first), so the selection can snap to the window under the mouse.
+ * A window the compositor hides (cloaked: another virtual desktop, a suspended app) is left out,
+ * and a window's rectangle is its frame as drawn, without the invisible resizing borders.
  */
 using System;
 using System.Collections.Generic;
@@ -21,6 +23,15 @@ namespace ObsaDex.Jing.UI
 		[DllImport("user32.dll")]
 		[return: MarshalAs(UnmanagedType.Bool)]
 		private static extern bool IsWindowVisible(IntPtr hWnd);
+
+		private const int DWMWA_EXTENDED_FRAME_BOUNDS = 9;
+		private const int DWMWA_CLOAKED = 14;
+
+		[DllImport("dwmapi.dll")]
+		private static extern int DwmGetWindowAttribute(IntPtr hWnd, int attribute, out RECT value, int size);
+
+		[DllImport("dwmapi.dll")]
+		private static extern int DwmGetWindowAttribute(IntPtr hWnd, int attribute, out int value, int size);
 
 		private readonly List<Rect> _windowRects = new List<Rect>();
 
@@ -54,8 +65,21 @@ namespace ObsaDex.Jing.UI
 
 		private bool AddWindow(IntPtr hWnd, IntPtr lParam)
 		{
-			RECT rect = new RECT();
-			if (IsWindowVisible(hWnd) && User32.GetWindowRect(hWnd, ref rect) && rect.Width > 0 && rect.Height > 0)
+			if (!IsWindowVisible(hWnd))
+			{
+				return true;
+			}
+			int cloaked;
+			if (DwmGetWindowAttribute(hWnd, DWMWA_CLOAKED, out cloaked, sizeof(int)) == 0 && cloaked != 0)
+			{
+				return true;
+			}
+			RECT rect;
+			if (DwmGetWindowAttribute(hWnd, DWMWA_EXTENDED_FRAME_BOUNDS, out rect, Marshal.SizeOf(typeof(RECT))) != 0)
+			{
+				User32.GetWindowRect(hWnd, ref rect);
+			}
+			if (rect.Width > 0 && rect.Height > 0)
 			{
 				_windowRects.Add(new Rect(rect.Left, rect.Top, rect.Width, rect.Height));
 			}

@@ -225,7 +225,7 @@ namespace ObsaDex.Jing.UI
         {
             // Removes the drop shadow for the length of the operation; OperationEnded puts a new
             // one back.
-            BitmapEffect = null;
+            Effect = null;
             CloseTextModifier();
         }
 
@@ -251,9 +251,9 @@ namespace ObsaDex.Jing.UI
 
             // Every end applies a fresh drop shadow with a depth of 3, and the method always
             // returns true.
-            DropShadowBitmapEffect dropShadow = new DropShadowBitmapEffect();
+            DropShadowEffect dropShadow = new DropShadowEffect();
             dropShadow.ShadowDepth = 3;
-            BitmapEffect = dropShadow;
+            Effect = dropShadow;
             return true;
         }
 
