@@ -77,5 +77,12 @@ namespace ObsaDex.Jing.Engine
 		{
 			SaveAsPng(_imageBitmap, _fullPathToPreviewFile);
 		}
+
+		/// <summary>
+		/// The recording's size without the WPF Size of MediaDimensions, so an upload runs without WPF.
+		/// </summary>
+		internal int PixelWidth { get { return (int)_mediaWidth; } }
+
+		internal int PixelHeight { get { return (int)_mediaHeight; } }
 	}
 }

@@ -209,6 +209,7 @@ namespace ObsaDex.Jing.UI
 			}
 			
 			ScreencastApi.InitalizeApi(Properties.Settings.Default.ServiceUrl);
+			ScreencastTarget.WebsiteUrl = Properties.Settings.Default.WebsiteUrl;
 
 			Instance.ClearTempFolder();
 

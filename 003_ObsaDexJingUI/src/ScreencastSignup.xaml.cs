@@ -1,8 +1,9 @@
 /*
  * Runs the account sign-up dialog. On load it fills the country combo box from the server. On Sign
  * Up it checks e-mail, display name and password locally, asks the server to create the account
- * and, on success, stores the e-mail and password in the shared credentials object and closes with
- * a true result. The "Log In" button instead passes the same credentials object to a login prompt.
+ * and, on success, stores the e-mail and password in the shared credentials object, signs in for
+ * its auth code and closes with a true result. The "Log In" button instead passes the same
+ * credentials object to a login prompt.
  * Credentials and ShowLoginArea are read in OnLoaded and OnClosing, so they must be set before the
  * dialog is shown.
  */
@@ -162,12 +163,30 @@ namespace ObsaDex.Jing.UI
 					_credentials.AuthCode = string.Empty;
 					_credentials.EmailToAttempt = _emailText.Text;
 					_credentials.PasswordToAttempt = _passwordText.Password;
+					SignInWithNewAccount();
 	
 					DialogResult = true;
 				}
 			}
 		}
 		
+		/// <summary>
+		/// Gives the credentials the new account's auth code, which the caller keeps as the master
+		/// login. Should the sign-in fail, the code stays empty and the program asks for a login
+		/// when it next checks the account.
+		/// </summary>
+		private void SignInWithNewAccount( ) {
+			ScreencastTarget target = new ScreencastTarget();
+			target.Credentials = _credentials;
+			try {
+				target.HardValidateCredentials();
+			} catch( AuthenticationException ) {
+			} catch( NetworkException ex ) {
+				WarningWithDetails warning = new WarningWithDetails( (string)TryFindResource("NetworkProblemOnLogin"), ex );
+				warning.ShowDialog();
+			}
+		}
+
 		private void OnLoginClick( object sender, RoutedEventArgs e ) {
 			_errorText.Visibility = Visibility.Hidden;
 			// The prompt shares this dialog's credentials object and hides its own sign-up area. A
