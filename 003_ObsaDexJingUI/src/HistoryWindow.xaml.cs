@@ -59,6 +59,12 @@ namespace ObsaDex.Jing.UI
             ShareEvent += historyImpl.ShareEventPassThrough;
             DeleteEvent += historyImpl.DeleteEventPassThrough;
 
+            // The tiles' buttons raise bubbling events that the list catches for the selection.
+            _listBox.AddHandler(HistoryItemUI.ViewButtonClickEvent, new RoutedEventHandler(View));
+            _listBox.AddHandler(HistoryItemUI.ShareButtonClickEvent, new RoutedEventHandler(Share));
+            _listBox.AddHandler(HistoryItemUI.DeleteButtonClickEvent, new RoutedEventHandler(Delete));
+            _listBox.AddHandler(HistoryItemUI.MultiDeleteButtonClickEvent, new RoutedEventHandler(Delete));
+
             // DE 2403:  Now groups exactly as history groups (for 2.1)
             GroupViewItems("DateCreated");
             // Hidden rather than collapsed, so the bottom row keeps its layout whether or not the

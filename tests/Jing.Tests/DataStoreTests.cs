@@ -40,7 +40,9 @@ namespace Jing.Tests
 			IContentDocument broken = null;
 			foreach (string name in new[] { "0", "1", "broken", "2", "3" })
 			{
-				IContentDocument doc = Recorded(".swf", tag + name, d => new SWFHistoryItem(null, "Save", d, tag + name)).ContentDocument;
+				IContentDocument doc = name == "2"
+					? Recorded(".mp4", tag + name, d => new MP4HistoryItem(null, "Save", d, tag + name)).ContentDocument
+					: Recorded(".swf", tag + name, d => new SWFHistoryItem(null, "Save", d, tag + name)).ContentDocument;
 				broken = name == "broken" ? doc : broken;
 			}
 			File.Delete(broken.FullPathToMediaFile);
@@ -49,6 +51,7 @@ namespace Jing.Tests
 			history.LoadHistoryItems(new ObservableCollection<TargetButtonImpl>());
 
 			Assert.Equal(new[] { "3", "2", "1", "0" }.Select(n => tag + n), history.HistoryItems.Select(i => i.Title).Where(t => t.StartsWith(tag)));
+			Assert.IsType<MP4HistoryItem>(history.HistoryItems.Single(i => i.Title == tag + "2"));
 			Assert.Empty(Directory.GetFiles(HistoryItemBase.DataStoreDirectory, broken.MediaIdInDataStore + "*"));
 		}
 	}
