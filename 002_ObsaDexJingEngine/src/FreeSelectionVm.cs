@@ -7,7 +7,8 @@ using System.IO;
 namespace ObsaDex.Jing.Engine
 {
 	/// <summary>
-	/// This is the View Model for the Selection window.
+	/// This is the View Model for the Selection window. The Free version has no webcam: its button stays
+	/// collapsed and the selection is never held back by a webcam picture.
 	/// </summary>
 	public class FreeSelectionVm : System.ComponentModel.INotifyPropertyChanged, ISelectionVm
 	{
@@ -17,6 +18,10 @@ namespace ObsaDex.Jing.Engine
 		public event EventHandler<ErrorEventArgs> ErrorCaught = delegate { };
 
 		private System.Windows.Input.Cursor _cursor;
+		private Rect _selectedArea;
+		private double _screenOffsetLeft;
+		private double _screenOffsetTop;
+		private ImageSource _screenImageSource;
 
 		#region Public API
 
@@ -26,41 +31,46 @@ namespace ObsaDex.Jing.Engine
 
 		public void neverUsed() { }
 
-		public System.Windows.UIElement WebCamWin32WPFElement { get { return null; } }
+		public virtual System.Windows.UIElement WebCamWin32WPFElement { get { return null; } }
 
 		public System.Windows.Input.Cursor SelectionWindowCursor
 		{
 		  get
 			{
-				return null;
+				return _cursor;
 			}
 			set
 			{
+				_cursor = value;
+				OnPropertyChanged("SelectionWindowCursor");
 			}
 		}
 
-		public void AdjustWebCamButtonVisibility()
+		public virtual void AdjustWebCamButtonVisibility()
 		{
 		}
 
-		public void ResetOnWebCamError()
+		public virtual void ResetOnWebCamError()
 		{
 		}
 
-		public void Reset()
+		public virtual void Reset()
 		{
 		}
 
-		public void ResetWithoutStoppingWebcam()
+		public virtual void ResetWithoutStoppingWebcam()
 		{
 		}
 
+		/// <summary>
+		/// Nothing on the screen holds the selection back, so the drag goes where the mouse is.
+		/// </summary>
 		public Point CheckSelectionPointsForWebCam(Rect selection, Point mousePoint, SelectionModifyDirection initialDirection, double aspectRatio)
 		{
-			return new Point(0,0);	//makes compiler happy
+			return mousePoint;
 		}
 
-		public string WebCamButtonTip
+		public virtual string WebCamButtonTip
 		{
 		  get
 			{
@@ -68,11 +78,11 @@ namespace ObsaDex.Jing.Engine
 			}
 		}
 
-		public Visibility WebCamButtonVisibility
+		public virtual Visibility WebCamButtonVisibility
 		{
 		  get
 			{
-				return Visibility.Visible;
+				return Visibility.Collapsed;
 			}
 		}
 
@@ -80,11 +90,11 @@ namespace ObsaDex.Jing.Engine
 		{
 		  get
 			{
-				return Visibility.Visible;
+				return Visibility.Collapsed;
 			}
 		}
 
-		public string WebCamFirstMessage
+		public virtual string WebCamFirstMessage
 		{
 		  get
 			{
@@ -92,18 +102,29 @@ namespace ObsaDex.Jing.Engine
 			}
 		}
 
-		public bool WebCamButtonEnabled
+		public virtual bool WebCamButtonEnabled
 		{
 		  get
 			{
-				return true;
+				return false;
 			}
 		}
 
+		/// <summary>
+		/// The window's size label reads it back.
+		/// </summary>
 		public Rect SelectedArea
 		{
+			get
+			{
+				return _selectedArea;
+			}
 			set
 			{
+				_selectedArea = value;
+				OnPropertyChanged("SelectedArea");
+				OnPropertyChanged("OverlayLeft");
+				OnPropertyChanged("OverlayTop");
 			}
 		}
 
@@ -111,14 +132,14 @@ namespace ObsaDex.Jing.Engine
 		{
 		  get 
 			{
-				return 0;
+				return _selectedArea.Width;
 			}
 		}
         public double SelectionHeight
 		{
 		  get 
 			{
-				return 0;
+				return _selectedArea.Height;
 			}
 		}
 
@@ -126,10 +147,11 @@ namespace ObsaDex.Jing.Engine
 		{
 		  get
 			{
-				return 0;
+				return _screenOffsetLeft;
 			}
 			set
 			{
+				_screenOffsetLeft = value;
 			}
 		}
 
@@ -137,18 +159,19 @@ namespace ObsaDex.Jing.Engine
 		{
 		  get
 			{
-				return 0;
+				return _screenOffsetTop;
 			}
 			set
 			{
+				_screenOffsetTop = value;
 			}
 		}
 
-		public bool IsWebCamShowing
+		public virtual bool IsWebCamShowing
 		{
 		  get
 			{
-				return true;
+				return false;
 			}
 		}
 
@@ -157,7 +180,7 @@ namespace ObsaDex.Jing.Engine
 
         #region Commands and binding helpers
 
-        public ICommand WebCamClickedCommand
+        public virtual ICommand WebCamClickedCommand
 		{
 			get
 			{
@@ -173,10 +196,12 @@ namespace ObsaDex.Jing.Engine
 		{
 		  get
 			{
-				return null;
+				return _screenImageSource;
 			}
 			set
 			{
+				_screenImageSource = value;
+				OnPropertyChanged("ScreenImageSource");
 			}
 		}
 
@@ -192,15 +217,18 @@ namespace ObsaDex.Jing.Engine
 		{
 		  get
 			{
-				return Visibility.Visible;
+				return IsWebCamShowing ? Visibility.Visible : Visibility.Collapsed;
 			}
 		}
 
+		/// <summary>
+		/// The webcam picture sits in the selection's lower right corner.
+		/// </summary>
 		public double OverlayLeft
 		{
 		  get
 			{
-				return 0;
+				return _selectedArea.Right - WebCamWidth;
 			}
 		}
 
@@ -208,12 +236,12 @@ namespace ObsaDex.Jing.Engine
 		{
 		  get
 			{
-				return 0;
+				return _selectedArea.Bottom - WebCamHeight;
 			}
 		}
 
-		public double WebCamWidth { get { return 0; } }
-        public double WebCamHeight { get { return 0; } }
+		public virtual double WebCamWidth { get { return 0; } }
+        public virtual double WebCamHeight { get { return 0; } }
 
 		public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged = delegate { };
 
@@ -221,9 +249,28 @@ namespace ObsaDex.Jing.Engine
 
 		#region Implementation details
 
-		private void OnPropertyChanged(string propertyName)
+		protected void OnPropertyChanged(string propertyName)
 		{
+			PropertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
         }
+
+		protected void OnUpdateToolTip()
+		{
+			UpdateToolTip(this, EventArgs.Empty);
+		}
+
+		protected void OnTransition(bool toWebCam)
+		{
+			if (toWebCam)
+				TransitionToWebCam();
+			else
+				TransitionToScreen();
+		}
+
+		protected void OnErrorCaught(ErrorEventArgs e)
+		{
+			ErrorCaught(this, e);
+		}
 
 		#endregion
 	}

@@ -1,5 +1,7 @@
-using System;
-using System.Windows.Media;
+/*
+ * Records SWF videos, the one format of the Free version.
+ */
+using ObsaDex.ScreenRecorder;
 
 namespace ObsaDex.Jing.Engine
 {
@@ -9,14 +11,9 @@ namespace ObsaDex.Jing.Engine
 		{
 		}
 
-		public override event EventHandler<HistoryItemEventArgs> CaptureCompleted = delegate { };
-
-		public override void Initialize(System.Drawing.Rectangle captureArea, IntPtr hwnd)
+		protected override RecorderOutputFormat RecordingFormat
 		{
-		}
-
-		protected override void OnRecordingStopped(object sender, EventArgs e)
-		{
+			get { return RecorderOutputFormat.Swf; }
 		}
 	}
 }

@@ -7,8 +7,14 @@ using System.IO;
 
 namespace ObsaDex.Jing.Engine
 {
+	/// <summary>
+	/// The recording without a webcam (Free version): nothing to show but the screen.
+	/// </summary>
 	public class FreeVideoRecordingVm : IVideoRecordingVm
 	{
+		private ImageSource _webCamImageSource;
+		private ImageSource _screenImageSource;
+
 		public event TransitionDelegate TransitionToWebCam = delegate { };
 		public event TransitionDelegate TransitionToScreen = delegate { };
 		public event ThreadStart ShowInitializingMessage = delegate { };
@@ -19,13 +25,13 @@ namespace ObsaDex.Jing.Engine
 
 		private void NeverUsed() { }
 
-		public Visibility WebCamButtonVisibility { get { return Visibility.Visible; } }
+		public Visibility WebCamButtonVisibility { get { return Visibility.Collapsed; } }
 
-		public Visibility InitializingWebCamMessageVisibility { get { return Visibility.Visible; } }
+		public Visibility InitializingWebCamMessageVisibility { get { return Visibility.Collapsed; } }
 
 		public UIElement WebCamWin32WPFElement { get { return null; } }
 
-		public Visibility WebCamVisibility { get { return Visibility.Visible; } }
+		public Visibility WebCamVisibility { get { return Visibility.Collapsed; } }
 
 		public double WebCamHeight { get { return 0; } }
 
@@ -39,10 +45,11 @@ namespace ObsaDex.Jing.Engine
 		{
 			get
 			{
-				return null;
+				return _webCamImageSource;
 			}
 			set
 			{
+				_webCamImageSource = value;
 			}
 		}
 
@@ -50,14 +57,15 @@ namespace ObsaDex.Jing.Engine
 		{
 			get
 			{
-				return null;
+				return _screenImageSource;
 			}
 			set
 			{
+				_screenImageSource = value;
 			}
 		}
 
-		public bool IsWebCamShowing { get { return true; } }
+		public bool IsWebCamShowing { get { return false; } }
 
         public ICommand WebCamClickedCommand { get { return null; } }
 

@@ -1,42 +1,52 @@
 /*
- * View model for a recording view that pairs a selected screen area with a webcam image. It
- * reaches WPF bindings through INotifyPropertyChanged and the recorder through IVideoRecordingVm.
- * Every getter returns a fixed value: Visible, 0.0, true, null or an empty string. Every setter
- * drops its input, and the constructor and Kill have empty bodies, so the backing fields below
- * keep their defaults. The one call chain is OnWebCamClicked passing a name to OnPropertyChanged,
- * whose body is empty, so PropertyChanged is never raised from here.
+ * View model of the recording for Pro accounts: the selected screen area and the webcam picture that
+ * the selection may have left running. The webcam command shows or hides it; without a camera there is
+ * no webcam button, and a camera that fails to start reaches the view through ErrorCaught. Kill stops it.
  */
 using System;
 using System.ComponentModel;
 using System.Threading;
 using System.Windows;
+using System.Windows.Forms.Integration;
 using System.Windows.Input;
 using System.Windows.Media;
-using ObsaDex.Jing.Engine;
-using ObsaDex.Hyde;
-using System.Windows.Automation;
 
 namespace ObsaDex.Jing.Engine
 {
 	public class ProVideoRecordingVm : INotifyPropertyChanged, IVideoRecordingVm
 	{
-		/// <summary>
-		/// The three arguments are not stored, so _webCamImpl and the two image source fields stay
-		/// null.
-		/// </summary>
+		private const int PictureWidth = 160;
+		private const int PictureHeight = 120;
+
 		public ProVideoRecordingVm(WebCamImpl webCam, Rect selectedArea, ImageSource screenImageSource)
 		{
+			_webCamImpl = webCam;
+			_screenImageSource = screenImageSource;
+			_initializingWebCamMessageVisibility = Visibility.Collapsed;
+			_webCamClickedCommand = new RelayCommand(StartWebCamAndTransition);
+			SetPropertiesThat_DONT_Change(selectedArea);
 		}
 
 		#region IVideoRecordingVm properties
 
+		/// <summary>
+		/// The native window the webcam draws into.
+		/// </summary>
 		public UIElement WebCamWin32WPFElement
 		{
-			get { return null; }
+			get
+			{
+				if (_webCamHost == null)
+				{
+					_webCamHost = new WindowsFormsHost { Child = new System.Windows.Forms.Panel() };
+				}
+				return _webCamHost;
+			}
 		}
 
 		public void Kill()
 		{
+			_webCamImpl.Stop();
 		}
 
 
@@ -51,96 +61,124 @@ namespace ObsaDex.Jing.Engine
 
 		public Visibility WebCamVisibility
 		{
-			get { return Visibility.Visible; }
+			get { return IsWebCamShowing ? Visibility.Visible : Visibility.Collapsed; }
 		}
 
 		public Visibility WebCamButtonVisibility
 		{
-			get { return Visibility.Visible; }
-			private set {}
+			get { return _webCamImpl.IsWebCamAvailable ? Visibility.Visible : Visibility.Collapsed; }
 		}
 
-		public Visibility InitializingWebCamMessageVisibility { get { return Visibility.Visible; } protected set {} }
+		public Visibility InitializingWebCamMessageVisibility { get { return _initializingWebCamMessageVisibility; } protected set { _initializingWebCamMessageVisibility = value; OnPropertyChanged("InitializingWebCamMessageVisibility"); } }
 
 		public string WebCamButtonTip
 		{
-			get { return string.Empty; }
+			get { return IsWebCamShowing ? "Hide webcam" : "Show webcam"; }
 		}
 
 		public double WebCamHeight
 		{
-			get { return 0.0; }
+			get { return IsWebCamShowing ? PictureHeight : 0.0; }
 		}
 
 		public double WebCamWidth
 		{
-			get { return 0.0; }
+			get { return IsWebCamShowing ? PictureWidth : 0.0; }
 		}
 
 		private void SetPropertiesThat_DONT_Change(Rect selectedArea)
 		{
+			_selectionHeight = selectedArea.Height;
+			_selectionWidth = selectedArea.Width;
+			_screenOffsetLeft = selectedArea.Left;
+			_screenOffsetTop = selectedArea.Top;
 		}
 
 
-		public double SelectionHeight { get { return 0.0; } private set {} }
+		public double SelectionHeight { get { return _selectionHeight; } }
 
-		public double SelectionWidth { get { return 0.0; } private set {} }
+		public double SelectionWidth { get { return _selectionWidth; } }
 
-		public double ScreenOffsetLeft { get { return 0.0; } private set {} }
+		public double ScreenOffsetLeft { get { return _screenOffsetLeft; } }
 
-		public double ScreenOffsetTop { get { return 0.0; } private set {} }
+		public double ScreenOffsetTop { get { return _screenOffsetTop; } }
 
 
 		public ImageSource WebCamImageSource
 		{
-			get { return null; }	set {}
+			get { return _webCamImageSource; }	set { _webCamImageSource = value; OnPropertyChanged("WebCamImageSource"); }
 		}
 
 		public ImageSource ScreenImageSource
 		{
-			get { return null; }	set {}
+			get { return _screenImageSource; }	set { _screenImageSource = value; OnPropertyChanged("ScreenImageSource"); }
 		}
 
+		/// <summary>
+		/// The webcam the selection started keeps running into the recording.
+		/// </summary>
 		public bool IsWebCamShowing
 		{
-			get { return true; }
+			get { return _webCamImpl.IsRunning; }
 		}
 
 		public ICommand WebCamClickedCommand
 		{
-			get { return null;}
+			get { return _webCamClickedCommand; }
 		}
-
-		/// <summary>
-		/// The name passed is not a property of this class, so it acts as a message that a
-		/// PropertyChanged handler can tell apart from ordinary property updates.
-		/// </summary>
-		private void OnWebCamClicked()
-		{
-			// Do NOT start the webcam just because we got focus.
-			// Instead, relay it to the parent, who will start the webcam during normal flow control.
-			OnPropertyChanged("SetKeyboardFocusAfterClick");		}
 
 		protected virtual void StartWebCamAndTransitionOnUIThread()
 		{
+			if (ShowInitializingMessage != null)
+				ShowInitializingMessage();
+			InitializingWebCamMessageVisibility = Visibility.Visible;
+			_webCamImpl.ErrorCaught += OnWebCamError;
+			_webCamImpl.Start(((WindowsFormsHost)WebCamWin32WPFElement).Child.Handle, PictureHeight, PictureWidth);
+			_webCamImpl.ErrorCaught -= OnWebCamError;
+			InitializingWebCamMessageVisibility = Visibility.Collapsed;
+			if (_webCamImpl.IsRunning && TransitionToWebCam != null)
+				TransitionToWebCam();
 		}
 
+		/// <summary>
+		/// Shows the webcam when it is off and hides it when it is on.
+		/// </summary>
 		protected void StartWebCamAndTransition()
 		{
+			if (_webCamImpl.IsRunning)
+			{
+				_webCamImpl.Stop();
+				if (TransitionToScreen != null)
+					TransitionToScreen();
+			}
+			else
+			{
+				StartWebCamAndTransitionOnUIThread();
+			}
+			TellViewToUpdateBindings();
 		}
 			
 
 		#endregion
 
+		private void OnWebCamError(object sender, ErrorEventArgs e)
+		{
+			if (ErrorCaught != null)
+				ErrorCaught(this, e);
+		}
 
 		private void TellViewToUpdateBindings()
 		{
+			foreach (string name in new[] { "IsWebCamShowing", "WebCamVisibility", "WebCamButtonTip", "WebCamHeight", "WebCamWidth" })
+				OnPropertyChanged(name);
 		}
 
 		public event PropertyChangedEventHandler PropertyChanged;
 
 		private void OnPropertyChanged(string propertyName)
 		{
+			if (PropertyChanged != null)
+				PropertyChanged(this, new PropertyChangedEventArgs(propertyName));
 		}
 
 		#region Member variables
@@ -150,10 +188,10 @@ namespace ObsaDex.Jing.Engine
 		private ImageSource _webCamImageSource;
 		private ImageSource _screenImageSource;
 		private RelayCommand _webCamClickedCommand;
+		private WindowsFormsHost _webCamHost;
 		#endregion
 
 
-		private Visibility _webCamButtonVisibility;
 		private double _selectionHeight;
 		private double _selectionWidth;
 		private double _screenOffsetLeft;
@@ -166,6 +204,7 @@ namespace ObsaDex.Jing.Engine
 		/// </summary>
 		private void StartWebCamAndTransition(object unusedParam)
 		{
+			StartWebCamAndTransition();
 		}
 	}
 }

@@ -1,7 +1,6 @@
 /*
- * ICommand that wraps an execute action and an optional can-execute predicate. As shown, both
- * fields stay null, CanExecute always returns true, Execute does nothing and CanExecuteChanged
- * drops every subscription.
+ * ICommand that wraps an execute action and an optional can-execute predicate; WPF asks CanExecute
+ * again whenever the CommandManager suggests a requery.
  */
 using System;
 using System.Windows.Input;
@@ -19,12 +18,14 @@ namespace ObsaDex.Jing.Engine
 
 		#region Constructors
 
-		public RelayCommand( Action<object> execute )
+		public RelayCommand( Action<object> execute ) : this( execute, null )
 		{
 		}
 
 		public RelayCommand( Action<object> execute, Predicate<object> canExecute )
 		{
+			_execute = execute;
+			_canExecute = canExecute;
 		}
 		#endregion // Constructors
 
@@ -32,17 +33,18 @@ namespace ObsaDex.Jing.Engine
 
 		public bool CanExecute( object parameter )
 		{
-			return true;
+			return _canExecute == null || _canExecute( parameter );
 		}
 
 		public event EventHandler CanExecuteChanged
 		{
-			add {}
-			remove {}
+			add { CommandManager.RequerySuggested += value; }
+			remove { CommandManager.RequerySuggested -= value; }
 		}
 
 		public void Execute( object parameter )
 		{
+			_execute( parameter );
 		}
 
 		#endregion // ICommand Members

@@ -2,8 +2,10 @@
  * A recorded video (SWF or MP4) in the data store, with the first frame of the recording as its
  * preview file.
  */
+using System;
 using System.IO;
 using System.Windows.Media.Imaging;
+using ObsaDex.Mp4Parsing;
 
 namespace ObsaDex.Jing.Engine
 {
@@ -14,7 +16,8 @@ namespace ObsaDex.Jing.Engine
 		}
 
 		/// <summary>
-		/// Moves the recorded file into the data store under the document's id, keeping its extension.
+		/// Moves the recorded file into the data store under the document's id, keeping its extension. An MP4
+		/// goes in as a fast-start copy (moov before mdat), so that it plays while it downloads once shared.
 		/// </summary>
 		public VideoDocument(string recordedFile, double width, double height)
 		{
@@ -22,8 +25,15 @@ namespace ObsaDex.Jing.Engine
 			_mediaWidth = width;
 			_mediaHeight = height;
 			SetPaths();
-			// MP4 fast start (001's Mp4FastStartMaker, the video issue) belongs here, as a copy in place of the move.
-			_fileApi.File_Move(recordedFile, _fullPathToMediaFile);
+			if (_mediaFileExtension == ".mp4")
+			{
+				Mp4FastStartMaker.MakeFastStartingCopy(new Uri(recordedFile), new Uri(_fullPathToMediaFile));
+				_fileApi.File_Delete(recordedFile);
+			}
+			else
+			{
+				_fileApi.File_Move(recordedFile, _fullPathToMediaFile);
+			}
 		}
 
 		/// <summary>

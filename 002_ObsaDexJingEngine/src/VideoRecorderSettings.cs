@@ -59,7 +59,7 @@ namespace ObsaDex.Jing.Engine {
 				this._mute = temp;
 
 				double temp2;
-				if (!double.TryParse(settingsNode.GetAttribute("RecordingToolbarOpacity", string.Empty), out temp2))
+				if (!double.TryParse(settingsNode.GetAttribute("RecordingToolbarOpacity", string.Empty), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out temp2))
 					temp2 = 0.6;
 
 				this._recordingToolbarOpacity = temp2;
@@ -74,14 +74,13 @@ namespace ObsaDex.Jing.Engine {
 		}
 
 		/// <summary>
-		/// Both values are written with the current culture, which matches the culture used by
-		/// TryParse when they are read back.
+		/// The opacity is written with the invariant culture, which ReadXml reads back.
 		/// </summary>
 		public void WriteXml(XmlWriter writer)
 		{
 			writer.WriteStartElement("VideoRecorderSettings");
 			writer.WriteAttributeString("Mute", this._mute.ToString());
-			writer.WriteAttributeString("RecordingToolbarOpacity", this._recordingToolbarOpacity.ToString());
+			writer.WriteAttributeString("RecordingToolbarOpacity", this._recordingToolbarOpacity.ToString(System.Globalization.CultureInfo.InvariantCulture));
 			writer.WriteAttributeString("OutputFormat", this._outputFormat.ToString());
 			writer.WriteAttributeString("UseVideoHotKeys", this._useVideoHotKeys.ToString());
 			writer.WriteEndElement();

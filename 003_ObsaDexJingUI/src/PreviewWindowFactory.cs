@@ -14,12 +14,12 @@ namespace ObsaDex.Jing.UI
 
 		public IPreviewWindow CreateSWFPreview(IPreviewWindowImpl previewWindowImpl, SWFHistoryItem swfHistoryItem)
 		{
-			return null;
+			return new VideoPreview(previewWindowImpl, swfHistoryItem);
 		}
 
 		public IPreviewWindow CreateMP4Preview(IPreviewWindowImpl previewWindowImpl, MP4HistoryItem mp4HistoryItem)
 		{
-			return null;
+			return new VideoPreview(previewWindowImpl, mp4HistoryItem);
 		}
 	}
 }

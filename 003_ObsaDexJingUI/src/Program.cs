@@ -865,6 +865,7 @@ namespace ObsaDex.Jing.UI
 		public void RecordingRestarted(object sender, EventArgs args)
 		{
 			_isCapturing = false;
+			RemoveProgramCaptureHandlers();
 			// re setting dispatcher again in case the event gets called from the *controls* class.
 			Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Normal,
 				new ThreadStart(LaunchCapture));

@@ -221,6 +221,11 @@ namespace ObsaDex.Jing.UI
 
             _launcher.SetCaptureHotKey(_launcher.Settings.CaptureHotKey);
 
+            RemoveControlsCaptureHandlers();
+            if (VideoRecordingVm != null)
+            {
+                VideoRecordingVm.Kill();
+            }
             _videoRecordingHighlight.Close();
 	    }
 

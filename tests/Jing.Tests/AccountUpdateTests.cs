@@ -19,6 +19,7 @@ using Xunit;
 
 namespace Jing.Tests
 {
+	[Collection("Screencast")]
 	public class AccountUpdateTests
 	{
 		public AccountUpdateTests()

@@ -12,7 +12,7 @@ namespace Jing.Tests
 		static T Recorded<T>(string extension, string title, Func<VideoDocument, T> makeItem) where T : HistoryItemBase
 		{
 			string recorded = Path.Combine(JingDefines.TempDirectory, Guid.NewGuid() + extension);
-			File.WriteAllText(recorded, title);
+			File.WriteAllBytes(recorded, extension == ".mp4" ? Mp4FastStartTests.SlowStartMp4(out _, out _) : System.Text.Encoding.UTF8.GetBytes(title));
 			T item = makeItem(new VideoDocument(recorded, 320, 240));
 			item.Save();
 			Assert.False(File.Exists(recorded));
@@ -30,7 +30,7 @@ namespace Jing.Tests
 
 			Assert.IsType<MP4HistoryItem>(loaded);
 			Assert.Equal(("My video", saved.DateCreated, "Screencast.com", "m42"), (loaded.Title, loaded.DateCreated, loaded.TargetButtonName, loaded.MediaIdOnServer));
-			Assert.Equal("My video", File.ReadAllText(loaded.ContentDocument.FullPathToMediaFile));
+			Assert.Equal(Mp4FastStartTests.SlowStartMp4(out _, out _).Length, new FileInfo(loaded.ContentDocument.FullPathToMediaFile).Length);
 		}
 
 		[Fact]
