@@ -21,6 +21,8 @@ namespace ObsaDex.Jing.UI
 		public bool ImageHasBeenChanged { get; set; }
 		public BitmapSource CurrentImage { get; set; }
 
+		private IHistoryItem _copy;
+
 		private bool WillShare
 		{
 			get { return !WasCancelled && TargetButtonSelected != null && !(TargetButtonSelected is EmptyTargetButtonImpl); }
@@ -28,7 +30,8 @@ namespace ObsaDex.Jing.UI
 
 		/// <summary>
 		/// Replaces the item by a copy when its title, image or target changes, saves it, and adds a
-		/// new capture to the history.
+		/// new capture to the history. The item replaced is dropped from the data store when it was
+		/// a capture not kept yet, or a copy this window made before (a share cancelled at its login).
 		/// </summary>
 		public void SaveToDataStore(ref IHistoryItem item)
 		{
@@ -38,7 +41,12 @@ namespace ObsaDex.Jing.UI
 				IShareTarget target = WillShare ? TargetButtonSelected.ShareTarget : item.ShareTarget;
 				string buttonName = WillShare ? TargetButtonSelected.ButtonName : item.TargetButtonName;
 				BitmapSource image = ImageHasBeenChanged && CurrentImage != null ? CurrentImage : null;
-				item = item.CreateSimilarHistoryItem(image, target, buttonName, title);
+				IHistoryItem copy = item.CreateSimilarHistoryItem(image, target, buttonName, title);
+				if (IsNewCapture || item == _copy)
+				{
+					item.DeleteFromDataStore();
+				}
+				item = _copy = copy;
 			}
 			item.Save();
 			if (IsNewCapture && AddToHistoryEvent != null)

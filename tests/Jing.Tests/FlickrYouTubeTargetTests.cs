@@ -91,10 +91,9 @@ namespace Jing.Tests
 			YouTubeService.DefaultBaseUri = new Uri(server.BaseUri, "youtube/");
 			YouTubeTarget target = new YouTubeTarget { Credentials = new YouTubeCredentials { LoginToAttempt = "someone", PasswordToAttempt = "secret" } };
 			string recorded = Path.Combine(JingDefines.TempDirectory, Guid.NewGuid() + ".mp4");
-			byte[] video = new byte[40000];
-			new Random(1).NextBytes(video);
-			File.WriteAllBytes(recorded, video);
+			File.WriteAllBytes(recorded, Mp4FastStartTests.SlowStartMp4(out _, out _));
 			MP4HistoryItem item = new MP4HistoryItem(target, "YouTube", new VideoDocument(recorded, 320, 240), "My video");
+			byte[] video = File.ReadAllBytes(item.ContentDocument.FullPathToMediaFile);
 
 			item.Share();
 			Toast toast = new Toast();
