@@ -17,12 +17,12 @@ namespace ObsaDex.Jing.Engine
 
 		public double VirtualScreenLeft()
 		{
-			return 0;
+			return SystemParameters.VirtualScreenLeft;
 		}
 
 		public double VirtualScreenTop()
 		{
-			return 0;
+			return SystemParameters.VirtualScreenTop;
 		}
 	}
 }
