@@ -7,6 +7,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Xml.Linq;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.Extensions.Hosting;
@@ -35,6 +36,12 @@ namespace StubServices
 			using (StubServer server = Start(args))
 			{
 				Console.WriteLine("StubServices listening on " + server.BaseUri);
+				string jingConfig = server._app.Configuration["JingConfig"];
+				if (!string.IsNullOrEmpty(jingConfig))
+				{
+					server.PointSettingsAtThisServer(jingConfig);
+					Console.WriteLine("Pointed the server settings of " + jingConfig + " at it");
+				}
 				server._app.WaitForShutdown();
 			}
 		}
@@ -60,6 +67,25 @@ namespace StubServices
 			UsageService.Map(app, dataDirectory);
 			app.Start();
 			return new StubServer(app, dataDirectory, new Uri(app.Urls.First().TrimEnd('/') + "/"));
+		}
+
+		/// <summary>
+		/// Sets the program's server settings in its settings file (Jing.dll.config) to this server.
+		/// </summary>
+		private void PointSettingsAtThisServer(string configFile)
+		{
+			string[,] paths = { { "ServiceUrl", "screencast/api/" }, { "WebsiteUrl", "screencast/" }, { "PurchaseRecordStoreUrl", "purchases/" },
+				{ "UpdaterServiceUrl", "update/" }, { "UsageStatsUrl", "usage/shareData" }, { "FlickrServiceUrl", "flickr/" }, { "YouTubeServiceUrl", "youtube/" } };
+			XDocument config = XDocument.Load(configFile);
+			for (int i = 0; i < paths.GetLength(0); i++)
+			{
+				XElement setting = config.Descendants("setting").FirstOrDefault(e => (string)e.Attribute("name") == paths[i, 0]);
+				if (setting != null)
+				{
+					setting.SetElementValue("value", new Uri(BaseUri, paths[i, 1]).AbsoluteUri);
+				}
+			}
+			config.Save(configFile);
 		}
 
 		public void Dispose()
