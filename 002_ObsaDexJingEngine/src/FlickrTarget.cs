@@ -40,7 +40,8 @@ namespace ObsaDex.Jing.Engine
 		#endregion UploadProgressed implementation
 
 		/// <summary>
-		/// The target follows the token of the credentials it holds (OnAuthTokenChanged).
+		/// The target follows the token of the credentials it holds (OnAuthTokenChanged); null (a new
+		/// button's panel has none yet) gives blank ones.
 		/// </summary>
 		public override IShareCredentials Credentials
 		{
@@ -55,7 +56,7 @@ namespace ObsaDex.Jing.Engine
 				{
 					_credentials.AuthTokenChangedEvent -= OnAuthTokenChanged;
 				}
-				_credentials = (FlickrCredentials)value;
+				_credentials = (FlickrCredentials)value ?? new FlickrCredentials();
 				if (_credentials != null)
 				{
 					_credentials.AuthTokenChangedEvent += OnAuthTokenChanged;

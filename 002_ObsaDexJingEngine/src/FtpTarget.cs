@@ -2,8 +2,8 @@
  * Share target for the user's own FTP server, paired with FtpCredentials and an IFtpClient. An
  * upload goes into the credentials' folder under the item's title made file-safe (another name
  * when that one is taken); the file name becomes the item's MediaIdOnServer, which delete uses.
- * The returned text is the credentials' image or video template, put on the clipboard and in the
- * toasts.
+ * The returned text, only with a custom text chosen, is the credentials' image or video template;
+ * ShareTargetBase puts it on the clipboard and fills the toasts.
  */
 using System;
 using System.Globalization;
@@ -200,53 +200,6 @@ namespace ObsaDex.Jing.Engine
 		}
 		#endregion HardValidateCredentials implementation
 
-		#region FillIn*Toast implementations
-
-		public override void FillInFirstCaptureToast(ICaptureToast toast)
-		{
-			toast.Title = StringResourceFactory.GetResourceString("FirstCaptureBaseText");
-			toast.NotifyText = ReturnTextIsAvailable() ? StringResourceFactory.GetResourceString("FirstCaptureAppendText") : string.Empty;
-			toast.URL = ShownText();
-		}
-
-		#region FillInCaptureToast implementation
-
-		public override void FillInCaptureToast(ICaptureToast toast)
-		{
-			toast.Title = StringResourceFactory.GetResourceString("CaptureSharedTextBase");
-			toast.NotifyText = ShownText();
-			toast.URL = ShownText();
-		}
-		#endregion FillInCaptureToast implementation
-
-		public override void FillInClipboardErrorToast(ICaptureToast toast)
-		{
-			toast.Title = StringResourceFactory.GetResourceString("NoticeHeader");
-			toast.NotifyText = StringResourceFactory.GetResourceString("CopyUrlToClipboardError");
-			toast.URL = ShownText();
-		}
-		#endregion FillIn*Toast implementations
-
-		#region PutXReturnObjectOnClipboard implementations
-
-		public override void PutImageReturnObjectOnClipboard(IClipboardPutter cb,
-													IContentDocument doc)
-		{
-			if (ReturnTextIsAvailable())
-			{
-				cb.SetText(_cachedReturnedText);
-			}
-		}
-
-		public override void PutVideoReturnObjectOnClipboard(IClipboardPutter cb, IContentDocument doc)
-		{
-			if (ReturnTextIsAvailable())
-			{
-				cb.SetText(_cachedReturnedText);
-			}
-		}
-		#endregion PutXReturnObjectOnClipboard implementations
-
 		public static string DefaultButtonName
 		{
 			get
@@ -313,19 +266,6 @@ namespace ObsaDex.Jing.Engine
 			{
 				throw new AuthenticationException("The FTP server, user name or password is missing.");
 			}
-		}
-
-		private bool ReturnTextIsAvailable()
-		{
-			return _credentials.UseCustomReturnText && !string.IsNullOrEmpty(_cachedReturnedText);
-		}
-
-		/// <summary>
-		/// The returned text when there is one, else the uploaded file's ftp address.
-		/// </summary>
-		private string ShownText()
-		{
-			return ReturnTextIsAvailable() ? _cachedReturnedText : _cachedUrl;
 		}
 
 		/// <summary>

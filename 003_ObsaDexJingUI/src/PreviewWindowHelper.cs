@@ -30,8 +30,9 @@ namespace ObsaDex.Jing.UI
 
 		/// <summary>
 		/// Replaces the item by a copy when its title, image or target changes, saves it, and adds a
-		/// new capture to the history. The item replaced is dropped from the data store when it was
-		/// a capture not kept yet, or a copy this window made before (a share cancelled at its login).
+		/// new capture or the copy to the history. The item replaced is dropped from the data store
+		/// when it was a capture not kept yet, or a copy this window made before (a share cancelled
+		/// at its login).
 		/// </summary>
 		public void SaveToDataStore(ref IHistoryItem item)
 		{
@@ -49,7 +50,7 @@ namespace ObsaDex.Jing.UI
 				item = _copy = copy;
 			}
 			item.Save();
-			if (IsNewCapture && AddToHistoryEvent != null)
+			if ((IsNewCapture || item == _copy) && AddToHistoryEvent != null)
 			{
 				AddToHistoryEvent(this, new HistoryItemEventArgs(item));
 				IsNewCapture = false;

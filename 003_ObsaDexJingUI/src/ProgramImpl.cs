@@ -59,13 +59,11 @@ namespace ObsaDex.Jing.UI
 				_launcherImpl = value.CreateLauncherImpl();
 				_launcherImpl.Settings = _launcherSettings;
 
+				// The old implementations stay joined: a window opened before the switch still holds its own.
 				IPaintToolSettings paintToolSettings = null;
 				if (_previewWindowImpl != null)
 				{
 					paintToolSettings = _previewWindowImpl.PaintToolSettings;
-					_previewWindowImpl.ShareEvent -= OnShare;
-					_previewWindowImpl.AddToHistoryEvent -= OnAddToHistory;
-					_previewWindowImpl.RemoveFromHistoryEvent -= OnRemoveFromHistory;
 				}
 				_previewWindowImpl = value.CreatePreviewImpl(_previewWindowFactory);
 				_previewWindowImpl.TargetButtonList = _targetButtons;
@@ -84,8 +82,6 @@ namespace ObsaDex.Jing.UI
 				if (_historyImpl != null)
 				{
 					historyItems = _historyImpl.HistoryItems;
-					_historyImpl.ShareEvent -= OnShare;
-					_historyImpl.DeleteEvent -= OnDelete;
 				}
 				_historyImpl = value.CreateHistoryImpl();
 				_historyImpl.HistoryItems = historyItems;

@@ -72,7 +72,8 @@ namespace Jing.Tests
 		{
 			using StubServer server = StubServer.Start();
 			Flickr.DefaultBaseUri = new Uri(server.BaseUri, "flickr/");
-			FlickrTarget target = new FlickrTarget();
+			// A new button's settings panel authorises a target it gives no credentials.
+			FlickrTarget target = new FlickrTarget { Credentials = null };
 			target.GetUrlForAuth();
 			// 108: the user did not authorise in the browser (the dialog says so).
 			Assert.Equal(108, Assert.Throws<FlickrApiException>(() => target.GetUpdatedAuthToken()).Code);

@@ -92,11 +92,11 @@ namespace Jing.Tests
 			second.Share();
 			second.Share();
 			Toast toast = new Toast();
-			second.FillInCaptureToast(toast);
+			second.FillInClipboardErrorToast(toast);
 
 			Assert.Equal(("clip.swf", "clip_1.swf"), (first.MediaIdOnServer, second.MediaIdOnServer));
 			Assert.Equal("second", File.ReadAllText(Path.Combine(folder, "clip_1.swf")));
-			Assert.Equal("http://127.0.0.1/captures/clip_1.swf", toast.NotifyText);
+			Assert.Equal("http://127.0.0.1/captures/clip_1.swf", toast.URL);
 			Assert.Equal(2, Directory.GetFiles(folder).Length);
 
 			first.DeleteFromTarget();
