@@ -135,11 +135,7 @@ namespace ObsaDex.Jing.Engine
 					item.LoadFromXml(reader);
 				}
 			}
-			catch (XmlException e)
-			{
-				throw new CorruptHistoryItemException(fullPathToFile, e);
-			}
-			catch (FormatException e)
+			catch (Exception e) when (e is XmlException || e is FormatException || e is BadCipherException || e is SettingsCorruptException)
 			{
 				throw new CorruptHistoryItemException(fullPathToFile, e);
 			}
