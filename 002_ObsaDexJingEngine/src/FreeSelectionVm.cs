@@ -17,7 +17,7 @@ namespace ObsaDex.Jing.Engine
 		public event TransitionDelegate TransitionToScreen = delegate { };
 		public event EventHandler<ErrorEventArgs> ErrorCaught = delegate { };
 
-		private System.Windows.Input.Cursor _cursor;
+		private System.Windows.Input.Cursor _cursor = System.Windows.Input.Cursors.None;
 		private Rect _selectedArea;
 		private double _screenOffsetLeft;
 		private double _screenOffsetTop;

@@ -203,6 +203,7 @@ namespace ObsaDex.Jing.UI
 			_webCamOverlay = new WebCamEventOverlay();
 			_listOfWindows = new WindowFinder();
 			Result = new RichSelection();
+			DataContextChanged += OnDataContextChanged;
 		}
 
 		/// <summary>
@@ -281,6 +282,20 @@ namespace ObsaDex.Jing.UI
 		}
 
 		/// <summary>
+		/// Program sets a new view model when the account turns Pro or Free, which may come after
+		/// OnLoaded; its events are then moved over from the old one.
+		/// </summary>
+		private void OnDataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
+		{
+			if (IsLoaded)
+			{
+				UnhookSelectionVmEvents((ISelectionVm)e.OldValue);
+				_webCamOverlay.DataContext = SelectionVm;
+				HookUpSelectionVMEvents();
+			}
+		}
+
+		/// <summary>
 		/// Wires the webcam overlay and VM events once for the window's lifetime; OnClosed removes
 		/// the same handlers.
 		/// </summary>
@@ -330,7 +345,7 @@ namespace ObsaDex.Jing.UI
 
 		protected override void OnClosed(EventArgs e)
 		{
-			UnhookSelectionVmEvents();
+			UnhookSelectionVmEvents(SelectionVm);
 			UnhookWebCamOverlayEvents();
 			base.OnClosed(e);
 		}
@@ -343,12 +358,12 @@ namespace ObsaDex.Jing.UI
 			_webCamOverlay.KeyDown -= OnSelectionWindowKeyDown;
 		}
 
-		private void UnhookSelectionVmEvents()
+		private void UnhookSelectionVmEvents(ISelectionVm selectionVm)
 		{
-			SelectionVm.UpdateToolTip -= _selectionVm_UpdateToolTip;
-			SelectionVm.TransitionToWebCam -= WebCamTransitionControl.TransitionToWebCamWithRefresh;
-			SelectionVm.TransitionToScreen -= WebCamTransitionControl.TransitionToScreen;
-			SelectionVm.ErrorCaught -= _selectionVm_ErrorCaught;
+			selectionVm.UpdateToolTip -= _selectionVm_UpdateToolTip;
+			selectionVm.TransitionToWebCam -= WebCamTransitionControl.TransitionToWebCamWithRefresh;
+			selectionVm.TransitionToScreen -= WebCamTransitionControl.TransitionToScreen;
+			selectionVm.ErrorCaught -= _selectionVm_ErrorCaught;
 		}
 
 		/// <summary>
@@ -361,9 +376,14 @@ namespace ObsaDex.Jing.UI
 			warningWindow.ShowDialog(this);
 		}
 
+		/// <summary>
+		/// With no button hovered the placeholder Button is in no window, where PointToScreen
+		/// would throw, and there is no tip to refresh.
+		/// </summary>
 		private void _selectionVm_UpdateToolTip(object sender, EventArgs e)
 		{
-			UpdateTooltip();
+			if (_currentlyMousedOverButton.IsLoaded)
+				UpdateTooltip();
 		}
 
 		private void UpdateCursors(Cursor curse)
