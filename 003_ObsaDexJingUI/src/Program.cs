@@ -59,6 +59,7 @@ namespace ObsaDex.Jing.UI
 
 		private ProgressWindow _progressWindow;
 		private static Mutex _appMutex;
+		private static bool _restartOnExit;
 
 		#endregion
 
@@ -261,6 +262,11 @@ namespace ObsaDex.Jing.UI
 
 			Instance.SaveSettings();
 			_application.DispatcherUnhandledException -= OnDispatcherUnhandledException;
+			if (_restartOnExit)
+			{
+				_appMutex.ReleaseMutex();
+				System.Windows.Forms.Application.Restart();
+			}
 		}
 
 		private void OnPrefsImplSetCaptureHotKeyEvent(object sender, SetCaptureKeyArgs e)
@@ -422,9 +428,12 @@ namespace ObsaDex.Jing.UI
 
 		#endregion Account Status
 
+		/// <summary>
+		/// The new instance starts once this one has saved its settings and freed the single-instance mutex.
+		/// </summary>
 		private void Restart()
 		{
-			System.Windows.Forms.Application.Restart();
+			_restartOnExit = true;
 			_application.Shutdown();
 		}
 

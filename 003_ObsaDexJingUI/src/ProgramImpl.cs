@@ -60,9 +60,11 @@ namespace ObsaDex.Jing.UI
 				_launcherImpl.Settings = _launcherSettings;
 
 				IPaintToolSettings paintToolSettings = null;
+				bool bloopButtons = false;
 				if (_previewWindowImpl != null)
 				{
 					paintToolSettings = _previewWindowImpl.PaintToolSettings;
+					bloopButtons = _previewWindowImpl.BloopButtons;
 					_previewWindowImpl.ShareEvent -= OnShare;
 					_previewWindowImpl.AddToHistoryEvent -= OnAddToHistory;
 					_previewWindowImpl.RemoveFromHistoryEvent -= OnRemoveFromHistory;
@@ -74,6 +76,7 @@ namespace ObsaDex.Jing.UI
 					_previewWindowImpl.PaintToolSettings = paintToolSettings;
 				}
 				_previewWindowImpl.AddOfficeButtonAsDefault = _addOfficeButtonAsDefault;
+				_previewWindowImpl.BloopButtons = bloopButtons;
 				_previewWindowImpl.ShareEvent += OnShare;
 				_previewWindowImpl.AddToHistoryEvent += OnAddToHistory;
 				_previewWindowImpl.RemoveFromHistoryEvent += OnRemoveFromHistory;
@@ -174,6 +177,7 @@ namespace ObsaDex.Jing.UI
 			}
 			catch (Exception ex) when (ex is SettingsCorruptException || ex is BadCipherException || ex is XmlException || ex is FormatException)
 			{
+				_targetButtons.Clear();
 				_userWarningDlgs.ShowSettingsCorrupt(ex);
 			}
 			catch (Exception ex)

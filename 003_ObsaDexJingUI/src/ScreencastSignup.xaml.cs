@@ -58,7 +58,7 @@ namespace ObsaDex.Jing.UI
 
 		/// <summary>
 		/// If the fetch fails, a warning is shown and the list is replaced by a single United
-		/// States entry, so there is still one country to choose.
+		/// States entry, so there is still one country to choose. The first country is selected.
 		/// </summary>
 		private void PopulateCountryList( ) {
 			IList<Country> countryList = new List<Country>();
@@ -77,6 +77,7 @@ namespace ObsaDex.Jing.UI
 			foreach( Country c in countryList ) {
 				_countryList.Add(c);
 			}
+			_countryComboBox.SelectedIndex = 0;
 		}
 
 		/// <summary>

@@ -97,12 +97,16 @@ namespace Jing.Tests
 		}
 
 		[Fact]
-		public void ABadCipherIsReportedAsCorruptSettings()
+		public void ABadCipherIsReportedAsCorruptSettingsAndTheDefaultButtonsAreKept()
 		{
-			WriteSettingsWithFtpButton("<FtpCredentials Version='1' Password='AAAA'/>");
+			File.WriteAllText(ProgramImpl.SettingsFile, "<JingSettings Version='1'><CommunicationManager Version='1'>"
+				+ "<TargetButton Name='My Copy' IconKey='CopyIcon'><ShareTarget Type='CopyTarget'><CopyCredentials Version='1'/></ShareTarget></TargetButton>"
+				+ "<TargetButton Name='FTP' IconKey='FtpIcon'><ShareTarget Type='FtpTarget'><FtpCredentials Version='1' Password='AAAA'/></ShareTarget></TargetButton>"
+				+ "</CommunicationManager></JingSettings>");
 			Warnings warnings = new Warnings();
-			Start(warnings);
+			ProgramImpl program = Start(warnings);
 			Assert.IsType<BadCipherException>(warnings.Corrupt);
+			Assert.Equal(new[] { "Screencast", "Save", "Copy" }, program.PreviewWindowImpl.TargetButtonList.Select(b => b.ButtonName));
 		}
 
 		[Fact]

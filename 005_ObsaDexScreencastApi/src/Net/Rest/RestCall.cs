@@ -12,6 +12,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Net;
 using System.Net.Http;
 using System.Text;
 using System.Threading.Tasks;
@@ -22,7 +23,7 @@ namespace ObsaDex.Net.Rest
 {
 	public class RestCall
 	{
-		private static readonly HttpClient _client = new HttpClient();
+		private static readonly HttpClient _client = new HttpClient( new HttpClientHandler { DefaultProxyCredentials = new DefaultProxyCredentials() } );
 
 		private readonly RestCallType _type;
 		private readonly IRestApiUrlProvider _urlProvider;
@@ -169,6 +170,19 @@ namespace ObsaDex.Net.Rest
 				throw new RestErrorException( code, message );
 			}
 			return root;
+		}
+
+		/// <summary>
+		/// The client keeps the proxy credentials it saw at its first call; this passes on the ones set
+		/// later on the default proxy (the proxy sign-in at start).
+		/// </summary>
+		private class DefaultProxyCredentials : ICredentials
+		{
+			public NetworkCredential GetCredential( Uri uri, string authType )
+			{
+				ICredentials credentials = WebRequest.DefaultWebProxy == null ? null : WebRequest.DefaultWebProxy.Credentials;
+				return credentials == null ? null : credentials.GetCredential( uri, authType );
+			}
 		}
 	}
 }
