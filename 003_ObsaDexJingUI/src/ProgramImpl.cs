@@ -61,9 +61,11 @@ namespace ObsaDex.Jing.UI
 
 				// The old implementations stay joined: a window opened before the switch still holds its own.
 				IPaintToolSettings paintToolSettings = null;
+				bool bloopButtons = false;
 				if (_previewWindowImpl != null)
 				{
 					paintToolSettings = _previewWindowImpl.PaintToolSettings;
+					bloopButtons = _previewWindowImpl.BloopButtons;
 				}
 				_previewWindowImpl = value.CreatePreviewImpl(_previewWindowFactory);
 				_previewWindowImpl.TargetButtonList = _targetButtons;
@@ -72,6 +74,7 @@ namespace ObsaDex.Jing.UI
 					_previewWindowImpl.PaintToolSettings = paintToolSettings;
 				}
 				_previewWindowImpl.AddOfficeButtonAsDefault = _addOfficeButtonAsDefault;
+				_previewWindowImpl.BloopButtons = bloopButtons;
 				_previewWindowImpl.ShareEvent += OnShare;
 				_previewWindowImpl.AddToHistoryEvent += OnAddToHistory;
 				_previewWindowImpl.RemoveFromHistoryEvent += OnRemoveFromHistory;
@@ -170,6 +173,7 @@ namespace ObsaDex.Jing.UI
 			}
 			catch (Exception ex) when (ex is SettingsCorruptException || ex is BadCipherException || ex is XmlException || ex is FormatException)
 			{
+				_targetButtons.Clear();
 				_userWarningDlgs.ShowSettingsCorrupt(ex);
 			}
 			catch (Exception ex)
