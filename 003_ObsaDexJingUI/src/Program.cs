@@ -502,7 +502,7 @@ namespace ObsaDex.Jing.UI
 				_launcher.Left = newLauncherDock.TopLeft.X;
 				_launcher.Top = newLauncherDock.TopLeft.Y;
 				_launcher.DockAt = newLauncherDock.Edge;
-				_launcher.ShowLauncher();
+				_launcher.Show(); // its OnLoaded (tray icon, hotkey) hides it again when the settings say so
 
 				// close the preferences if they are open
 				if (_preferences != null && _preferences.Visibility == Visibility.Visible)

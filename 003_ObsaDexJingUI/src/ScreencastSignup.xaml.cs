@@ -77,6 +77,8 @@ namespace ObsaDex.Jing.UI
 			foreach( Country c in countryList ) {
 				_countryList.Add(c);
 			}
+			// Sign Up reads the selected country, so one is always chosen.
+			_countryComboBox.SelectedIndex = 0;
 		}
 
 		/// <summary>

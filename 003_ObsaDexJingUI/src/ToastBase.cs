@@ -157,11 +157,11 @@ namespace ObsaDex.Jing.UI
 		#region Private methods
 		void PositionWindow()
 		{
-			// The toast goes near the launcher when it is visible, and otherwise into a corner of
-			// the work area by the taskbar.
-			Visibility launcherVisibility = Program.Instance.LauncherWindow.Visibility;
+			// The toast goes near the launcher when it is visible, and otherwise (or before the
+			// launcher exists) into a corner of the work area by the taskbar.
+			Launcher launcher = Program.Instance.LauncherWindow;
                 
-			if( launcherVisibility == Visibility.Visible) {
+			if( launcher != null && launcher.Visibility == Visibility.Visible) {
 				PositionNearLauncher();
 			}
 			else {
