@@ -73,6 +73,11 @@ namespace ObsaDex.Jing.Engine
 		/// </summary>
 		public override void UploadItem(IHistoryItem historyItem)
 		{
+			// YouTube is a Pro feature: the Free version offers Go Pro in its place.
+			if (!AccountStatusChecker.IsPro())
+			{
+				throw new UserAccountExpiredException("Sharing to YouTube needs a Pro account.");
+			}
 			ClearCachedReturnValues();
 			HardValidateCredentials();
 			_uploadLength = historyItem.MediaFileSizeInBytes;

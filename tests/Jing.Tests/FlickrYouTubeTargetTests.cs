@@ -18,6 +18,12 @@ namespace Jing.Tests
 		private static readonly HttpClient Http = new HttpClient();
 		private static readonly byte[] Png = { 0x89, (byte)'P', (byte)'N', (byte)'G', 1, 2, 3 };
 
+		private class UnpaidRecordQuery : IPurchaseRecordQuery
+		{
+			public Uri RecordLocation { get { return null; } }
+			public PurchaseRecord GetLatestRecord(string userId) { return null; }
+		}
+
 		private class Toast : ICaptureToast
 		{
 			public string Title { get; set; }
@@ -95,7 +101,13 @@ namespace Jing.Tests
 			File.WriteAllBytes(recorded, Mp4FastStartTests.SlowStartMp4(out _, out _));
 			MP4HistoryItem item = new MP4HistoryItem(target, "YouTube", new VideoDocument(recorded, 320, 240), "My video");
 			byte[] video = File.ReadAllBytes(item.ContentDocument.FullPathToMediaFile);
+			ScreencastCredentials.MasterEmail = "master@example.com";
+			ScreencastCredentials.MasterAuthCode = "code";
 
+			// YouTube is Pro only: a Free account is refused, a paid record (set by the test) shares.
+			new AccountStatusChecker(new UnpaidRecordQuery()).CheckStatus();
+			Assert.Throws<UserAccountExpiredException>(() => item.Share());
+			new AccountStatusChecker(new VideoCaptureTests.PaidRecordQuery()).CheckStatus();
 			item.Share();
 			Toast toast = new Toast();
 			item.FillInCaptureToast(toast);

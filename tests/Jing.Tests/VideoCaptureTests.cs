@@ -13,7 +13,7 @@ namespace Jing.Tests
 	[Collection("Screencast")]
 	public class VideoCaptureTests
 	{
-		private class PaidRecordQuery : IPurchaseRecordQuery
+		internal class PaidRecordQuery : IPurchaseRecordQuery
 		{
 			public Uri RecordLocation { get { return null; } }
 			public PurchaseRecord GetLatestRecord(string userId) { return new PurchaseRecord(userId, false, DateTime.UtcNow.AddDays(-10)); }
