@@ -165,40 +165,10 @@ namespace ObsaDex.Jing.Engine
 			return e;
 		}
 
-		public override void PutImageReturnObjectOnClipboard(IClipboardPutter cb, IContentDocument doc)
-		{
-			cb.SetText(_cachedReturnedText);
-		}
 
-		public override void PutVideoReturnObjectOnClipboard(IClipboardPutter cb, IContentDocument doc)
-		{
-			cb.SetText(_cachedReturnedText);
-		}
 
-		public override void FillInFirstCaptureToast(ICaptureToast toast)
-		{
-			toast.Title = StringResourceFactory.GetResourceString("FirstCaptureBaseText");
-			toast.NotifyText = StringResourceFactory.GetResourceString(ReturnsEmbedCode ? "EmbedCodeReceived" : "CaptureUrlReceived")
-				+ " " + StringResourceFactory.GetResourceString("FirstCaptureInstructions");
-			toast.URL = _cachedUrl;
-		}
 
-		public override void FillInCaptureToast(ICaptureToast toast)
-		{
-			toast.Title = DefaultButtonName;
-			toast.NotifyText = StringResourceFactory.GetResourceString(ReturnsEmbedCode ? "EmbedCodeReceived" : "CaptureUrlReceived");
-			toast.URL = _cachedUrl;
-		}
 
-		/// <summary>
-		/// Shows what could not be put on the clipboard, for the user to copy.
-		/// </summary>
-		public override void FillInClipboardErrorToast(ICaptureToast toast)
-		{
-			toast.Title = DefaultButtonName;
-			toast.NotifyText = StringResourceFactory.GetResourceString(ReturnsEmbedCode ? "CopyEmbedCodeToClipboardError" : "CopyUrlToClipboardError");
-			toast.URL = _cachedReturnedText;
-		}
 
 		/// <summary>
 		/// Any return type but Url gives the embed code (as the settings panel shows it).
