@@ -1853,6 +1853,11 @@ namespace ObsaDex.Jing.Engine
 				_ui.SelectSaveListBoxItem();
 				return _ui.SavePanel;
 			}
+			if (target is OfficeTarget)
+			{
+				_ui.SelectOfficeListBoxItem();
+				return _ui.OfficePanel;
+			}
 			if (target is CopyTarget)
 			{
 				_ui.SelectCopyListBoxItem();
@@ -1867,11 +1872,6 @@ namespace ObsaDex.Jing.Engine
 			{
 				_ui.SelectFlickrListBoxItem();
 				return _ui.FlickrPanel;
-			}
-			if (target is OfficeTarget)
-			{
-				_ui.SelectOfficeListBoxItem();
-				return _ui.OfficePanel;
 			}
 			_ui.SelectScreencastListBoxItem();
 			return _ui.ScreencastPanel;
