@@ -160,10 +160,18 @@ namespace ObsaDex.Jing.Engine
 
 		/// <summary>
 		/// Signs in with EmailToAttempt (user name or e-mail) and PasswordToAttempt and keeps the
-		/// auth code in the credentials; a wrong login throws AuthenticationException.
+		/// auth code in the credentials; without a typed password, checks with the service the auth
+		/// code the credentials follow (the master login or their own). A wrong login, or a missing
+		/// or refused code, throws AuthenticationException.
 		/// </summary>
 		public override void HardValidateCredentials()
 		{
+			if (_credentials.PasswordToAttempt.Length == 0)
+			{
+				SoftValidateCredentials();
+				_screencastApi.User_GetInfo( new AccountIdentifier( _credentials.EmailToAttempt ), _credentials.AuthCode );
+				return;
+			}
 			_credentials.AuthCode = _screencastApi.Auth_GetCode( _credentials.EmailToAttempt, _credentials.PasswordToAttempt, PasswordEncryption.None );
 		}
 

@@ -921,6 +921,10 @@ namespace ObsaDex.Jing.UI
 				var warning = new WarningWithDetails(App.GetResourceString("NetworkProblemDuringShare"), ex);
 				warning.ShowDialog();
 			}
+			catch (Exception ex) when (ex is UserAccountExpiredException || ex is UserOverDiskLimitException)
+			{
+				ShareCompletedHandler(this, new ShareCompletedEventArgs { Item = args.HistoryItem, Error = ex });
+			}
 			catch (Exception ex)
 			{
 				WarningWithDetails warning = new WarningWithDetails(App.GetResourceString("UnknownErrorDuringShare"), ex);

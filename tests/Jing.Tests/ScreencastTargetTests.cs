@@ -5,6 +5,7 @@ using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
 using ObsaDex.Jing.Engine;
+using ObsaDex.Jing.UI;
 using ObsaDex.Screencast.Api;
 using StubServices;
 using Xunit;
@@ -70,6 +71,35 @@ namespace Jing.Tests
 
 			item.DeleteFromTarget();
 			Assert.Equal(HttpStatusCode.NotFound, (await http.GetAsync(url)).StatusCode);
+		}
+
+		[Fact]
+		public async Task TheDefaultButtonFollowsTheMasterLoginAndAsksAgainOnlyWhenTheServiceForgotIt()
+		{
+			ScreencastCredentials.MasterEmail = ScreencastCredentials.MasterAuthCode = string.Empty;
+			File.Delete(ProgramImpl.SettingsFile);
+			ProgramImpl program = new ProgramImpl(null, null);
+			program.Load();
+			ScreencastTarget signUp = SignUp("secret1");
+			signUp.HardValidateCredentials();
+			ScreencastCredentials.MasterEmail = "tess";
+			ScreencastCredentials.MasterAuthCode = ((ScreencastCredentials)signUp.Credentials).AuthCode;
+			int prompts = 0;
+			program.CommMgr.CredentialsRequiredEvent += (sender, args) => prompts++;
+			IShareTarget button = program.PreviewWindowImpl.TargetButtonList[0].ShareTarget;
+			using HttpClient http = new HttpClient();
+
+			foreach (string title in new[] { "First", "Second" })
+			{
+				SWFHistoryItem item = SharePipelineTests.Recorded(title, button.Clone());
+				Assert.Null(SharePipelineTests.Share(program.CommMgr, item).Error);
+				Assert.Equal(title, await http.GetStringAsync(UrlOf(item)));
+			}
+			Assert.Equal(0, prompts);
+
+			ScreencastCredentials.MasterAuthCode = "forgotten";
+			Assert.Throws<AuthenticationException>(() => program.CommMgr.ShareAsync(SharePipelineTests.Recorded("Third", button.Clone())));
+			Assert.Equal(1, prompts);
 		}
 
 		[Fact]

@@ -15,14 +15,14 @@ namespace Jing.Tests
 			public override void DeleteItem(string mediaId) => throw new IOException("The file is in use.");
 		}
 
-		static SWFHistoryItem Recorded(string title, IShareTarget target)
+		internal static SWFHistoryItem Recorded(string title, IShareTarget target)
 		{
 			string recorded = Path.Combine(JingDefines.TempDirectory, Guid.NewGuid() + ".swf");
 			File.WriteAllText(recorded, title);
 			return new SWFHistoryItem(target, target.GetDefaultButtonName(), new VideoDocument(recorded, 320, 240), title);
 		}
 
-		static ShareCompletedEventArgs Share(CommunicationManager commMgr, IHistoryItem item)
+		internal static ShareCompletedEventArgs Share(CommunicationManager commMgr, IHistoryItem item)
 		{
 			TaskCompletionSource<ShareCompletedEventArgs> completed = new TaskCompletionSource<ShareCompletedEventArgs>();
 			EventHandler<ShareCompletedEventArgs> handler = (sender, args) => completed.SetResult(args);
