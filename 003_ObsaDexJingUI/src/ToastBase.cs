@@ -31,6 +31,7 @@ namespace ObsaDex.Jing.UI
         /// restart on mouse leave and decides whether content events set DialogResult.
         /// </summary>
         bool _isModal;
+        bool _wasOpen;
         DispatcherTimer _hideTimer;
 
 		#region Constructor
@@ -179,25 +180,25 @@ namespace ObsaDex.Jing.UI
 			Point location = new Point();
 
 			// Along the docked edge the toast is centred on CenterOfSun. Across it, the toast sits
-			// against the launcher's extent: below for Bottom, above for Top, right for Right and
-			// left for Left. For Bottom with centre (500, 700), launcher height 100 and a 200 by
-			// 80 toast, it goes to (400, 750).
+			// half a launcher in from the edge on the screen side: above for Bottom, below for
+			// Top, left for Right and right for Left. For Bottom with centre (500, 700), launcher
+			// height 100 and a 200 by 80 toast, it goes to (400, 570).
 			switch( edge )
 			{
 				case DockSite.Bottom:
 					location.X = center.X - 0.5 * selfSize.Width;
-					location.Y = center.Y + 0.5 * size.Height;
+					location.Y = center.Y - 0.5 * size.Height - selfSize.Height;
 					break;
 				case DockSite.Top:
 					location.X = center.X - 0.5 * selfSize.Width;
-					location.Y = center.Y - 0.5 * size.Height - selfSize.Height;
+					location.Y = center.Y + 0.5 * size.Height;
 					break;
 				case DockSite.Right:
-					location.X = center.X + 0.5 * size.Width;
+					location.X = center.X - 0.5 * size.Width - selfSize.Width;
 					location.Y = center.Y - 0.5 * selfSize.Height;
 					break;
 				case DockSite.Left:
-					location.X = center.X - 0.5 * size.Width - selfSize.Width;
+					location.X = center.X + 0.5 * size.Width;
 					location.Y = center.Y - 0.5 * selfSize.Height;
 					break;
 			}
@@ -271,20 +272,20 @@ namespace ObsaDex.Jing.UI
 
         private void SystemEvents_PowerModeChanged(object sender, Microsoft.Win32.PowerModeChangedEventArgs e)
         {
-            bool wasOpen = false;
             // On suspend, a visible toast is hidden, which also stops its timer.
             if (e.Mode == PowerModes.Suspend)
             {                
                 if (IsVisible == true)
                 {
-                    wasOpen = true;
+                    _wasOpen = true;
                     Hide();
                 }
             }
             else if (e.Mode == PowerModes.Resume)
             {
-                if (wasOpen == true && IsVisible == false)
+                if (_wasOpen == true && IsVisible == false)
                 {
+                    _wasOpen = false;
                     if (_isModal)
                     {
                         ShowDialog();
