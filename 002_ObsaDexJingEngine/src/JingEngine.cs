@@ -1885,10 +1885,15 @@ namespace ObsaDex.Jing.Engine
 		}
 
 		/// <summary>
-		/// The icon always follows the target; the name only until the user typed one.
+		/// The icon always follows the target; the name only until the user typed one. A panel
+		/// shown for the first time starts from its target's default credentials.
 		/// </summary>
 		private void ShowSettingsPanel(ISettingsPanel panel)
 		{
+			if (_filledPanels.Add(panel))
+			{
+				panel.InitCredentialFields(NewTargetOf(panel).Credentials);
+			}
 			panel.Show();
 			_ui.SetPreviewButtonIcon(panel.DefaultTargetButtonIconKey);
 			if (!_targetButtonNameWasDirtied)
@@ -1897,7 +1902,23 @@ namespace ObsaDex.Jing.Engine
 			}
 		}
 		
+		/// <summary>
+		/// A blank target of the panel's option.
+		/// </summary>
+		private IShareTarget NewTargetOf(ISettingsPanel panel)
+		{
+			return panel == _ui.YouTubePanel ? new YouTubeTarget()
+				: panel == _ui.SavePanel ? new SaveTarget()
+				: panel == _ui.OfficePanel ? new OfficeTarget()
+				: panel == _ui.CopyPanel ? new CopyTarget()
+				: panel == _ui.FtpPanel ? new FtpTarget()
+				: panel == _ui.FlickrPanel ? new FlickrTarget()
+				: (IShareTarget)new ScreencastTarget();
+		}
+
 		private IEtbd_UI _ui;
+		
+		private readonly HashSet<ISettingsPanel> _filledPanels = new HashSet<ISettingsPanel>();
 		
 		private TargetButtonImpl _resultTargetButton;
 		

@@ -13,9 +13,10 @@ namespace Jing.Tests
 			public string Name;
 			public bool Visible;
 			public IShareTarget Target;
+			public IShareCredentials Creds;
 			public string DefaultTargetButtonName { get { return Name; } }
 			public string DefaultTargetButtonIconKey { get { return Name + "Icon"; } }
-			public void InitCredentialFields(IShareCredentials creds) { }
+			public void InitCredentialFields(IShareCredentials creds) { Creds = creds; }
 			public void Show() { Visible = true; }
 			public void Hide() { Visible = false; }
 			public IShareTarget CreateShareTargetFromCredentialsUI() { return Target; }
@@ -115,6 +116,22 @@ namespace Jing.Tests
 			setup.New();
 			Assert.Equal(8, list.Count);
 			Assert.False(ui.CanAdd);
+		}
+
+		[Fact]
+		public void ANewButtonsPanelsStartFromTheirTargetsDefaultCredentials()
+		{
+			ObservableCollection<TargetButtonImpl> list = Buttons();
+			SetupUI ui = new SetupUI();
+			ui.User = d =>
+			{
+				Assert.Equal(new ScreencastTarget().Credentials, ((Panel)d.ScreencastPanel).Creds);
+				d.SelectFtpListBoxItem();
+				Assert.Equal(new FtpTarget().Credentials, ((Panel)d.FtpPanel).Creds);
+				d.Impl.SaveClicked();
+			};
+			new ButtonBarSetupImpl(ui, list).New();
+			Assert.IsType<FtpTarget>(Assert.Single(list).ShareTarget);
 		}
 
 		[Fact]
