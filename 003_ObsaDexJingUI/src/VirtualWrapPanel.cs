@@ -93,8 +93,8 @@ namespace ObsaDex.Jing.UI
 		}
 
 		/// <summary>
-		/// Counts the owner's items when virtualizing, because then only some items have child
-		/// containers; otherwise every item is a child.
+		/// Counts the generator's items when virtualizing (inside a group, that group's items),
+		/// because then only some items have child containers; otherwise every item is a child.
 		/// </summary>
 		int ItemCount
 		{
@@ -104,8 +104,7 @@ namespace ObsaDex.Jing.UI
 
 				if (IsVirtualizing)
 				{
-					ItemsControl itemsOwner = ItemsControl.GetItemsOwner(this);
-					count = (itemsOwner.HasItems) ? itemsOwner.Items.Count : 0;
+					count = ((ItemContainerGenerator)ItemContainerGenerator).Items.Count;
 				}
 				else
 				{
@@ -376,7 +375,7 @@ namespace ObsaDex.Jing.UI
 			ItemsControl itemsControl = ItemsControl.GetItemsOwner(this);
 			if (itemsControl != null)
 			{
-				int count = itemsControl.HasItems ? itemsControl.Items.Count : 0;
+				int count = ItemCount;
 				if (visibleRangeLastIndex >= count)
 				{
 					visibleRangeLastIndex = count - 1; // Should be count - 1 to preserve the colum count and just return the remaining count.
@@ -552,16 +551,32 @@ namespace ObsaDex.Jing.UI
 
 			if (rangeChanged)
 			{
-				// The offset is taken from the outer panel and clamped to this panel's new range,
-				// but only when the extent or viewport changed.
-				_scrollData.Offset.Y = ValidateInputOffset(_outerPanel.VerticalOffset, newExtent.Height, estimatedViewport.Height);
+				// The offset is taken from the outer panel, less this panel's position in it, and
+				// clamped to this panel's new range, but only when the extent or viewport changed.
+				_scrollData.Offset.Y = ValidateInputOffset(_outerPanel.VerticalOffset - PositionInOuterPanel, newExtent.Height, estimatedViewport.Height);
 				_scrollData.Extent = newExtent;
 				_scrollData.Viewport = estimatedViewport;
+				// This measure may come before the outer panel places this group, so the offset is
+				// taken again once layout has run.
+				Dispatcher.BeginInvoke(DispatcherPriority.Background, new InvalidateLayoutDelegate(delegate { if (_outerPanel != null) SetVerticalOffset(_outerPanel.VerticalOffset); }));
 			}
 
 			// The outer ScrollViewer is told to re-read its scroll info on every call, whether or
 			// not anything changed.
 			_outerPanel.ScrollOwner.InvalidateScrollInfo();
+		}
+
+		/// <summary>
+		/// The outer panel's offset counts from the top of its first child; a group lower down
+		/// starts this far below that, so it subtracts this to find its own visible rows.
+		/// </summary>
+		double PositionInOuterPanel
+		{
+			get
+			{
+				Visual outerPanel = _outerPanel as Visual;
+				return ((outerPanel != null) && outerPanel.IsAncestorOf(this)) ? TranslatePoint(new Point(), (UIElement)VisualTreeHelper.GetChild(outerPanel, 0)).Y : 0.0;
+			}
 		}
 
 		void RefreshScrollingDataNormal(Size viewport)
@@ -769,7 +784,7 @@ namespace ObsaDex.Jing.UI
 		{
 			// After clamping, changes under 0.1 are ignored, so repeated requests at an edge, such
 			// as LineDown at the bottom, trigger no layout work.
-			offset = ValidateInputOffset(offset, _scrollData.Extent.Height, _scrollData.Viewport.Height);
+			offset = ValidateInputOffset(offset - PositionInOuterPanel, _scrollData.Extent.Height, _scrollData.Viewport.Height);
 
 			if (Math.Abs(_scrollData.Offset.Y - offset) >= 0.1)
 			{
