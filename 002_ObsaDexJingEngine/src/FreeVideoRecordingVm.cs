@@ -27,6 +27,8 @@ namespace ObsaDex.Jing.Engine
 
 		public Visibility WebCamButtonVisibility { get { return Visibility.Collapsed; } }
 
+		public string WebCamButtonTip { get { return ""; } }
+
 		public Visibility InitializingWebCamMessageVisibility { get { return Visibility.Collapsed; } }
 
 		public UIElement WebCamWin32WPFElement { get { return null; } }

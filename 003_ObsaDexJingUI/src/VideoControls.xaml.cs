@@ -205,6 +205,10 @@ namespace ObsaDex.Jing.UI
             Top = point.Y;
             _videoRecordingHighlight = new VideoRecordingHighlight(this);
             _videoRecordingHighlight.DataContext = VideoRecordingVm;
+            if (VideoRecordingVm != null)
+            {
+                VideoRecordingVm.ErrorCaught += OnWebCamError;
+            }
             _videoRecordingHighlight.CountDownCompleteEvent += OnCountDownComplete;
             _videoRecordingHighlight.SetDisplayRect(ScaleUI.TranslateDownScaleRectangle(_drawRecordRect));
             _videoRecordingHighlight.SetMuteStatus(muteText, color);
@@ -224,6 +228,7 @@ namespace ObsaDex.Jing.UI
             RemoveControlsCaptureHandlers();
             if (VideoRecordingVm != null)
             {
+                VideoRecordingVm.ErrorCaught -= OnWebCamError;
                 VideoRecordingVm.Kill();
             }
             _videoRecordingHighlight.Close();
@@ -253,6 +258,16 @@ namespace ObsaDex.Jing.UI
                     Program.Instance.DisplayVideoControlsBindError = false;
                 }
             }
+        }
+
+        /// <summary>
+        /// Shows the WebCamProblem resource text with the exception details, modally over this
+        /// window.
+        /// </summary>
+        private void OnWebCamError(object sender, ErrorEventArgs e)
+        {
+            var warningWindow = new WarningWithDetails((string)TryFindResource("WebCamProblem"), e.CaughtException);
+            warningWindow.ShowDialog(this);
         }
 
         private void UnregisterHotKeys()

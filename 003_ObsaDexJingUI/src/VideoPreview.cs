@@ -28,6 +28,7 @@ namespace ObsaDex.Jing.UI
 				_player.Source = new System.Uri(document.FullPathToMediaFile);
 				_player.Play();
 			}
+			PositionWindow();
 		}
 
 		protected override void OnLoaded(object sender, RoutedEventArgs args)

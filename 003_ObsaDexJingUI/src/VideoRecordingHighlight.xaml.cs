@@ -3,7 +3,8 @@
  * CountDownCompleteEvent; then the frame pulses for as long as the recording runs, and Pause and
  * Resume stop and restart that pulse. The event is raised by the count-down alone, not by Closed:
  * VideoControls closes this window when the recording ends and would otherwise start a new
- * capture. Whenever the window is activated, it hands activation to the given VideoControls.
+ * capture. Whenever the window is activated, it hands activation to the given VideoControls. The
+ * view model's webcam picture sits in the lower right corner and its initialising message under the count.
  */
 using System;
 using System.Drawing;
