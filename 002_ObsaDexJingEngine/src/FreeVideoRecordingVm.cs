@@ -27,8 +27,6 @@ namespace ObsaDex.Jing.Engine
 
 		public Visibility WebCamButtonVisibility { get { return Visibility.Collapsed; } }
 
-		public string WebCamButtonTip { get { return ""; } }
-
 		public Visibility InitializingWebCamMessageVisibility { get { return Visibility.Collapsed; } }
 
 		public UIElement WebCamWin32WPFElement { get { return null; } }

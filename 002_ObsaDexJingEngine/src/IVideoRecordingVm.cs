@@ -17,7 +17,6 @@ namespace ObsaDex.Jing.Engine {
 		UIElement WebCamWin32WPFElement { get; }
 		Visibility WebCamVisibility { get; }
 		Visibility WebCamButtonVisibility { get; }
-		string WebCamButtonTip { get; }
 		Visibility InitializingWebCamMessageVisibility { get; }
 		double WebCamHeight { get; }
 		double WebCamWidth { get; }

@@ -1,8 +1,7 @@
 /*
  * View model of the recording for Pro accounts: the selected screen area and the webcam picture that
- * the selection may have left running. The webcam command shows or hides it; without a camera the webcam
- * button is disabled and its tip says so, and a camera that fails to start reaches the view through
- * ErrorCaught. Kill stops it.
+ * the selection may have left running. The webcam command shows or hides it; without a camera there is
+ * no webcam button, and a camera that fails to start reaches the view through ErrorCaught. Kill stops it.
  */
 using System;
 using System.ComponentModel;
@@ -24,8 +23,7 @@ namespace ObsaDex.Jing.Engine
 			_webCamImpl = webCam;
 			_screenImageSource = screenImageSource;
 			_initializingWebCamMessageVisibility = Visibility.Collapsed;
-			_webCamAvailable = webCam.IsWebCamAvailable;
-			_webCamClickedCommand = new RelayCommand(StartWebCamAndTransition, parameter => _webCamAvailable);
+			_webCamClickedCommand = new RelayCommand(StartWebCamAndTransition);
 			SetPropertiesThat_DONT_Change(selectedArea);
 		}
 
@@ -68,19 +66,14 @@ namespace ObsaDex.Jing.Engine
 
 		public Visibility WebCamButtonVisibility
 		{
-			get { return Visibility.Visible; }
+			get { return _webCamImpl.IsWebCamAvailable ? Visibility.Visible : Visibility.Collapsed; }
 		}
 
 		public Visibility InitializingWebCamMessageVisibility { get { return _initializingWebCamMessageVisibility; } protected set { _initializingWebCamMessageVisibility = value; OnPropertyChanged("InitializingWebCamMessageVisibility"); } }
 
 		public string WebCamButtonTip
 		{
-			get
-			{
-				if (!_webCamAvailable)
-					return "No webcam found";
-				return IsWebCamShowing ? "Hide webcam" : "Show webcam";
-			}
+			get { return IsWebCamShowing ? "Hide webcam" : "Show webcam"; }
 		}
 
 		public double WebCamHeight
@@ -191,7 +184,6 @@ namespace ObsaDex.Jing.Engine
 		#region Member variables
 
 		private WebCamImpl _webCamImpl;
-		private bool _webCamAvailable;
 		private Visibility _initializingWebCamMessageVisibility;
 		private ImageSource _webCamImageSource;
 		private ImageSource _screenImageSource;
