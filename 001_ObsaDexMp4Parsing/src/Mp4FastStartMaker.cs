@@ -44,10 +44,13 @@ namespace ObsaDex.Mp4Parsing
 				fileStream = File.OpenRead(mp4ToParse.LocalPath);
 
 				byte[] buffer8Bytes = new byte[Atom.PREAMBLE_SIZE];
+				int bytesRead;
 				// Each pass starts on an atom boundary, where an 8-byte preamble holds a 32-bit
 				// size followed by the 32-bit type.
-				while (fileStream.Read(buffer8Bytes, 0, buffer8Bytes.Length) > 0)
+				while ((bytesRead = fileStream.Read(buffer8Bytes, 0, buffer8Bytes.Length)) > 0)
 				{
+					if (bytesRead != buffer8Bytes.Length)
+						throw new InvalidDataException("Truncated atom header.");
 
 					byte[] buffer4Bytes = {buffer8Bytes[0], buffer8Bytes[1], buffer8Bytes[2], buffer8Bytes[3]};
 					ulong sizeInBytesOfAtom = ByteUtil.ToUInt32(buffer4Bytes);
