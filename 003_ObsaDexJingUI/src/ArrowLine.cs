@@ -204,7 +204,7 @@ namespace ObsaDex.Jing.UI
 				figure.Segments.Add(bez2);
 
 				//now setup return path, near side of the arrowhead
-				if (length > headLen)  //but only if there is a reasonable gap
+				if (length > lineWidth * headLen)  //but only if there is a reasonable gap
 				{
 					// returnBendS is the opposite side of the tail circle, at (0,-4.5) in the
 					// example, and the curve toward it mirrors the outgoing side.
