@@ -74,8 +74,8 @@ namespace ObsaDex.Jing.UI
         public BubbleTip(UIElement BubbleTipContent, TimeSpan Duration)
         {
             InitializeComponent();
-            CreateBubbleTip(BubbleTipContent);
             DisplayDuration = Duration;
+            CreateBubbleTip(BubbleTipContent);
             BubbleTipOpenTime = DateTime.Now;
         } 
         #endregion
@@ -226,14 +226,17 @@ namespace ObsaDex.Jing.UI
             // Entering the bubble during or after the fade stops and removes the storyboard. This
             // drops the animated opacity and shows the content fully again, and the handler then
             // starts a fresh two-second window.
-            _bubbleTipGrid.MouseEnter += new MouseEventHandler((sender, e) =>
-            {
-                OpacityAnimation.Stop(this);
-                OpacityAnimation.Remove(this);
-                OpacityAnimation = new Storyboard();
-                BubbleTipOpenTime = DateTime.Now;
-                DisplayDuration = TimeSpan.FromSeconds(2);
-            });
+            _bubbleTipGrid.MouseEnter -= new MouseEventHandler(BubbleTipGrid_MouseEnter);
+            _bubbleTipGrid.MouseEnter += new MouseEventHandler(BubbleTipGrid_MouseEnter);
+        }
+
+        private void BubbleTipGrid_MouseEnter(object sender, MouseEventArgs e)
+        {
+            OpacityAnimation.Stop(this);
+            OpacityAnimation.Remove(this);
+            OpacityAnimation = new Storyboard();
+            BubbleTipOpenTime = DateTime.Now;
+            DisplayDuration = TimeSpan.FromSeconds(2);
         }
         #endregion
     }
