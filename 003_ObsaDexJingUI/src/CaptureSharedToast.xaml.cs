@@ -59,7 +59,7 @@ namespace ObsaDex.Jing.UI
         {
             set
             {
-                // A string that is not an absolute URI throws UriFormatException, which is
+                // A null or a string that is not an absolute URI throws, and the exception is
                 // swallowed. NavigateUri then keeps its previous value, or null if it was never
                 // set, and a click only closes the window.
                 try
@@ -68,6 +68,9 @@ namespace ObsaDex.Jing.UI
                     _url.NavigateUri = uri;
                 }
                 catch (UriFormatException)
+                {
+                }
+                catch (ArgumentNullException)
                 {
                 }
             }

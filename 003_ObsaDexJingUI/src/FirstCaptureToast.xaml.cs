@@ -69,6 +69,10 @@ namespace ObsaDex.Jing.UI
                 {
                     visibility = Visibility.Hidden;
                 }
+                catch (ArgumentNullException)
+                {
+                    visibility = Visibility.Hidden;
+                }
 
                 // Hidden keeps the row's layout space reserved rather than collapsing it.
                 _urlTextBlock.Visibility = visibility;
