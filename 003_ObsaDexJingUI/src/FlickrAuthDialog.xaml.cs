@@ -36,6 +36,7 @@ namespace ObsaDex.Jing.UI
             _flickrTarget = target;
 
             InitializeComponent();
+            _startStatusText = _statusText.Text;
         }
 
         private void StartDrag(object sender, MouseEventArgs e)
@@ -87,7 +88,7 @@ namespace ObsaDex.Jing.UI
                 {
                     StyledMessageBox.Show(GenerateErrorMsg(exception), TryFindResource("AuthenticationFailed") as string);
                     _authorizeButton.Content = TryFindResource("AuthorizeButtonStartText") as string;
-                    _statusText.Text = TryFindResource("StatusInProgressText") as string;
+                    _statusText.Text = _startStatusText;
                     // Going back to the first step means the next click requests a fresh
                     // authorization URL instead of retrying the token exchange.
                     _authorized = false;
@@ -96,7 +97,7 @@ namespace ObsaDex.Jing.UI
                 {
                     StyledMessageBox.Show(GenerateErrorMsg(exception), TryFindResource("AuthenticationFailed") as string);
                     _authorizeButton.Content = TryFindResource("AuthorizeButtonStartText") as string;
-                    _statusText.Text = TryFindResource("StatusInProgressText") as string;
+                    _statusText.Text = _startStatusText;
                     _authorized = false;
                 }
             }
@@ -175,6 +176,8 @@ namespace ObsaDex.Jing.UI
         }
 
         private FlickrTarget _flickrTarget;
+
+        private string _startStatusText;
 
         /// <summary>
         /// True once the browser step has started successfully; it does not mean that a valid token
