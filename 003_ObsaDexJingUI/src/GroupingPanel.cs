@@ -386,7 +386,7 @@ namespace ObsaDex.Jing.UI
                 }
                 else
                 {
-                    double newVerticalOffset = 0.0;
+                    double newVerticalOffset = _scrollData.Offset.Y;
 
                     if (visibleRect.Top < viewRect.Top)
                     {
@@ -400,7 +400,7 @@ namespace ObsaDex.Jing.UI
                         newVerticalOffset = _scrollData.Offset.Y + (visibleRect.Bottom - viewRect.Bottom);
                     }
 
-                    double newHorizontalOffset = 0.0;
+                    double newHorizontalOffset = _scrollData.Offset.X;
 
                     if (visibleRect.Left < viewRect.Left)
                     {
