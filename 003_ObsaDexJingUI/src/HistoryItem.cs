@@ -351,6 +351,7 @@ namespace ObsaDex.Jing.UI
         /// </summary>
         private void OnLoaded(object sender, RoutedEventArgs e)
         {
+            _visuals.Clear();
             _visuals.Add(DrawUpperBorder());
             _visuals.Add(DrawLowerBorder());
             _visuals.Add(DrawFileSizeAndNameText());
@@ -1008,6 +1009,9 @@ namespace ObsaDex.Jing.UI
                 // The release is marked handled only when a button click went through.
                 e.Handled = true;
             }
+
+            // The press is over whether or not a click fired.
+            _pressedVisual = null;
 
             // Release the mouse
             if (IsMouseCaptured == true)
