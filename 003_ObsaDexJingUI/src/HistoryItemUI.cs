@@ -233,6 +233,7 @@ namespace ObsaDex.Jing.UI
 		/// </summary>
 		void OnLoaded(object sender, RoutedEventArgs e)
 		{
+			if (_visuals.Count == 0)
 			{
 				_visuals.Add(DrawUpperBorder());
 				_visuals.Add(DrawLowerBorder());
