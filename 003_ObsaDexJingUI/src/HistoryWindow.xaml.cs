@@ -192,6 +192,8 @@ namespace ObsaDex.Jing.UI
             IntPtr dest = GDI32.CreateRectRgn(0, 0, 0, 0);
             GDI32.CombineRgn(dest, combinedRegion, content,
                              GDI32.CombineRgnStyles.RGN_OR);
+            GDI32.DeleteObject(combinedRegion);
+            GDI32.DeleteObject(content);
 
             WindowInteropHelper _wndHelper = new WindowInteropHelper(this);
             // The last argument asks Windows to redraw the window right away in its new shape.

@@ -29,6 +29,9 @@ namespace ObsaDex.Win32Interop
 		public static extern int CombineRgn(IntPtr hrgnDst, IntPtr hrgnSrc1, IntPtr hrgnSrc2, CombineRgnStyles iMode);
 
 		[DllImport("gdi32.dll")]
+		public static extern bool DeleteObject(IntPtr hObject);
+
+		[DllImport("gdi32.dll")]
 		public static extern int GetDeviceCaps(IntPtr hdc, DeviceCap index);
 	}
 }
