@@ -8,7 +8,6 @@ using System.Windows;
 using System.Windows.Input;
 using System.Windows.Interop;
 using ObsaDex.Win32Interop;
-using KeysConverter = System.Windows.Forms.KeysConverter;
 using Keys = System.Windows.Forms.Keys;
 
 namespace ObsaDex.Jing.UI
@@ -47,12 +46,11 @@ namespace ObsaDex.Jing.UI
 		}
 
 		/// <summary>
-		/// Converts by key name into Windows Forms Keys, then masks with Keys.KeyCode to drop
+		/// Converts through KeyInterop into Windows Forms Keys, then masks with Keys.KeyCode to drop
 		/// modifier bits.
 		/// </summary>
 		public static int GetVirtualKeyCode( Key key ) {
-			KeysConverter keysConverter = new KeysConverter();
-			Keys testKeys = (Keys)keysConverter.ConvertFromString( key.ToString() );
+			Keys testKeys = (Keys)KeyInterop.VirtualKeyFromKey( key );
 			testKeys &= Keys.KeyCode;
 			return (int)testKeys;
 		}
