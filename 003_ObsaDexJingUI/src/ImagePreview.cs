@@ -234,6 +234,14 @@ namespace ObsaDex.Jing.UI {
 
 			// Apply Region to Window
 			User32.SetWindowRgn(windowInteropHelper.Handle, regionMerge1Add, true);
+
+			// The window now owns the final region; the intermediate regions are released.
+			GDI32.DeleteObject(region0);
+			GDI32.DeleteObject(region1);
+			GDI32.DeleteObject(regionMerge0);
+			GDI32.DeleteObject(region2);
+			GDI32.DeleteObject(regionAdd0);
+			GDI32.DeleteObject(regionMerge1);
 		}
 		#endregion
 
