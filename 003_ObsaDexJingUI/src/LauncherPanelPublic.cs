@@ -17,7 +17,7 @@ namespace ObsaDex.Jing.UI
 		#region Events
 		#region Private Events
 		/// <summary>
-		/// Subscribed in the constructor and removed on unload; it links the DockAt callback to the
+		/// Subscribed in the constructor and on load, removed on unload; it links the DockAt callback to the
 		/// instance handler.
 		/// </summary>
 		private event DockSiteChangedEvent DockSiteChanged;
@@ -44,6 +44,8 @@ namespace ObsaDex.Jing.UI
 		/// </summary>
 		private void LauncherPanel_Loaded(object sender, RoutedEventArgs e)
 		{
+			DockSiteChanged -= LauncherPanel_DockSiteChanged;
+			DockSiteChanged += LauncherPanel_DockSiteChanged;
 			LoadNodePositions();
 		}
 
@@ -163,7 +165,7 @@ namespace ObsaDex.Jing.UI
 				height += node.DesiredSize.Height;
 			}
 
-			return new Size(width, width);
+			return new Size(width, height);
 		}
 
 		protected override Size ArrangeOverride(Size finalSize)
