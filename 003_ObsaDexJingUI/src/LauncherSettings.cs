@@ -30,7 +30,7 @@ namespace ObsaDex.Jing.UI
             // top-left corner.
             Size = new Size(150.0, 150.0);
 
-            var primaryScreenCenter = new Point((int)(System.Windows.Forms.Screen.PrimaryScreen.WorkingArea.Width / 2.0), System.Windows.Forms.Screen.PrimaryScreen.WorkingArea.Top);
+            var primaryScreenCenter = new Point((int)(System.Windows.Forms.Screen.PrimaryScreen.WorkingArea.Left + System.Windows.Forms.Screen.PrimaryScreen.WorkingArea.Width / 2.0), System.Windows.Forms.Screen.PrimaryScreen.WorkingArea.Top);
             var primaryScreen = System.Windows.Forms.Screen.PrimaryScreen;
             // For a working area that starts at 0 and is 1920 wide, X is 960 and the fraction is
             // 960 / 1920 = 0.5.
