@@ -97,6 +97,10 @@ namespace ObsaDex.Jing.UI {
 
         private void UpdateUIFromCredentials()
         {
+            if ( _credentials == null )
+            {
+                _credentials = new Engine.FlickrCredentials();
+            }
             // A null or empty auth token means no account is connected, so a resource text
             // replaces the user name.
             if ( string.IsNullOrEmpty( _credentials.AuthToken ) )
@@ -137,7 +141,7 @@ namespace ObsaDex.Jing.UI {
         private void OnAuthenticate( object sender, System.Windows.RoutedEventArgs e )
         {
             // The dialog gets a target carrying the current credentials, which are still null if
-            // none were loaded.
+            // InitCredentialFields has not been called.
             Engine.FlickrTarget target = new Engine.FlickrTarget();
             ( (Engine.ShareTargetBase) target ).Credentials = _credentials;
 
