@@ -60,7 +60,7 @@ namespace ObsaDex.Jing.UI
 			if (_credentials != null)
 			{
 				_credentials.LoginToAttempt = _userNameText.Text.Trim();
-				_credentials.PasswordToAttempt = _passwordText.Password.Trim();
+				_credentials.PasswordToAttempt = _passwordText.Password;
 				_credentials.RememberPassword = _rememberPasswordCheckBox.IsChecked.GetValueOrDefault(false);
 			}
 

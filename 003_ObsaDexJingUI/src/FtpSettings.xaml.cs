@@ -95,7 +95,7 @@ namespace ObsaDex.Jing.UI
 			if (AreSettingsValid())
 			{
 				_credentials.LoginToAttempt = _userNameTextBox.Text.Trim();
-				_credentials.PasswordToAttempt = _passwordTextBox.Password.Trim();
+				_credentials.PasswordToAttempt = _passwordTextBox.Password;
 
                 // Strip off a leading ftp:// in the server address, if it's there.
                 _credentials.ServerToConnectTo = FixServerAddress(_serverAddressTextBox.Text);

@@ -71,10 +71,10 @@ namespace ObsaDex.Jing.UI
                 // AreRequireFieldsValid has just parsed the port into _portToConnectTo, so it must
                 // run before that field is copied. Values go into the caller's object before the
                 // connection test and stay changed if the test fails and the dialog is later
-                // cancelled. Login and password are trimmed; the directory is stored exactly as
+                // cancelled. The login is trimmed; the password and directory are stored exactly as
                 // typed.
                 _credentials.LoginToAttempt = _userNameTextBox.Text.Trim();
-                _credentials.PasswordToAttempt = _passwordTextBox.Password.Trim();
+                _credentials.PasswordToAttempt = _passwordTextBox.Password;
                 _credentials.RememberPassword = _rememberPasswordCheckBox.IsChecked ?? false;
                 _credentials.ServerToConnectTo = CustomTemplateStringUtl.FixServerAddress(_serverAddressTextBox.Text);
                 _credentials.PortToConnectTo = _portToConnectTo;

@@ -111,10 +111,10 @@ namespace ObsaDex.Jing.UI {
             {
                 Engine.FtpCredentials creds = new Engine.FtpCredentials();
 
-                // Login and password are trimmed of surrounding spaces, so " user " is stored as
-                // "user"; the directory is stored exactly as typed.
+                // The login is trimmed of surrounding spaces, so " user " is stored as
+                // "user"; the password and directory are stored exactly as typed.
                 creds.LoginToAttempt = _userNameTextBox.Text.Trim();
-                creds.PasswordToAttempt = _passwordTextBox.Password.Trim();
+                creds.PasswordToAttempt = _passwordTextBox.Password;
                 // The server goes through FixServerAddress, the same call validation used to
                 // reject an empty result.
                 creds.ServerToConnectTo = Engine.CustomTemplateStringUtl.FixServerAddress( _serverAddressTextBox.Text );
