@@ -41,6 +41,7 @@ namespace ObsaDex.Jing.UI
          if (softwareKey != null)
          {
             obsadexKey = softwareKey.OpenSubKey("obsadex");
+            softwareKey.Close();
          }
          return obsadexKey;
       }
@@ -55,6 +56,7 @@ namespace ObsaDex.Jing.UI
          if (softwareKey != null)
          {
             obsadexKey = softwareKey.OpenSubKey("obsadex");
+            softwareKey.Close();
          }
          return obsadexKey;
       }
@@ -70,6 +72,7 @@ namespace ObsaDex.Jing.UI
          if (obsadexKey != null)
          {
             productKey = obsadexKey.OpenSubKey(product);
+            obsadexKey.Close();
 
          }
          return productKey;
@@ -86,6 +89,7 @@ namespace ObsaDex.Jing.UI
          if (obsadexKey != null)
          {
             productKey = obsadexKey.OpenSubKey(product);
+            obsadexKey.Close();
          }
          return productKey;
       }
@@ -222,7 +226,12 @@ namespace ObsaDex.Jing.UI
             for(int key = 0; key < keyList.Keys.Count; key++)
             {
                infoList.Add(GetSnagitInfo(keyList.Values[key]));
+               if (keyList.Values[key] != null)
+               {
+                  keyList.Values[key].Close();
+               }
             }
+            snagitKey.Close();
          }
          Debug.WriteLine("JING:ObsaDexProducts:End GetSnagitInfo");
          return infoList;
@@ -289,7 +298,12 @@ namespace ObsaDex.Jing.UI
             for (int key = 0; key < keyList.Keys.Count; key++)
             {
                infoList.Add(GetCamtasiaInfo(keyList.Values[key]));
+               if (keyList.Values[key] != null)
+               {
+                  keyList.Values[key].Close();
+               }
             }
+            camtasiaKey.Close();
          }
          Debug.WriteLine("JING:ObsaDexProducts:End GetCamtasiaInfo");
          return infoList;
