@@ -21,6 +21,11 @@ namespace ObsaDex.Jing.UI
 		/// </summary>
 		bool _authorized;
 
+		/// <summary>
+		/// Status text shown before the first step, restored when the dialog returns to it.
+		/// </summary>
+		string _startStatusText;
+
 		public PhotobucketAuthDialog()
 		{
 			InitializeComponent();
@@ -40,6 +45,7 @@ namespace ObsaDex.Jing.UI
 				{
 					BeginAuthorization();
 					_authorizeButton.Content = (string)TryFindResource("AuthorizeButtonInProgressText");
+					_startStatusText = _statusText.Text;
 					_statusText.Text = (string)TryFindResource("StatusInProgressText");
 					// Set last, so an exception from BeginAuthorization keeps the dialog on the
 					// first step.
@@ -76,7 +82,7 @@ namespace ObsaDex.Jing.UI
 					// Runs on success and failure alike, so every second click returns the dialog
 					// to its first step.
 					_authorizeButton.Content = (string)TryFindResource("AuthorizeButtonStartText");
-					_statusText.Text = (string)TryFindResource("StatusInProgressText");
+					_statusText.Text = _startStatusText;
 					_authorized = false;
 				}
 			}
