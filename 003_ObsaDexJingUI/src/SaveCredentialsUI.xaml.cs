@@ -178,6 +178,7 @@ namespace ObsaDex.Jing.UI
 					// Cancelling the dialog falls back to the first item, Ask every time.
 					DestinationComboBox.SelectedIndex = 0;
 				}
+				dlg.Dispose();
 			}
 		}
 
