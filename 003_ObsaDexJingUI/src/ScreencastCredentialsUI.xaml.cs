@@ -187,7 +187,14 @@ namespace ObsaDex.Jing.UI
                         }
                         else
                         {   // If it is not a protected folder, embeding should be anabled.
-                            item.Selected += new RoutedEventHandler(EnableEmbedCode);
+                            if (mediaGroupInfo.Title == "Jing")
+                            {
+                                _jingItem.Selected += new RoutedEventHandler(EnableEmbedCode);
+                            }
+                            else
+                            {
+                                item.Selected += new RoutedEventHandler(EnableEmbedCode);
+                            }
                         }
 
                         // Cache the last selection
