@@ -144,6 +144,11 @@ namespace ObsaDex.Jing.UI
 			_errorText.Visibility = Visibility.Hidden;
 			if (IsFormInputValid()) {
 				bool createdAccount = false;
+				if( _countryComboBox.SelectedValue == null ) {
+					_countryComboBox.Focus();
+					_countryComboBox.IsDropDownOpen = true;
+					return;
+				}
 				try {
 					// The selected item is a Country because the combo box lists _countryList.
 					string countryCode = ((Country)_countryComboBox.SelectedValue).Code;
