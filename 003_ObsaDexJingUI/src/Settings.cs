@@ -196,7 +196,8 @@ namespace ObsaDex.Jing.UI
         public void WriteXml(XmlWriter writer)
         {
             writer.WriteElementString("SettingsFileVersion", _currentSettingsFileVersion.ToString());
-            writer.WriteElementString("AllowUsageTracking", this._allowUsageTracking.ToString());
+            if (this._allowUsageTracking.HasValue)
+                writer.WriteElementString("AllowUsageTracking", this._allowUsageTracking.Value.ToString());
 
             writer.WriteStartElement("HotKeySettings");
             writer.WriteAttributeString("Alt", (this._hotKeyGesture.Modifiers & ModifierKeys.Alt) != 0 ? Boolean.TrueString : Boolean.FalseString);
