@@ -102,6 +102,8 @@ namespace ObsaDex.Jing.UI
             IntPtr compositeRegion = GDI32.CreateRectRgn(0, 0, 0, 0);
 
             GDI32.CombineRgn(compositeRegion, titleBarRegion, remainingRegion, GDI32.CombineRgnStyles.RGN_OR);
+            GDI32.DeleteObject(titleBarRegion);
+            GDI32.DeleteObject(remainingRegion);
 
             var window = new WindowInteropHelper(this);
             User32.SetWindowRgn(window.Handle, compositeRegion, true);
