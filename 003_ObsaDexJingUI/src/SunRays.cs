@@ -23,8 +23,8 @@ namespace ObsaDex.Jing.UI
 	public class SunRays : FrameworkElement
 	{
 		/// <summary>
-		/// The lower bound for ray length, and also the distance of each ray's drawn tip above the
-		/// center, so it must be set before Loaded.
+		/// The lower bound for ray length, and also the length each ray is shown with when it is
+		/// drawn, so it must be set before Loaded.
 		/// </summary>
 		private double _minRayLength;
 		
@@ -216,8 +216,8 @@ namespace ObsaDex.Jing.UI
 		{
 			Point center = new Point(this.Width / 2, this.Height / 2);
 			// Each ray is built pointing straight up, with its base centered on the center point
-			// and its tip MinRayLength above it.
-			Point outer = new Point(this.Width / 2, this.Height / 2 - MinRayLength);
+			// and its tip MaxRayLength above it; the initial scale shows it at MinRayLength.
+			Point outer = new Point(this.Width / 2, this.Height / 2 - MaxRayLength);
 			// Half the width of a ray's base: a 70-wide element gives 10, so each base is 20 wide.
 			double nudge = this.Width / 7;
 			var rays = new System.Collections.Generic.List<DrawingVisual>();
@@ -272,7 +272,7 @@ namespace ObsaDex.Jing.UI
 					TransformGroup tg = new TransformGroup();
 					// The scale comes first and is centered on the element's center, so ScaleY
 					// stretches the upright ray along its own length before the rotation turns it.
-					ScaleTransform st = new ScaleTransform(1.0, 1.0, this.Width / 2, this.Height / 2);
+					ScaleTransform st = new ScaleTransform(1.0, MinRayLength / MaxRayLength, this.Width / 2, this.Height / 2);
 					tg.Children.Add(st);
 					// Ray i is turned i times 30 degrees clockwise about the center, so ray 3 at
 					// 90 points right and ray 6 at 180 points down. The exact angle is stored for
