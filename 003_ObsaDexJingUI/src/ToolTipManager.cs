@@ -32,12 +32,12 @@ namespace ObsaDex.Jing.UI
 			if (_content != content)
 			{
 				_timer.Stop();
-				_content = content;
 
 				if (_toolTip.IsOpen)
 				{
 					Hide();
 				}
+				_content = content;
 				_timer.Start();
 			}
 			else
@@ -54,6 +54,7 @@ namespace ObsaDex.Jing.UI
 		{
 			_timer.Stop();
 			_toolTip.IsOpen = false;
+			_content = null;
 		}
 
 		private static void ShowToolTip()
