@@ -218,8 +218,6 @@ namespace ObsaDex.Jing.UI
 		public UsageData()
 		{
 			_shareInfos = new List<ShareInfo>();
-			_backgroundPoster.DoWork += UploadAllShareInfos;
-			_backgroundPoster.RunWorkerCompleted += UploadAllShareInfosCompleted;
 
 			InitStartDate();
 		}
@@ -229,10 +227,10 @@ namespace ObsaDex.Jing.UI
 			var builder = new StringBuilder();
 			builder.Append(now.ToString("u", null));
 			// The 'u' text ends in Z, which is removed before the milliseconds are appended
-			// without padding. For example, 7 ms gives a suffix of .7 and 250 ms gives .250.
+			// as three digits. For example, 7 ms gives a suffix of .007 and 250 ms gives .250.
 			builder.Remove(builder.Length-1, 1);//strip the Z
 			builder.Append(".");
-			builder.Append(now.Millisecond);
+			builder.Append(now.Millisecond.ToString("000", CultureInfo.InvariantCulture));
 			ShareInfo.ShareStartDate = builder.ToString();
 
 		}
@@ -260,6 +258,8 @@ namespace ObsaDex.Jing.UI
 				// during the upload land in the new list.
 				var shareArray = _shareInfos;
 				_shareInfos = new List<ShareInfo>();
+				_backgroundPoster.DoWork += UploadAllShareInfos;
+				_backgroundPoster.RunWorkerCompleted += UploadAllShareInfosCompleted;
 				_backgroundPoster.RunWorkerAsync(shareArray);
 			}
 		}
@@ -310,6 +310,8 @@ namespace ObsaDex.Jing.UI
 
 		private void UploadAllShareInfosCompleted(object sender, RunWorkerCompletedEventArgs e)
 		{
+			_backgroundPoster.DoWork -= UploadAllShareInfos;
+			_backgroundPoster.RunWorkerCompleted -= UploadAllShareInfosCompleted;
 			List<ShareInfo> remainingShares = null;
 
 			if (e.Error == null)

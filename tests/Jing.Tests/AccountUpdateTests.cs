@@ -129,9 +129,12 @@ namespace Jing.Tests
 				ApplicationSettingsBase settings = (ApplicationSettingsBase)typeof(UsageData).Assembly.GetType("ObsaDex.Jing.UI.Properties.Settings").GetProperty("Default").GetValue(null);
 				settings["UsageStatsUrl"] = new Uri(server.BaseUri, "usage/shareData").AbsoluteUri;
 
+				// A second instance, as Load leaves behind when a file fails to read, must not post the share again.
+				new UsageData();
 				new UsageData().Add(new ShareInfo { SharedTo = "Screencast", ShareFileType = "PNG", ShareType = "UrlAndEmbed", ShareWidth = 640, ShareHeight = 480, ShareAccountStatus = "Free" });
 
 				Assert.True(SpinWait.SpinUntil(() => !UsageService.Received.IsEmpty, TimeSpan.FromSeconds(30)));
+				Thread.Sleep(1000);
 				Assert.Equal("Embed", Assert.Single(UsageService.Received)["shareType"]);
 			}
 		}
