@@ -274,6 +274,8 @@ namespace ObsaDex.Jing.UI
 					child.Measure(itemSize);
 				}
 			}
+
+			VirtualizeItems(visibleRange);
 		}
 
 		#endregion MEASURE
@@ -428,7 +430,7 @@ namespace ObsaDex.Jing.UI
 
 			if (viewportSize.Width == Double.PositiveInfinity)
 			{
-				itemsPerRow = ItemCount;
+				itemsPerRow = Math.Max(1, ItemCount);
 			}
 			else
 			{
@@ -696,7 +698,7 @@ namespace ObsaDex.Jing.UI
 			}
 
 			// just doesn't make sense to do this if you're not a scroll panel
-			else if (!IsScrolling || !IsBeingScrolled)
+			else if (!IsScrolling && !IsBeingScrolled)
 			{
 				r = rectangle;
 			}
