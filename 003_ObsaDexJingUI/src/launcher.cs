@@ -485,13 +485,13 @@ namespace ObsaDex.Jing.UI
 
       /// <summary>
       /// Moves the native window directly from the accumulated device pixels instead of through
-      /// Left and Top. Each delta is scaled up and rounded up, so a 0.4-pixel move still counts as
-      /// 1.
+      /// Left and Top. Each delta is scaled up and rounded to the nearest pixel, the same way in
+      /// both directions.
       /// </summary>
       private void OnMoveWindow(object sender, System.Windows.Controls.Primitives.DragDeltaEventArgs e)
       {
-         _moveLeft += (int)Math.Ceiling(ScaleUI.UpScaleX(e.HorizontalChange));
-         _moveTop += (int)Math.Ceiling(ScaleUI.UpScaleY(e.VerticalChange));
+         _moveLeft += (int)Math.Round(ScaleUI.UpScaleX(e.HorizontalChange));
+         _moveTop += (int)Math.Round(ScaleUI.UpScaleY(e.VerticalChange));
 
          // NoSize makes SetWindowPos keep the current size, so the width and height passed below
          // are ignored.
@@ -752,7 +752,7 @@ namespace ObsaDex.Jing.UI
                   // check for updates
                   bool foundUpdate = false;
                   // Retries the update check. A proxy sign-in retries with the new credentials, a
-                  // cancelled sign-in warns and stops, any other exception retries, and success
+                  // cancelled sign-in warns and stops, any other exception stops, and success
                   // leaves through the final break.
                   while (true)
                   {
@@ -793,7 +793,7 @@ namespace ObsaDex.Jing.UI
                      catch (Exception)
                      {
                         // eat every other exception
-                        continue;
+                        break;
                      }
                      break;
                   }
