@@ -34,6 +34,7 @@ namespace ObsaDex.Jing.UI
         /// </summary>
         private bool _isAttemptedHotKeyValid = true;
         private IPreferencesImpl _prefsImpl;
+        private bool _hiddenForSuspend;
         /// <summary>
         /// The gesture that is written to _prefsImpl.CaptureHotKey on closing. After the
         /// constructor, only ProcessKey changes it: Escape or Back sets it to Key.None, and an
@@ -91,12 +92,12 @@ namespace ObsaDex.Jing.UI
         }
 
         /// <summary>
-        /// On suspend the window is hidden, and on resume it is shown modally again.
+        /// On suspend a visible window is hidden, and on resume that window is shown modally again.
         /// </summary>
         void SystemEvents_PowerModeChanged(object sender, PowerModeChangedEventArgs e)
         {
-            if (e.Mode == PowerModes.Suspend) Hide();
-            else if (e.Mode == PowerModes.Resume) ShowDialog();
+            if (e.Mode == PowerModes.Suspend && IsVisible) { _hiddenForSuspend = true; Hide(); }
+            else if (e.Mode == PowerModes.Resume && _hiddenForSuspend) { _hiddenForSuspend = false; ShowDialog(); }
         }
 
         /// <summary>
