@@ -208,7 +208,11 @@ namespace ObsaDex.Jing.UI
                 TextRange range = new TextRange(_textControl.Document.ContentStart, _textControl.Document.ContentEnd);
                 // Measures the whole document text with GDI at the current font family and size,
                 // and the result is used only as an approximation.
-                System.Drawing.Size messageSize = System.Windows.Forms.TextRenderer.MeasureText(range.Text, new System.Drawing.Font(_textControl.FontFamily.Source, (float) _textControl.FontSize));
+                System.Drawing.Size messageSize;
+                using (System.Drawing.Font measureFont = new System.Drawing.Font(_textControl.FontFamily.Source, (float) _textControl.FontSize))
+                {
+                    messageSize = System.Windows.Forms.TextRenderer.MeasureText(range.Text, measureFont);
+                }
                 // Set the width <see langword="of"/> the control so that scroll bars <see langword="do"/> not pop up as soon as we type anything.
                 _textControl.Width = Math.Min(300, messageSize.Width * 0.8);
             }
