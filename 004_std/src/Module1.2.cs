@@ -432,7 +432,8 @@ internal partial class Module1
 				// Each earlier region is reduced by the new one using RGN_DIFF. A NULLREGION
 				// result means the new drawing fully covers that object, so a remove tag is
 				// written for it.
-				if (Module1.CombineRgn(remaining, *(HRGN__**)((byte*)existing + 4), *(HRGN__**)((byte*)info + 4), 4) == 1)
+				int combineResult = Module1.CombineRgn(remaining, *(HRGN__**)((byte*)existing + 4), *(HRGN__**)((byte*)info + 4), 4);
+				if (combineResult == 1)
 				{
 					FCTRemoveObject2* allocated = (FCTRemoveObject2*)Module1.@new(8U);
 					FCTRemoveObject2* removeObject;
@@ -465,12 +466,16 @@ internal partial class Module1
 					Module1.delete((void*)existing);
 					Module1.DeleteObject((void*)remaining);
 				}
-				else
+				else if (combineResult != 0)
 				{
 					// A partly covered record keeps only its still-visible part, so later frames
 					// compare against the shrunken area.
 					Module1.DeleteObject((void*)(*(HRGN__**)((byte*)existing + 4)));
 					*(HRGN__**)((byte*)existing + 4) = remaining;
+				}
+				else
+				{
+					Module1.DeleteObject((void*)remaining);
 				}
 			}
 			while (position != null);
@@ -559,7 +564,7 @@ internal partial class Module1
 							byte second = (byte)(pixel[1] ^ first);
 							pixel[1] = second;
 							pixel[0] = (byte)(second ^ pixel[0]);
-							if (bytesPerPixel > 2)
+							if (bytesPerPixel > 3)
 							{
 								// Alpha is forced to 255, then bytes 2 and 3 are swapped, giving
 								// G,B,255,R. Swapping the two 16-bit halves after that gives
@@ -685,7 +690,7 @@ internal partial class Module1
 
 	/// <summary>
 	/// The iterator's owner is the vector's first word, and its position is the pointer taken from
-	/// offset 16. The call first checks that offset 12 is not above offset 16.
+	/// offset 12. The call first checks that offset 12 is not above offset 16.
 	/// </summary>
 	internal unsafe static std.VectorIterator* GetVectorBegin(std.PointerVector* vector, std.VectorIterator* iterator)
 	{
@@ -696,7 +701,7 @@ internal partial class Module1
 			Module1._invalid_parameter_noinfo();
 		}
 		*(int*)iterator = *(int*)vector;
-		*(FCTPlaceObject2***)((byte*)iterator + 4) = last;
+		*(FCTPlaceObject2***)((byte*)iterator + 4) = *(FCTPlaceObject2***)((byte*)vector + 12);
 		return iterator;
 	}
 
@@ -824,8 +829,8 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// Mirror of GetVectorBegin: here the position comes from offset 12, after checking that it is
-	/// not above offset 16.
+	/// Mirror of GetVectorBegin: here the position comes from offset 16, after checking that offset
+	/// 12 is not above it.
 	/// </summary>
 	internal unsafe static std.VectorIterator* GetVectorEnd(std.PointerVector* vector, std.VectorIterator* iterator)
 	{
@@ -836,7 +841,7 @@ internal partial class Module1
 			Module1._invalid_parameter_noinfo();
 		}
 		*(int*)iterator = *(int*)vector;
-		*(FCTPlaceObject2***)((byte*)iterator + 4) = first;
+		*(FCTPlaceObject2***)((byte*)iterator + 4) = *(FCTPlaceObject2***)((byte*)vector + 16);
 		return iterator;
 	}
 
