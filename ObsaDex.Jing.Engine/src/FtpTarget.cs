@@ -275,17 +275,17 @@ namespace ObsaDex.Jing.Engine
 		private sealed class MediaDimension
 		{
 			private readonly IContentDocument _document;
-			private readonly bool _width;
+			private readonly bool _isWidth;
 
-			public MediaDimension(IContentDocument document, bool width)
+			public MediaDimension(IContentDocument document, bool isWidth)
 			{
 				_document = document;
-				_width = width;
+				_isWidth = isWidth;
 			}
 
 			public override string ToString()
 			{
-				return (_width ? _document.MediaDimensions.Width : _document.MediaDimensions.Height).ToString(CultureInfo.InvariantCulture);
+				return (_isWidth ? _document.MediaDimensions.Width : _document.MediaDimensions.Height).ToString(CultureInfo.InvariantCulture);
 			}
 		}
 		#endregion Implementation

@@ -47,7 +47,7 @@ namespace ObsaDex.Jing.Engine
 		public abstract System.Windows.Size PreviewDimensions { get; }
 		public abstract void Preview(IPreviewWindowImpl previewWindowImpl, bool isNewCapture);
 		public abstract void PutReturnedObjectOnClipboard(IClipboardPutter cb);
-		protected abstract IContentDocument LoadDocument(XPathNavigator tempNav);
+		protected abstract IContentDocument LoadDocument(XPathNavigator documentNav);
 		protected abstract HistoryItemBase CreateNewOfMe(IShareTarget target, string targetButtonName, IContentDocument document, string title);
 		public abstract string GetUsageDataContentType();
 

@@ -48,10 +48,10 @@ namespace ObsaDex.Jing.Engine
 			}
 		}
 
-		protected override IContentDocument LoadDocument(XPathNavigator tempNav)
+		protected override IContentDocument LoadDocument(XPathNavigator documentNav)
 		{
 			ImageDocument document = new ImageDocument();
-			document.LoadFromXml(tempNav);
+			document.LoadFromXml(documentNav);
 			return document;
 		}
 

@@ -2539,9 +2539,9 @@ namespace ObsaDex.Jing.Engine
 		/// <summary>
 		/// A missing value reads as false, the default of the three privacy flags.
 		/// </summary>
-		private bool GetBoolValueFromXml(XPathNavigator navigator, string elementName)
+		private bool GetBoolValueFromXml(XPathNavigator navigator, string attributeName)
 		{
-			return ReadBool(navigator, elementName, false);
+			return ReadBool(navigator, attributeName, false);
 		}
 
 		internal event FlickrCredentials.AuthTokenChangedDelegate AuthTokenChangedEvent

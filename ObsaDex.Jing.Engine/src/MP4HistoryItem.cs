@@ -46,10 +46,10 @@ namespace ObsaDex.Jing.Engine
 			get { return MetadataFileExtension; }
 		}
 
-		protected override IContentDocument LoadDocument(XPathNavigator tempNav)
+		protected override IContentDocument LoadDocument(XPathNavigator documentNav)
 		{
 			VideoDocument document = new VideoDocument();
-			document.LoadFromXml(tempNav);
+			document.LoadFromXml(documentNav);
 			return document;
 		}
 

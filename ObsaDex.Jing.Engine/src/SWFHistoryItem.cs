@@ -27,7 +27,7 @@ namespace ObsaDex.Jing.Engine
 		/// <summary>
 		/// Used when creating a new history item.
 		/// </summary>
-		public SWFHistoryItem( BitmapSource thumnail, string file ) : base( thumnail, file )
+		public SWFHistoryItem( BitmapSource thumbnail, string file ) : base( thumbnail, file )
 		{
 		}
 
@@ -87,12 +87,12 @@ namespace ObsaDex.Jing.Engine
 		/// <summary>
 		/// Used when loading, to load the media dependent stuff from view model
 		/// </summary>
-		/// <param name="tempNav"></param>
+		/// <param name="documentNav"></param>
 		/// <returns></returns>
-		protected override IContentDocument LoadDocument( XPathNavigator tempNav )
+		protected override IContentDocument LoadDocument( XPathNavigator documentNav )
 		{
 			VideoDocument document = new VideoDocument();
-			document.LoadFromXml( tempNav );
+			document.LoadFromXml( documentNav );
 			return document;
 		}
 

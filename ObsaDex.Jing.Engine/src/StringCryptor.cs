@@ -12,7 +12,7 @@ namespace ObsaDex.Jing.Engine
 {
     public class StringCryptor
     {
-        const string _pp = "PASSPHRASE_PLACEHOLDER";
+        const string _passphrase = "PASSPHRASE_PLACEHOLDER";
         readonly byte[] _saltBytes;
         public StringCryptor()
         {
@@ -50,7 +50,7 @@ namespace ObsaDex.Jing.Engine
         protected virtual SymmetricAlgorithm CreateSymmetricKey()
         {
             Aes aes = Aes.Create();
-            aes.Key = Rfc2898DeriveBytes.Pbkdf2( _pp, _saltBytes, 10000, HashAlgorithmName.SHA256, 32 );
+            aes.Key = Rfc2898DeriveBytes.Pbkdf2( _passphrase, _saltBytes, 10000, HashAlgorithmName.SHA256, 32 );
             return aes;
         }
     }

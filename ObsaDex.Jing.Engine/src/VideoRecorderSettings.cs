@@ -54,22 +54,22 @@ namespace ObsaDex.Jing.Engine {
 			XPathNavigator settingsNode = rootNavigator.SelectSingleNode ("//VideoRecorderSettings");
 			if (settingsNode != null) {
 
-				bool temp;
-				bool.TryParse(settingsNode.GetAttribute("Mute", string.Empty), out temp);
-				this._mute = temp;
+				bool parsedFlag;
+				bool.TryParse(settingsNode.GetAttribute("Mute", string.Empty), out parsedFlag);
+				this._mute = parsedFlag;
 
-				double temp2;
-				if (!double.TryParse(settingsNode.GetAttribute("RecordingToolbarOpacity", string.Empty), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out temp2))
-					temp2 = 0.6;
+				double opacity;
+				if (!double.TryParse(settingsNode.GetAttribute("RecordingToolbarOpacity", string.Empty), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out opacity))
+					opacity = 0.6;
 
-				this._recordingToolbarOpacity = temp2;
+				this._recordingToolbarOpacity = opacity;
 
 				OutputFormat format;
 				if (System.Enum.TryParse(settingsNode.GetAttribute("OutputFormat", string.Empty), out format))
 					this._outputFormat = format;
 
-				if (bool.TryParse(settingsNode.GetAttribute("UseVideoHotKeys", string.Empty), out temp))
-					this._useVideoHotKeys = temp;
+				if (bool.TryParse(settingsNode.GetAttribute("UseVideoHotKeys", string.Empty), out parsedFlag))
+					this._useVideoHotKeys = parsedFlag;
 			}
 		}
 

@@ -53,7 +53,7 @@ namespace ObsaDex.Jing.UI
             _passwordTextBox.Password = _credentials.PasswordToAttempt;
             _rememberPasswordCheckBox.IsChecked = _credentials.RememberPassword;
             _serverAddressTextBox.Text = _credentials.ServerToConnectTo ;
-            // The stored port is shown as text and parsed back by AreRequireFieldsValid when OK is
+            // The stored port is shown as text and parsed back by AreRequiredFieldsValid when OK is
             // clicked.
             _portNumberTextBox.Text = _credentials.PortToConnectTo.ToString();
             _directoryTextBox.Text = _credentials.FtpDirectory;
@@ -66,9 +66,9 @@ namespace ObsaDex.Jing.UI
             IShareTarget result = null;
 
             // Only spawn off FTP upload if required fields are valid
-            if (AreRequireFieldsValid())
+            if (AreRequiredFieldsValid())
             {
-                // AreRequireFieldsValid has just parsed the port into _portToConnectTo, so it must
+                // AreRequiredFieldsValid has just parsed the port into _portToConnectTo, so it must
                 // run before that field is copied. Values go into the caller's object before the
                 // connection test and stay changed if the test fails and the dialog is later
                 // cancelled. The login is trimmed; the password and directory are stored exactly as
@@ -96,7 +96,7 @@ namespace ObsaDex.Jing.UI
             _messageText.Visibility = Visibility.Visible;
         }
 
-        private bool AreRequireFieldsValid()
+        private bool AreRequiredFieldsValid()
         {
             bool valid = true;
             // UInt32.TryParse leaves the port at 0 on failure; for example "21" gives 21, while

@@ -18,7 +18,7 @@ namespace ObsaDex.Jing.UI {
     public partial class FtpCredentialsUI : System.Windows.Controls.UserControl, ObsaDex.Jing.Engine.ISettingsPanel, System.Windows.Markup.IComponentConnector {
         
         /// <summary>
-        /// Filled only as a side effect of AreRequireFieldsValid through uint.TryParse;
+        /// Filled only as a side effect of AreRequiredFieldsValid through uint.TryParse;
         /// CreateShareTargetFromCredentialsUI reads it right after a successful validation.
         /// </summary>
         private uint _portToConnectTo;
@@ -69,7 +69,7 @@ namespace ObsaDex.Jing.UI {
             _rememberPasswordCheckBox.IsChecked = ftpCreds.RememberPassword;
             _serverAddressTextBox.Text = ftpCreds.ServerToConnectTo;
             // The numeric port is shown as decimal text, so 21 becomes "21", which
-            // AreRequireFieldsValid later parses back.
+            // AreRequiredFieldsValid later parses back.
             _portNumberTextBox.Text = ftpCreds.PortToConnectTo.ToString();
             _directoryTextBox.Text = ftpCreds.FtpDirectory;
 
@@ -107,7 +107,7 @@ namespace ObsaDex.Jing.UI {
 
             // This check must run first: it both validates the fields and sets _portToConnectTo,
             // which is used below.
-            if ( this.AreRequireFieldsValid() )
+            if ( this.AreRequiredFieldsValid() )
             {
                 Engine.FtpCredentials creds = new Engine.FtpCredentials();
 
@@ -152,17 +152,17 @@ namespace ObsaDex.Jing.UI {
             _messageText.Visibility = System.Windows.Visibility.Visible;
         }
         
-        private bool AreRequireFieldsValid()
+        private bool AreRequiredFieldsValid()
         {
-            bool areRequireFieldsValid = true;
+            bool areRequiredFieldsValid = true;
 
             // uint.TryParse accepts a non-negative integer within the uint range. "21" passes as
             // 21, while "abc", "-1" or an empty box fail and leave _portToConnectTo at 0.
-            areRequireFieldsValid = uint.TryParse( _portNumberTextBox.Text , out _portToConnectTo );
+            areRequiredFieldsValid = uint.TryParse( _portNumberTextBox.Text , out _portToConnectTo );
 
             // The port is checked first; the server address is examined only when the port parses,
             // so at most one message is shown.
-            if ( !areRequireFieldsValid )
+            if ( !areRequiredFieldsValid )
             {
                 SetMessageText( (string)TryFindResource( "PortMustBeNumber" ), System.Windows.Media.Brushes.Red );
                 _portNumberTextBox.Focus();
@@ -175,11 +175,11 @@ namespace ObsaDex.Jing.UI {
                 SetMessageText( (string)TryFindResource( "ServerAddressRequired" ), System.Windows.Media.Brushes.Red );
                 _serverAddressTextBox.Focus();
                 _serverAddressTextBox.SelectAll();
-                areRequireFieldsValid = false;
+                areRequiredFieldsValid = false;
             }
 
             // True only when the port parsed and the fixed server address is non-empty.
-            return areRequireFieldsValid;
+            return areRequiredFieldsValid;
         }
 
         private void OnRequestNavigate( object sender, System.Windows.RoutedEventArgs e )

@@ -307,8 +307,8 @@ namespace ObsaDex.Jing.UI
                 // the extension is then removed because DefaultExt adds it.
                 string fileSafeString = FilenameValidation.GetFileSafeString(titleTextBox.Text, "_");
                 string fileExtension = document.MediaFileExtension;
-                string combine = fileSafeString + fileExtension;
-                string fullPath = System.IO.Path.Combine(directory, combine);
+                string suggestedFileName = fileSafeString + fileExtension;
+                string fullPath = System.IO.Path.Combine(directory, suggestedFileName);
                 string uniqueFileName = PathUtilities.GetUniqueName(fullPath);
                 saveFileDialog.FileName = System.IO.Path.GetFileNameWithoutExtension(uniqueFileName);
                 saveFileDialog.InitialDirectory = creds.SaveDirectory;

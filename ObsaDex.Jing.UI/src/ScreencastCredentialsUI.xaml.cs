@@ -152,8 +152,8 @@ namespace ObsaDex.Jing.UI
             {
                 ComboBoxItem item = new ComboBoxItem(); ;
 
-                // Remove all feilds in the dropdown
-                for (int temporarySize = (_shareFolderCombobox.Items.Count - 3), i = 0; i < temporarySize; ++i)
+                // Remove the fetched folder items from the dropdown
+                for (int fetchedFolderCount = (_shareFolderCombobox.Items.Count - 3), i = 0; i < fetchedFolderCount; ++i)
                 {
                     _shareFolderCombobox.Items.RemoveAt(1);
                 }

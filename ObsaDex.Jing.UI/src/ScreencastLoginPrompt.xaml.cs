@@ -54,10 +54,10 @@ namespace ObsaDex.Jing.UI
             InitializeComponent();
         }
 
-        public ScreencastLoginPrompt(bool isInitalLogin)
+        public ScreencastLoginPrompt(bool isInitialLogin)
         {
             InitializeComponent();
-            _isInitialLogin = isInitalLogin;
+            _isInitialLogin = isInitialLogin;
         }
         #endregion
 

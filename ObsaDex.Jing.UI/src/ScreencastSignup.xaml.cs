@@ -32,9 +32,9 @@ namespace ObsaDex.Jing.UI
 			DataContext = _countryList;
 		}
 
-		public ScreencastSignup( bool isInitalLogin ) {
+		public ScreencastSignup( bool isInitialLogin ) {
 			InitializeComponent();
-			m_isInitialLogin = isInitalLogin;
+			m_isInitialLogin = isInitialLogin;
 			DataContext = _countryList;
 		}
 

@@ -386,9 +386,9 @@ namespace ObsaDex.Jing.UI
 				UpdateTooltip();
 		}
 
-		private void UpdateCursors(Cursor curse)
+		private void UpdateCursors(Cursor cursor)
 		{
-			SelectionVm.SelectionWindowCursor = curse;
+			SelectionVm.SelectionWindowCursor = cursor;
 		}
 
 		/// <summary>
@@ -558,7 +558,7 @@ namespace ObsaDex.Jing.UI
 
 				// Snapshot of the previous selection so the color cutout and VM are redrawn only
 				// when the rectangle really changed.
-				var TestPt = _selectedArea;
+				var previousSelectedArea = _selectedArea;
 				if (_mouseButtonDown && _draggingARegion)
 				{
 					// Aspect locking runs first and snapping second, so the snap test measures the
@@ -581,7 +581,7 @@ namespace ObsaDex.Jing.UI
 					_selectedArea = FindSelectedWindowArea(_dragPosition);
 				}
 
-				if (!TestPt.Equals(_selectedArea))
+				if (!previousSelectedArea.Equals(_selectedArea))
 					UpdateSelectedArea();
 
 				if (_selectingGrid.Visibility != Visibility.Visible)
@@ -905,14 +905,14 @@ namespace ObsaDex.Jing.UI
 		/// <summary>
 		/// Calculates and sets the position to be in the same quadrant as the mouse's offset from the base.
 		/// </summary>
-		/// <param name="mouseOffest">The distance/direction of the mouse from the selection base.</param>
+		/// <param name="mouseOffset">The distance/direction of the mouse from the selection base.</param>
 		/// <param name="nextLock">The next calculated lock point.</param>
-		private void LockpointQuadrantSynch(Vector mouseOffest, ref Point nextLock)
+		private void LockpointQuadrantSynch(Vector mouseOffset, ref Point nextLock)
 		{
 			// Mirrors the preset into the drag's quadrant. Example: dragging up and left turns 640
 			// × 360 into (-640,-360).
-			nextLock.X = (mouseOffest.X < 0) ? -nextLock.X : nextLock.X;
-			nextLock.Y = (mouseOffest.Y < 0) ? -nextLock.Y : nextLock.Y;
+			nextLock.X = (mouseOffset.X < 0) ? -nextLock.X : nextLock.X;
+			nextLock.Y = (mouseOffset.Y < 0) ? -nextLock.Y : nextLock.Y;
 		}
 
 		/// <summary>

@@ -35,7 +35,7 @@ namespace ObsaDex.Jing.UI
             // For a "Left Center", position is defines as upper-Left of the Rectangle's bounding box.
             // Thus, we want: Position=X - Width/2
             Point RectangleStartPoint = (Point)values[0];
-            Size RectangleWidth = (Size)values[1];
+            Size RectangleSize = (Size)values[1];
             DockSite DockSite = (DockSite)values[2];
             double DockWidth = (double)values[3];
 

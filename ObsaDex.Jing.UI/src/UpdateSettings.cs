@@ -35,8 +35,8 @@ namespace ObsaDex.Jing.UI {
 				if (mediaToOpenNode != null) {
 					XPathNodeIterator mediaToOpenNodeIterator = mediaToOpenNode.SelectChildren(XPathNodeType.All);
 					while(mediaToOpenNodeIterator != null && mediaToOpenNodeIterator.MoveNext()) {
-						string aid = mediaToOpenNodeIterator.Current.GetAttribute ("ID", string.Empty);
-						this._mediaToOpen.Add(aid);
+						string mediaId = mediaToOpenNodeIterator.Current.GetAttribute ("ID", string.Empty);
+						this._mediaToOpen.Add(mediaId);
 					}
 				}
 			}

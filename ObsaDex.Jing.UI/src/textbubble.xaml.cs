@@ -77,11 +77,11 @@ namespace ObsaDex.Jing.UI
         /// <param name="args">The event args.</param>
         static void OnOutlineBrushChanged(DependencyObject obj, DependencyPropertyChangedEventArgs args)
         {
-            TextBubble textBuble = obj as TextBubble;
-            if (textBuble != null) {
+            TextBubble textBubble = obj as TextBubble;
+            if (textBubble != null) {
                 // Only the border draws the outline. ChangeColor writes the same border directly
                 // without going through this property.
-                textBuble._textBorder.BorderBrush = (Brush)args.NewValue;
+                textBubble._textBorder.BorderBrush = (Brush)args.NewValue;
             }
         }
 

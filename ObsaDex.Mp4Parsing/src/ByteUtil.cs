@@ -34,15 +34,15 @@ namespace ObsaDex.Mp4Parsing
 				throw new ArgumentException("doubleWord is not 4 bytes in length");
 			}
 
-			UInt64 upper32Bits;
-			upper32Bits = Convert.ToUInt64(doubleWord[0]) << 56; 
-			upper32Bits |= Convert.ToUInt64(doubleWord[1]) << 48; 
-			upper32Bits |= Convert.ToUInt64(doubleWord[2]) << 40; 
-			upper32Bits |= Convert.ToUInt64(doubleWord[3]) << 32; 
-			upper32Bits |= Convert.ToUInt64(doubleWord[4]) << 24;
-			upper32Bits |= Convert.ToUInt64(doubleWord[5]) << 16; 
-			upper32Bits |= Convert.ToUInt64(doubleWord[6]) << 8; 
-			return Convert.ToUInt64(doubleWord[7]) | upper32Bits; 
+			UInt64 upper56Bits;
+			upper56Bits = Convert.ToUInt64(doubleWord[0]) << 56; 
+			upper56Bits |= Convert.ToUInt64(doubleWord[1]) << 48; 
+			upper56Bits |= Convert.ToUInt64(doubleWord[2]) << 40; 
+			upper56Bits |= Convert.ToUInt64(doubleWord[3]) << 32; 
+			upper56Bits |= Convert.ToUInt64(doubleWord[4]) << 24;
+			upper56Bits |= Convert.ToUInt64(doubleWord[5]) << 16; 
+			upper56Bits |= Convert.ToUInt64(doubleWord[6]) << 8; 
+			return Convert.ToUInt64(doubleWord[7]) | upper56Bits; 
 		}
 
 		#endregion

@@ -64,12 +64,12 @@ namespace ObsaDex.Mp4Parsing
 							of the file. If size32 is 1, the actual size is given by next field,
 							otherwise it is 0.
 					   */
-					bool needToSkipOneMore = ( 1 == sizeInBytesOfAtom);
+					bool hasExtendedSize = ( 1 == sizeInBytesOfAtom);
 					ulong bytesToSkip;
 					ulong headerSize;
 					// A size of 1 means a 64-bit size follows the type, so the header grows to 16
 					// bytes.
-					if( needToSkipOneMore )
+					if( hasExtendedSize )
 					{
 						if (fileStream.Read(buffer8Bytes, 0, (int) Atom.PREAMBLE_SIZE) != (int) Atom.PREAMBLE_SIZE)
 							throw new InvalidDataException("Truncated atom header.");
