@@ -54,11 +54,11 @@ namespace ObsaDex.Jing.UI
         /// <summary>
         /// Gets or sets the selected capture area.
         /// </summary>
-        /// <remarks>These bounds represent an area <see langword="in"/> screen coordinates
-        /// translated into a coordinate system defined <see langword="by"/> Windows Presentation Foundation's
+        /// <remarks>These bounds represent an area in screen coordinates
+        /// translated into a coordinate system defined by Windows Presentation Foundation's
         /// <see cref="System.Windows.UIElement"/> class: forget "smaller X to the left" and
         /// imagine "smaller Y to the top."  This is what makes it possible to use WPF controls
-        /// <see langword="as"/> user rendered objects within the WPF rendering scheme.</remarks>
+        /// as user rendered objects within the WPF rendering scheme.</remarks>
         /// <value>The <see cref="System.Windows.Rect"/> area that was captured.</value>
         public Rect SelectedClientArea
         {
@@ -67,13 +67,13 @@ namespace ObsaDex.Jing.UI
         }
 
         /// <summary>
-        /// Gets or sets the selected area <see langword="in"/> screen coordinates.
+        /// Gets or sets the selected area in screen coordinates.
         /// </summary>
-        /// <value>The captured area <see langword="in"/> true screen coordinates.</value>
+        /// <value>The captured area in true screen coordinates.</value>
         /// <remarks>This is the area selected within a capture window, translated into
         /// coordinates that comform to the native "primary monitor only" schema for screen
         /// capturing and compositing. This property allows for native Windows capture approaches
-        /// <see langword="for"/> a managed application.</remarks>
+        /// for a managed application.</remarks>
         public Rect SelectedScreenArea
         {
             get { return _selectedAreaScreen; }
@@ -81,7 +81,7 @@ namespace ObsaDex.Jing.UI
         }
 
         /// <summary>
-        /// Gets or sets the bitmap <see langword="for"/> the desktop capture image.
+        /// Gets or sets the bitmap for the desktop capture image.
         /// </summary>
         /// <value>The screenshot.</value>
         public BitmapSource DesktopCapture
@@ -92,7 +92,7 @@ namespace ObsaDex.Jing.UI
 
         #region IDisposable Members
         /// <summary>
-        /// Implementation of the <see langword="interface"/> method.
+        /// Implementation of the interface method.
         /// </summary>
         public void Dispose()
         {
@@ -115,12 +115,12 @@ namespace ObsaDex.Jing.UI
             Canceled,
 
             /// <summary>
-            /// The user selected an area <see langword="for"/> an image capture.
+            /// The user selected an area for an image capture.
             /// </summary>
             Image,
 
             /// <summary>
-            /// The user selected an area <see langword="for"/> video selection.
+            /// The user selected an area for video selection.
             /// </summary>
             Video
         }

@@ -20,9 +20,9 @@ using Microsoft.Win32;
 namespace ObsaDex.Jing.UI
 {
 	/// <summary>
-	/// Abstract base class <see langword="for"/> toast windows. Toasts are notification popups that
-	/// are usually displayed <see langword="for"/> a match amount of time in order to notify the
-	/// user <see langword="of"/> events that have occurred <see langword="in"/> the program.
+	/// Abstract base class for toast windows. Toasts are notification popups that
+	/// are usually displayed for a match amount of time in order to notify the
+	/// user of events that have occurred in the program.
 	/// </summary>
     public abstract class ToastBase : Window
     {
@@ -57,9 +57,9 @@ namespace ObsaDex.Jing.UI
 
 		#region Properties
 		/// <summary>
-		/// Gets or sets the amount <see langword="of"/> time that the toast is displayed.
+		/// Gets or sets the amount of time that the toast is displayed.
 		/// </summary>
-		/// <value>The display time elapsed <see langword="for"/> the toast.</value>
+		/// <value>The display time elapsed for the toast.</value>
         public TimeSpan DisplayTime
         {
             get { return _hideTimer.Interval; }
@@ -72,7 +72,7 @@ namespace ObsaDex.Jing.UI
 		/// <remarks>This is the mechanism that programmers will use to change the toasts
 		/// content. Derived classes should override the <see cref="OnSetContent"/> method
 		/// to handle this correctly in a derived class.</remarks>
-		/// <value>The content panel <see langword="for"/> the toast window.</value>
+		/// <value>The content panel for the toast window.</value>
         public Panel ToastContent
         {
             set { OnSetContent(value); }
@@ -88,7 +88,7 @@ namespace ObsaDex.Jing.UI
 
 		#region Public methods
 		/// <summary>
-		/// Resets the toast <see langword="as"/> a non-model window and displays it.
+		/// Resets the toast as a non-model window and displays it.
 		/// </summary>
         public void Show()
         {
@@ -100,10 +100,10 @@ namespace ObsaDex.Jing.UI
         }
 
 		/// <summary>
-		/// Displays the toast <see langword="as"/> a dialog.
+		/// Displays the toast as a dialog.
 		/// </summary>
-		/// <returns><see langword="true"/> <see langword="if"/> <see cref="DialogResult"/> was set <see langword="to"/> <see langword="true"/>,
-		/// <see langword="false"/> <see langword="if"/> the result of <see cref="DialogResult"/> is <see langword="false"/>,
+		/// <returns><see langword="true"/> if <see cref="DialogResult"/> was set to <see langword="true"/>,
+		/// <see langword="false"/> if the result of <see cref="DialogResult"/> is <see langword="false"/>,
 		/// otherwise <see langword="null"/>.</returns>
         public new bool? ShowDialog()
         {
@@ -125,7 +125,7 @@ namespace ObsaDex.Jing.UI
 
 		#region Protected methods
 		/// <summary>
-		/// Sets the content <see langword="for"/> the toast window. This method handles the <see cref="CancelEvent"/>
+		/// Sets the content for the toast window. This method handles the <see cref="CancelEvent"/>
 		/// and the <see cref="OKEvent"/> toast events. This is a protect method that derived classes may override.
 		/// </summary>
 		/// <param name="content">The content panel.</param>

@@ -35,9 +35,9 @@ namespace ObsaDex.Jing.UI
         #endregion
 
         /// <summary>
-        /// Gets or sets the title <see langword="of"/> the toast window.
+        /// Gets or sets the title of the toast window.
         /// </summary>
-        /// <value>The toast's title <see langword="as"/> a string.</value>
+        /// <value>The toast's title as a string.</value>
         public string Title
         {
             get { return _title; }
@@ -45,18 +45,18 @@ namespace ObsaDex.Jing.UI
         }
 
         /// <summary>
-        /// Sets the main text <see langword="for"/> this toast.
+        /// Sets the main text for this toast.
         /// </summary>
-        /// <value>The main text <see langword="for"/> the toast.</value>
+        /// <value>The main text for the toast.</value>
         public string NotifyText
         {
             set { _noftifyText.Text = value; }
         }
 
         /// <summary>
-        /// Sets the URL link <see langword="for"/> this toast. <see cref="URL"/> may be an empty string.
+        /// Sets the URL link for this toast. <see cref="URL"/> may be an empty string.
         /// </summary>
-        /// <value>The URL string <see langword="for"/> the toast.</value>
+        /// <value>The URL string for the toast.</value>
         public string URL
         {
             set

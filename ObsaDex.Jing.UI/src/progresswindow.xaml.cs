@@ -66,11 +66,11 @@ namespace ObsaDex.Jing.UI
         #region Methods
 
         /// <summary>
-        /// Initializes progress <see langword="for"/> the uploader.
+        /// Initializes progress for the uploader.
         /// </summary>
         /// <param name="fileName">The name of the file.</param>
         /// <param name="fileLength">The length of file being uploaded.</param>
-        /// <param name="enableCancel">Determines whether the cancel button is <see langword="enabled"/>.</param>
+        /// <param name="enableCancel">Determines whether the cancel button is enabled.</param>
         public void InitUploadProgress(string fileName, long fileLength, bool enableCancel)
         {
             this.Title = string.Format((string)TryFindResource("UploadingHeader"), fileName);
@@ -83,9 +83,9 @@ namespace ObsaDex.Jing.UI
         }
 
         /// <summary>
-        /// Initializes progress <see langword="for"/> the downloader.
+        /// Initializes progress for the downloader.
         /// </summary>
-        /// <param name="version">The text version <see langword="of"/> the file being downloaded.</param>
+        /// <param name="version">The text version of the file being downloaded.</param>
         public void InitDownloadProgress(string version)
         {
             this.Title = string.Format((string)TryFindResource("DownloadingUpdateHeader"), version);
@@ -98,7 +98,7 @@ namespace ObsaDex.Jing.UI
         }
 
         /// <summary>
-        /// Initializes progress <see langword="for"/> the uploader cancelling process.
+        /// Initializes progress for the uploader cancelling process.
         /// </summary>
         public void InitCancelingProgress()
         {
@@ -135,9 +135,9 @@ namespace ObsaDex.Jing.UI
 
         #endregion
         /// <summary>
-        /// Updates the progress control <see langword="with"/> new <see langword="byte"/> value.
+        /// Updates the progress control with new byte value.
         /// </summary>
-        /// <param name="KilobytesUploaded">The number <see langword="of"/> kilobytes uploaded.</param>
+        /// <param name="KilobytesUploaded">The number of kilobytes uploaded.</param>
         public void UpdateProgress(int KilobytesUploaded)
         {
             // Converts kilobytes to bytes, so 5 becomes 5120, and passes the result to the byte
@@ -173,7 +173,7 @@ namespace ObsaDex.Jing.UI
         /// to hide. This is useful for things like reporting an error and we don't want to 
         /// overwrite the text, but also showing the progress window.
         /// </summary>
-        /// <value><see langword="true"/> <see langword="if"/> window should stay open; otherwise <see langword="false"/>.</value>
+        /// <value><see langword="true"/> if window should stay open; otherwise <see langword="false"/>.</value>
         public bool StayOpen
         {
             get { return _stayOpen; }

@@ -45,7 +45,7 @@ namespace ObsaDex.Jing.UI
         }
 
         /// <summary>
-        /// Gets the <see cref="RichTextBox"/> object associated with text input <see langword="for"/> the text bubble.
+        /// Gets the <see cref="RichTextBox"/> object associated with text input for the text bubble.
         /// This object is created via XAML markup so it is available before <see cref="Window.Loaded"/> or similar initialization events.
         /// </summary>
         /// <value>The <see cref="RichTextBox"/> object.</value>
@@ -57,7 +57,7 @@ namespace ObsaDex.Jing.UI
         /// <summary>
         /// Gets or sets the outline brush of the text bubble.
         /// </summary>
-        /// <value>The brush <see langword="as"/> the outline paint color.</value>
+        /// <value>The brush as the outline paint color.</value>
         public Brush OutlineBrush
         {
             get { return (Brush)GetValue(OutlineBrushProperty); }
@@ -71,7 +71,7 @@ namespace ObsaDex.Jing.UI
             new FrameworkPropertyMetadata(Brushes.Black, new PropertyChangedCallback(OnOutlineBrushChanged))
             );
         /// <summary>
-        /// The event handler <see langword="for"/> <see cref="OutlineBrushProperty"/>.
+        /// The event handler for <see cref="OutlineBrushProperty"/>.
         /// </summary>
         /// <param name="obj">The dependency object.</param>
         /// <param name="args">The event args.</param>
@@ -203,8 +203,8 @@ namespace ObsaDex.Jing.UI
             if (double.IsNaN(Width))
             {
                 // Calculate approximate size based on the rich text contents. WPF
-                // gives infinite width and height <see langword="for"/> the text control, so we need to look
-                // <see langword="at"/> the documents text <see langword="for"/> an approximation.
+                // gives infinite width and height for the text control, so we need to look
+                // at the documents text for an approximation.
                 TextRange range = new TextRange(_textControl.Document.ContentStart, _textControl.Document.ContentEnd);
                 // Measures the whole document text with GDI at the current font family and size,
                 // and the result is used only as an approximation.
@@ -213,7 +213,7 @@ namespace ObsaDex.Jing.UI
                 {
                     messageSize = System.Windows.Forms.TextRenderer.MeasureText(range.Text, measureFont);
                 }
-                // Set the width <see langword="of"/> the control so that scroll bars <see langword="do"/> not pop up as soon as we type anything.
+                // Set the width of the control so that scroll bars do not pop up as soon as we type anything.
                 _textControl.Width = Math.Min(300, messageSize.Width * 0.8);
             }
             else {
@@ -223,7 +223,7 @@ namespace ObsaDex.Jing.UI
 
         #region IDrawObject Members
         /// <summary>
-        /// Implementation of the <see langword="interface"/> method.
+        /// Implementation of the interface method.
         /// </summary>
         public void OperationStarted()
         {
@@ -234,7 +234,7 @@ namespace ObsaDex.Jing.UI
         }
 
         /// <summary>
-        /// Implementation of the <see langword="interface"/> method.
+        /// Implementation of the interface method.
         /// </summary>
         /// <returns>true</returns>
         public bool OperationEnded()
@@ -262,7 +262,7 @@ namespace ObsaDex.Jing.UI
         }
 
         /// <summary>
-        /// Implementation of the <see langword="interface"/> method.
+        /// Implementation of the interface method.
         /// </summary>
         public void OnSelected()
         {
@@ -282,7 +282,7 @@ namespace ObsaDex.Jing.UI
         }
 
         /// <summary>
-        /// Implementation of the <see langword="interface"/> method.
+        /// Implementation of the interface method.
         /// </summary>
         public void OnDeselected()
         {
@@ -295,7 +295,7 @@ namespace ObsaDex.Jing.UI
         }
 
         /// <summary>
-        /// Implementation of the <see langword="interface"/> method.
+        /// Implementation of the interface method.
         /// </summary>
         /// <param name="offset">The translation offset.</param>
         public void Translate(Point offset)
@@ -307,7 +307,7 @@ namespace ObsaDex.Jing.UI
         }
 
         /// <summary>
-        /// Implementation of the <see langword="interface"/> method.
+        /// Implementation of the interface method.
         /// </summary>
         public void HideObject()
         {
@@ -318,7 +318,7 @@ namespace ObsaDex.Jing.UI
         }
 
         /// <summary>
-        /// Implementation of the <see langword="interface"/> method.
+        /// Implementation of the interface method.
         /// </summary>
         public void ShowObject()
         {
@@ -326,7 +326,7 @@ namespace ObsaDex.Jing.UI
         }
 
         /// <summary>
-        /// Implementation of the <see langword="interface"/> method.
+        /// Implementation of the interface method.
         /// </summary>
         /// <param name="color">The color to change to.</param>
         public void ChangeColor(Color color)
@@ -336,7 +336,7 @@ namespace ObsaDex.Jing.UI
         }
 
         /// <summary>
-        /// Implementation of the <see langword="interface"/> method.
+        /// Implementation of the interface method.
         /// </summary>
         /// <value>The stroke paint color.</value>
         public Color PaintColor
