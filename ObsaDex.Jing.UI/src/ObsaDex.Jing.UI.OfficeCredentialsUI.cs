@@ -57,8 +57,7 @@ namespace ObsaDex.Jing.UI {
         public Engine.IShareTarget CreateShareTargetFromCredentialsUI()
         {
             // No credentials are attached and nothing is validated, so the result is never null.
-            Engine.IShareTarget target = new Engine.OfficeTarget();
-            return target;
+            return new Engine.OfficeTarget();
         }
         
         /// <summary>

@@ -128,7 +128,7 @@ namespace ObsaDex.Jing.UI
       }
       /// <summary>
       /// This method returns the default save path used by media products.  In Jing, this is how we determine where to search
-      /// for Snagit or Camtasia videos.  See defect 10117 for why we do this.
+      /// for Snagit or Camtasia videos.
       /// </summary>
       /// <param name="version">The version that we are obtaining the default path for.</param>
       /// <returns></returns>

@@ -555,9 +555,7 @@ namespace ObsaDex.Jing.UI
 		private static bool IsFirstInstance()
 		{
 			_appMutex = new Mutex(false, @"{JING_SINGLE_INSTANCE_FB0C8AD3-44A7-415b-951C-4D98A6395068}");
-			bool pfirstInstance = false;
-			pfirstInstance = _appMutex.WaitOne(TimeSpan.Zero, false);
-			return pfirstInstance;
+			return _appMutex.WaitOne(TimeSpan.Zero, false);
 		}
 
 		static void OnDispatcherUnhandledException(object sender, DispatcherUnhandledExceptionEventArgs e)

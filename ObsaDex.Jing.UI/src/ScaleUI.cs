@@ -60,14 +60,12 @@ namespace ObsaDex.Jing.UI
 
         public static Point UpScalePoint(Point point)
         {
-            Point scaled = new Point(point.X * _scaleUI.X, point.Y * _scaleUI.Y);
-            return scaled;
+            return new Point(point.X * _scaleUI.X, point.Y * _scaleUI.Y);
         }
 
         public static Size UpScaleSize(Size size)
         {
-            Size scaled = new Size(size.Width * _scaleUI.X, size.Height * _scaleUI.Y);
-            return scaled;
+            return new Size(size.Width * _scaleUI.X, size.Height * _scaleUI.Y);
         }
 
         public static void DownScalePoint(ref Point point)
@@ -86,8 +84,7 @@ namespace ObsaDex.Jing.UI
 
         public static Rect TranslateDownScaleRect(Rect rect)
         {
-            Rect scaled = new Rect(rect.X / _scaleUI.X, rect.Y / _scaleUI.Y, rect.Width / _scaleUI.X, rect.Height / _scaleUI.Y);
-            return scaled;
+            return new Rect(rect.X / _scaleUI.X, rect.Y / _scaleUI.Y, rect.Width / _scaleUI.X, rect.Height / _scaleUI.Y);
         }
 
         /// <summary>
@@ -103,8 +100,7 @@ namespace ObsaDex.Jing.UI
         {
             // Left and Top are copied unchanged, so only the size is converted to
             // device-independent units.
-            Rect scaled = new Rect(rect.Left, rect.Top, rect.Width / _scaleUI.X, rect.Height / _scaleUI.Y);
-            return scaled;
+            return new Rect(rect.Left, rect.Top, rect.Width / _scaleUI.X, rect.Height / _scaleUI.Y);
         }
 
         /// <summary>
@@ -113,12 +109,11 @@ namespace ObsaDex.Jing.UI
         /// </summary>
         public static System.Drawing.Rectangle TranslateDownScaleRectangle(System.Drawing.Rectangle rect)
         {
-            System.Drawing.Rectangle scaled = new System.Drawing.Rectangle(
+            return new System.Drawing.Rectangle(
                 (int)Math.Round(rect.X / _scaleUI.X),
                 (int)Math.Round(rect.Y / _scaleUI.Y),
                 (int)Math.Round(rect.Width / _scaleUI.X),
                 (int)Math.Round(rect.Height / _scaleUI.Y));
-            return scaled;
         }
 
         public static void DownScaleRectangle(ref System.Drawing.Rectangle rect)

@@ -872,8 +872,7 @@ namespace ObsaDex.Jing.UI
 		private Point CalculateNextLockPoint(Point selectionBase, Point dragPoint)
 		{
 			var dragVector = dragPoint - selectionBase;
-			var retVal = _currentLockingList.Count > 0 ? _currentLockingList[0] : new Point();
-			var lockPoint = retVal;
+			var lockPoint = _currentLockingList.Count > 0 ? _currentLockingList[0] : new Point();
 
 			foreach (var element in _currentLockingList)
 			{

@@ -310,7 +310,7 @@ namespace ObsaDex.Jing.UI
 				throw new IndexOutOfRangeException("index");
 			}
 
-			return (Visual)_sunrays[index];
+			return _sunrays[index];
 		}
 
 		internal void AdjustRays(Rect launcherPosition)

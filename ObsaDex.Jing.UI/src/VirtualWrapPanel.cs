@@ -57,14 +57,14 @@ namespace ObsaDex.Jing.UI
 			"ItemHeight",
 			typeof(double),
 			typeof(VirtualWrapPanel),
-			new FrameworkPropertyMetadata((double)150.0, FrameworkPropertyMetadataOptions.AffectsMeasure),
+			new FrameworkPropertyMetadata(150.0, FrameworkPropertyMetadataOptions.AffectsMeasure),
 			new ValidateValueCallback(IsWidthHeightValid));
 
 		public static readonly DependencyProperty ItemWidthProperty = DependencyProperty.Register(
 			"ItemWidth",
 			typeof(double),
 			typeof(VirtualWrapPanel),
-			new FrameworkPropertyMetadata((double)150.0, FrameworkPropertyMetadataOptions.AffectsMeasure),
+			new FrameworkPropertyMetadata(150.0, FrameworkPropertyMetadataOptions.AffectsMeasure),
 			new ValidateValueCallback(IsWidthHeightValid));
 
 		/// <summary>
@@ -401,23 +401,20 @@ namespace ObsaDex.Jing.UI
 		/// </summary>
 		private Size CalculateExtent(Size availableSize)
 		{
-			int count = ItemCount;
 			int itemsPerRow = ItemsPerRow(availableSize);
 			int numRows = NumberOfRows(itemsPerRow);
 
-			Size extent = new Size()
+			return new Size()
 			{
 				Width = itemsPerRow * ItemWidth,
 				Height = numRows * ItemHeight
 			};
-			return extent;
 		}
 
 		private int NumberOfRows(int childrenPerRow)
 		{
 			int itemCount = ItemCount;
-			int rows = (int)Math.Ceiling((double)itemCount / (double)childrenPerRow);
-			return rows;
+			return (int)Math.Ceiling((double)itemCount / (double)childrenPerRow);
 		}
 
 		/// <summary>

@@ -168,7 +168,7 @@ namespace ObsaDex.Jing.UI
         {
             switch (msg)
             {
-                case 0x0312: // WM_HOTKEY. The "setup hotkey" was pressed, but we're in the process of setting it.  
+                case (int)User32.WindowMessage.WM_HOTKEY: // The "setup hotkey" was pressed, but we're in the process of setting it.  
                     if (_hotKeyText.IsKeyboardFocused)  // We want to handle it (to catch things like "Ctrl-Alt-Del"), so reset it.
                     {
                         // For example, Ctrl+PrintScreen reads Control here, and ProcessKey then

@@ -42,8 +42,7 @@ namespace ObsaDex.Mp4Parsing
 				sizeBytes[ 3 ] = _bytes[ i - 4 + 3 ];
 				uint size = ByteUtil.ToUInt32( sizeBytes );
 
-				// STCO
-				if ( type == 0x7374636F )
+				if ( type == (uint)AtomType.STCO )
 				{
 					System.Console.WriteLine("Patching STCO offsets");
 
@@ -97,8 +96,7 @@ namespace ObsaDex.Mp4Parsing
 					// reaches the next type field at 128.
 					i += (ulong) ( size - 4 );
 				}
-				// CO64
-				else if ( type == 0x636F3634 )
+				else if ( type == (uint)AtomType.CO64 )
 				{
 					System.Console.WriteLine("Patching CO64 offsets");
 

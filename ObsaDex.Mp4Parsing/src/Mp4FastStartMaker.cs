@@ -101,8 +101,7 @@ namespace ObsaDex.Mp4Parsing
 					fileStream.Seek((long)bytesToSkip, SeekOrigin.Current);
 
 					byte[] atomRawData = GetAtomRawData(sizeInBytesOfAtom, fileStream, fileStream.Position);
-					Atom theNewAtom = GenerateAtom(typeOfAtom, atomRawData);
-					atoms.Add(theNewAtom);
+					atoms.Add(GenerateAtom(typeOfAtom, atomRawData));
 				}
 			}
 			finally
@@ -186,7 +185,7 @@ namespace ObsaDex.Mp4Parsing
 
 			byte[] atomRawData = new byte[(int) atomSize];
 
-			ulong numBytesToRead = (ulong) atomSize;
+			ulong numBytesToRead = atomSize;
 			int byteIndex = 0;
 
 			if( 0 < atomSize )
@@ -222,9 +221,7 @@ namespace ObsaDex.Mp4Parsing
 				throw new Exception("Invalid atom. Is this a Mpeg-4 file?");
 			}
 			
-			Atom atom = atomCreator.Create(atomRawData);
-
-			return atom;
+			return atomCreator.Create(atomRawData);
 		}
 
 		private static bool IsFTypAtom(Atom atom) { return (atom.Type == AtomType.FTYP) ? true : false ; }
