@@ -256,9 +256,9 @@ namespace ObsaDex.Jing.UI
 			if (Math.Abs(X1 - X2) > 3 || Math.Abs(Y1 - Y2) > 3)
 			{
 				// Add the bitmap effect.
-				DropShadowEffect blah = new DropShadowEffect();
-				blah.ShadowDepth = 3;
-				Effect = blah;
+				DropShadowEffect shadow = new DropShadowEffect();
+				shadow.ShadowDepth = 3;
+				Effect = shadow;
 				res = true;
 			}
 			return res;
@@ -273,8 +273,8 @@ namespace ObsaDex.Jing.UI
 				// The adorner layer is looked up through the parent visual, so the shape must
 				// already be placed in a tree that has an adorner layer.
 				_resizeAdorner = new LineResizingAdorner(this);
-				AdornerLayer aE = AdornerLayer.GetAdornerLayer(VisualTreeHelper.GetParent(this) as Visual);
-				aE.Add(_resizeAdorner);
+				AdornerLayer layer = AdornerLayer.GetAdornerLayer(VisualTreeHelper.GetParent(this) as Visual);
+				layer.Add(_resizeAdorner);
 			}
 			_resizeAdorner.Visibility = Visibility.Visible;
 		}

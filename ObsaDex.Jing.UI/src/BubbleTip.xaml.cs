@@ -96,9 +96,7 @@ namespace ObsaDex.Jing.UI
             {
                 FadeOutTimer.Start();
             }
-            UIElement BubbleTipContentElement = new UIElement();
-            BubbleTipContentElement = BubbleTipContent;
-            _bubbleTipContent.Child = BubbleTipContentElement;
+            _bubbleTipContent.Child = BubbleTipContent;
 
             // When the Popup is clicked, close it
             _bubbleTipGrid.MouseLeftButtonUp += new MouseButtonEventHandler(CloseFromClick);

@@ -164,7 +164,7 @@ namespace ObsaDex.Jing.UI
 			Hyperlink link = sender as Hyperlink;
 			// Opens the hyperlink's absolute URI through Program.LaunchUrlOrFile. A sender that is
 			// not a Hyperlink, or that has no NavigateUri, is ignored.
-			if (link is Hyperlink && link.NavigateUri != null)
+			if (link != null && link.NavigateUri != null)
 			{
 				Program.LaunchUrlOrFile(link.NavigateUri.AbsoluteUri);
 			}

@@ -65,7 +65,7 @@ namespace ObsaDex.Jing.UI
             _listBox.AddHandler(HistoryItemUI.DeleteButtonClickEvent, new RoutedEventHandler(Delete));
             _listBox.AddHandler(HistoryItemUI.MultiDeleteButtonClickEvent, new RoutedEventHandler(Delete));
 
-            // DE 2403:  Now groups exactly as history groups (for 2.1)
+            // Groups exactly as the history groups its items.
             GroupViewItems("DateCreated");
             // Hidden rather than collapsed, so the bottom row keeps its layout whether or not the
             // upgrade offer shows.
@@ -176,7 +176,7 @@ namespace ObsaDex.Jing.UI
         {
             // The Window is rectangular and square. This makes the Window Rounded.
             // The round shape
-            IntPtr combinedRegion = GDI32.CreateRoundRectRgn(0, 0,
+            IntPtr roundedRegion = GDI32.CreateRoundRectRgn(0, 0,
                          (int)ScaleUI.UpScaleX(e.NewSize.Width),
                          (int)ScaleUI.UpScaleY(this._layoutArea.RowDefinitions[0].ActualHeight) + 10,
                          (int)ScaleUI.UpScaleX(16),
@@ -190,14 +190,14 @@ namespace ObsaDex.Jing.UI
                                                  (int)ScaleUI.UpScaleY(e.NewSize.Height));
             // Combine the square shape parts with the round shape
             IntPtr dest = GDI32.CreateRectRgn(0, 0, 0, 0);
-            GDI32.CombineRgn(dest, combinedRegion, content,
+            GDI32.CombineRgn(dest, roundedRegion, content,
                              GDI32.CombineRgnStyles.RGN_OR);
-            GDI32.DeleteObject(combinedRegion);
+            GDI32.DeleteObject(roundedRegion);
             GDI32.DeleteObject(content);
 
-            WindowInteropHelper _wndHelper = new WindowInteropHelper(this);
+            WindowInteropHelper wndHelper = new WindowInteropHelper(this);
             // The last argument asks Windows to redraw the window right away in its new shape.
-            User32.SetWindowRgn(_wndHelper.Handle,
+            User32.SetWindowRgn(wndHelper.Handle,
                                 dest,
                                 true);
         }

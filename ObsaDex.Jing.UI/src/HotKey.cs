@@ -16,9 +16,7 @@ namespace ObsaDex.Jing.UI
 	{
 		public static bool UnRegisterHotkey( IntPtr hWnd, int id )
 		{
-			bool result = User32.UnregisterHotKey( hWnd, id );
-
-			return result;
+			return User32.UnregisterHotKey( hWnd, id );
 		}
 
 		public static bool UnRegisterHotkey( Window window, int id )
@@ -26,17 +24,14 @@ namespace ObsaDex.Jing.UI
 			// WindowInteropHelper returns IntPtr.Zero until the window's handle exists, so the
 			// Window overloads need a window that already has one.
 			IntPtr hwnd = new WindowInteropHelper( window ).Handle;
-			bool result = User32.UnregisterHotKey( hwnd, id );
-			return result;
+			return User32.UnregisterHotKey( hwnd, id );
 		}
 
 		public static bool RegisterHotkey( KeyGesture gesture, IntPtr hWnd, int id )
 		{
 			int virtualKeyCode = GetVirtualKeyCode( gesture.Key );
 
-			bool regStarted = User32.RegisterHotKey( hWnd, id, gesture.Modifiers, virtualKeyCode );
-
-			return regStarted;
+			return User32.RegisterHotKey( hWnd, id, gesture.Modifiers, virtualKeyCode );
 		}
 
 		public static bool RegisterHotkey( KeyGesture gesture, Window window, int id )
@@ -50,22 +45,21 @@ namespace ObsaDex.Jing.UI
 		/// modifier bits.
 		/// </summary>
 		public static int GetVirtualKeyCode( Key key ) {
-			Keys testKeys = (Keys)KeyInterop.VirtualKeyFromKey( key );
-			testKeys &= Keys.KeyCode;
-			return (int)testKeys;
+			Keys keys = (Keys)KeyInterop.VirtualKeyFromKey( key );
+			keys &= Keys.KeyCode;
+			return (int)keys;
 		}
 
 		public static bool DoesMatchLParam( KeyGesture gesture, IntPtr lParam ) {
 			int lParamInt = (int)lParam;
-			int testForKeycode = GetVirtualKeyCode( gesture.Key );
+			int gestureKeyCode = GetVirtualKeyCode( gesture.Key );
 			if (gesture.Key == Key.None) {
 				return false;
 			}
 			// A WM_HOTKEY lParam holds the virtual key in its high word and the modifiers in its
 			// low word, and only the low byte is compared here. Example: Ctrl+Shift is
 			// ModifierKeys 6, so the low byte must be 6.
-			bool result = (((lParamInt >> 16) == testForKeycode) && ((lParamInt & 255) == (int)gesture.Modifiers));
-			return result;
+			return (((lParamInt >> 16) == gestureKeyCode) && ((lParamInt & 255) == (int)gesture.Modifiers));
 		}
 
 		// based on KeyGestureConverter.KeyGestureToString except that

@@ -21,8 +21,7 @@ namespace ObsaDex.Jing.UI
 			}
 
 			string uploadLink = (string) value;
-			string item = String.IsNullOrEmpty(uploadLink) ? "(Not uploaded)" : String.Empty;
-			return item;
+			return String.IsNullOrEmpty(uploadLink) ? "(Not uploaded)" : String.Empty;
 		}
 		public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
 		{

@@ -124,8 +124,7 @@ namespace ObsaDex.Jing.UI
 					// receive 3 and child indices 0 to 2.
 					int numOfChildren = Children.Count - 1;
 
-					Point nodePos = new Point();
-					nodePos = _layoutManager.CalcInactivePosition(index, numOfChildren, childSize, RootNode.DesiredSize, panelSize);
+					Point nodePos = _layoutManager.CalcInactivePosition(index, numOfChildren, childSize, RootNode.DesiredSize, panelSize);
 					SetNodeInactivePosition(node, nodePos);
 
 					// Children start collapsed onto the root, so a later move to the normal or

@@ -40,11 +40,11 @@ namespace ObsaDex.Jing.UI
 
             // Screen is stored as an index into AllScreens, so the constructor looks up the
             // primary screen's position. If nothing matches, Screen keeps its default of 0.
-            for(int screeIndex = 0; screeIndex < System.Windows.Forms.Screen.AllScreens.Length; ++screeIndex)
+            for(int screenIndex = 0; screenIndex < System.Windows.Forms.Screen.AllScreens.Length; ++screenIndex)
             {
-                if (System.Windows.Forms.Screen.AllScreens[screeIndex] == System.Windows.Forms.Screen.PrimaryScreen)
+                if (System.Windows.Forms.Screen.AllScreens[screenIndex] == System.Windows.Forms.Screen.PrimaryScreen)
                 {
-                    Screen = screeIndex;
+                    Screen = screenIndex;
                     break;
                 }
             }
@@ -80,8 +80,7 @@ namespace ObsaDex.Jing.UI
                     // A missing DockAt attribute gives an empty string, which Enum.Parse rejects
                     // with an ArgumentException. That lands in the catch below, which docks at
                     // Top.
-                    DockSite parsedDockSite = (DockSite)Enum.Parse(typeof(DockSite), launcherSettingsNavigator.GetAttribute("DockAt", string.Empty));
-                    DockAt = parsedDockSite;
+                    DockAt = (DockSite)Enum.Parse(typeof(DockSite), launcherSettingsNavigator.GetAttribute("DockAt", string.Empty));
                 }
                 catch(ArgumentException)
                 {

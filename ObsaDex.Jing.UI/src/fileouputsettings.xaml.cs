@@ -29,8 +29,7 @@ namespace ObsaDex.Jing.UI {
 		public IShareCredentials Credentials {
 			get { return this._credentials; }
 			set {
-				FileCredentials fileCredentials = value as FileCredentials;
-				this._credentials = fileCredentials;
+				this._credentials = value as FileCredentials;
 			}
 		}
 
