@@ -1001,10 +1001,8 @@ namespace ObsaDex.Jing.UI
                     FireMultiDeleteButtonClick();
                 }
 
-                // Reset our pressed visual since the mouse's up now
-                _pressedVisual = null;
-                // Both are cleared after dispatch, so a later release cannot match this press
-                // again.
+                // Cleared after dispatch, so a later release cannot match this press again; the
+                // pressed visual is cleared below.
                 _clickedVisual = null;
                 // The release is marked handled only when a button click went through.
                 e.Handled = true;
