@@ -25,8 +25,9 @@ namespace ObsaDex.Jing.UI
 	{
         #region Private Variables
         /// <summary>
-        /// Polls every quarter second; it is started when the bubble is created and stopped on the
-        /// first tick after the popup is closed.
+        /// Polls every quarter second; it is started when the bubble is created, stopped on the
+        /// first tick after the popup is closed and while the fade runs, and started again when the
+        /// mouse enters the fading bubble.
         /// </summary>
         DispatcherTimer FadeOutTimer;
         /// <summary>
@@ -221,6 +222,8 @@ namespace ObsaDex.Jing.UI
             CloseAnimation.Completed += new EventHandler(CloseFromAnimation);
             OpacityAnimation.Children.Add(CloseAnimation);
             OpacityAnimation.Begin(this, true);
+            // The timer waits while the fade runs, so later ticks don't restart it.
+            FadeOutTimer.Stop();
             // Entering the bubble during or after the fade stops and removes the storyboard. This
             // drops the animated opacity and shows the content fully again, and the handler then
             // starts a fresh two-second window.
@@ -235,6 +238,7 @@ namespace ObsaDex.Jing.UI
             OpacityAnimation = new Storyboard();
             BubbleTipOpenTime = DateTime.Now;
             DisplayDuration = TimeSpan.FromSeconds(2);
+            FadeOutTimer.Start();
         }
         #endregion
     }

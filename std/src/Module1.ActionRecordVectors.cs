@@ -772,7 +772,7 @@ internal partial class Module1
     /// element pointer is the vector's pointer at offset 16. The first pointer must not be above
     /// it; otherwise the invalid-parameter handler runs.
     /// </summary>
-    internal static unsafe ActionRecordIterator* GetActionRecordBeginIterator(ActionRecordVector* vector, ActionRecordIterator* iterator)
+    internal static unsafe ActionRecordIterator* GetActionRecordEndIterator(ActionRecordVector* vector, ActionRecordIterator* iterator)
     {
         FActionRecord** last = (FActionRecord**)(*(int*)((nint)vector + 16));
         *(int*)iterator = 0;
@@ -910,7 +910,7 @@ internal partial class Module1
     /// Builds an iterator from the vector's first word and its pointer at offset 16, checking that
     /// the first pointer is not above it.
     /// </summary>
-    internal static unsafe StringIterator* GetStringBeginIterator(StringVector* vector, StringIterator* iterator)
+    internal static unsafe StringIterator* GetStringEndIterator(StringVector* vector, StringIterator* iterator)
     {
         FString** last = (FString**)(*(int*)((nint)vector + 16));
         *(int*)iterator = 0;
@@ -1081,7 +1081,7 @@ internal partial class Module1
     /// Builds an iterator holding the vector's first pointer, after checking that it does not lie
     /// past the pointer at offset 16.
     /// </summary>
-    internal static unsafe ActionRecordIterator* GetActionRecordEndIterator(ActionRecordVector* vector, ActionRecordIterator* iterator)
+    internal static unsafe ActionRecordIterator* GetActionRecordBeginIterator(ActionRecordVector* vector, ActionRecordIterator* iterator)
     {
         FActionRecord** first = (FActionRecord**)(*(int*)((nint)vector + 12));
         *(int*)iterator = 0;
@@ -1107,7 +1107,7 @@ internal partial class Module1
     /// Builds a string iterator holding the first pointer, after checking that it does not lie past
     /// the pointer at offset 16.
     /// </summary>
-    internal static unsafe StringIterator* GetStringEndIterator(StringVector* vector, StringIterator* iterator)
+    internal static unsafe StringIterator* GetStringBeginIterator(StringVector* vector, StringIterator* iterator)
     {
         FString** first = (FString**)(*(int*)((nint)vector + 12));
         *(int*)iterator = 0;

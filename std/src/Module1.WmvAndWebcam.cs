@@ -150,7 +150,7 @@ internal partial class Module1
     /// one-past-last element pointer. The check demands first &lt;= that pointer, and the iterator
     /// word is cleared before the check runs.
     /// </summary>
-    internal unsafe static std.bst* GetBeginIterator(std.bso* vector, std.bst* iterator)
+    internal unsafe static std.bst* GetEndIterator(std.bso* vector, std.bst* iterator)
     {
         QByteArray* position = (QByteArray*)(*(int*)((byte*)vector + 16L));
         *(int*)iterator = 0;
@@ -273,10 +273,10 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Mirrors GetBeginIterator, but takes its position from first at offset 12 and checks it
+    /// Mirrors GetEndIterator, but takes its position from first at offset 12 and checks it
     /// against last at offset 16.
     /// </summary>
-    internal unsafe static std.bst* GetEndIterator(std.bso* vector, std.bst* iterator)
+    internal unsafe static std.bst* GetBeginIterator(std.bso* vector, std.bst* iterator)
     {
         QByteArray* position = (QByteArray*)(*(int*)((byte*)vector + 12L));
         *(int*)iterator = 0;
